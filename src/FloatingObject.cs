@@ -1,0 +1,36 @@
+/*
+ * Bobs the object 0.1 units above and below its starting height at a random rate between 1.5 and
+ * 2.5, while it drifts backward 0.5 units per second; ResetPosition puts it back at its starting
+ * local position.
+ */
+using UnityEngine;
+using System;
+
+public class FloatingObject : MonoBehaviour
+{
+	Transform trans;
+	Vector3 start_trans, start_trans_local;
+	float random_speed;
+	
+	void Start()
+	{
+		trans = transform;
+		start_trans = trans.position;
+		start_trans_local = transform.localPosition;
+		random_speed = UnityEngine.Random.Range(1.5f, 2.5f);
+	}
+	
+	void Update()
+	{
+		var pos = trans.position;
+		pos.y = start_trans.y + Mathf.Sin(Time.time * random_speed) * 0.1f;
+		trans.position = pos;
+
+		trans.Translate(Vector3.forward * -0.5f * Time.deltaTime);
+	}
+	
+	public void ResetPosition()
+	{
+		trans.localPosition = start_trans_local;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MainMenu : ScriptableObject
+{
+	public string scrt;
+	public string gggl;
+}

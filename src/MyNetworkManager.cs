@@ -1,0 +1,7 @@
+using UnityEngine;
+
+using UnityEngine.Networking;
+
+public class MyNetworkManager : NetworkManager {
+
+}
