@@ -1,12 +1,7 @@
 using UnityEngine;
 using System;
-using ReadySpringsDLL;
 using JsonFx.Json;
-using TPM = ToastPluginManager;
-using JTranslate;
-using I2.Loc;
 
-using SavedDecal = SemiGarage.cl_SavedDecal;
 
 public partial class CarController : MonoBehaviour {
 	

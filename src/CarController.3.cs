@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
@@ -213,7 +212,7 @@ public partial class CarController : MonoBehaviour {
       }
 
       if (flips_temp > 0) {
-        AddCoins (cost_flip);
+        AddCoins (cost_flip, false);
         total_flips++;
         ShowHint (Translate.I.DoTranslate ("FLIP") + ((flips_temp > 1) ? " (x" + flips_temp + ")" : string .Empty), HintType.big, false);
         SoundScript.PlayVoice (SoundScript.FlipVoice);
@@ -304,7 +303,7 @@ public partial class CarController : MonoBehaviour {
   }
 
   void WeaponBulletInit() {
-    if (weapon_type == Weapon.Cannon && Main.GraphicsQuality > Quality.Low) {
+    if (weapon_type == Weapon.Cannon && Main.GraphicsQuality > GFX.LOW) {
       GameObject bullet_1_go = Instantiate (Main.I.bullet_trail);
       bullet_1 = bullet_1_go.GetComponent<objDestructorTrail> ();
       GameObject bullet_2_go = Instantiate (bullet_1_go);
@@ -630,7 +629,7 @@ public partial class CarController : MonoBehaviour {
           gun_effect.Emit(5);
         }
 
-        if (Main.GraphicsQuality > Quality.Low && count > 1) {
+        if (Main.GraphicsQuality > GFX.LOW && count > 1) {
           if (count == 3) {
             bullet_1.transform.position = _fire_point;
             bullet_1.PlayTrail();

@@ -120,15 +120,15 @@ public partial class CarController : MonoBehaviour
 				}
 			}
 
-			Achievement.SaveCount(AchievementType.ZombiesKill, zombies_kill);
-			Achievement.SaveCount(AchievementType.BirdsKill, birds_kill);
-			Achievement.SaveCount(AchievementType.Flips, total_flips);
+			Achievement.SaveCount(1, zombies_kill);
+			Achievement.SaveCount(3, birds_kill);
+			Achievement.SaveCount(2, total_flips);
 
 			if (is_gameover_with_crush)
-				Achievement.SaveCount(AchievementType.Crashes, 1);
+				Achievement.SaveCount(10, 1);
 
 			if (is_finished && Main.current_level.is_random_lvl)
-				Achievement.SaveCount(AchievementType.RandomLevels, 1);
+				Achievement.SaveCount(13, 1);
 
 			if (old_points == 0)
 			{
@@ -227,9 +227,9 @@ public partial class CarController : MonoBehaviour
 	                            Main.DebugLog("Win: " + (race_time < ReplayController.current_replay.time));
 	                            
 								if ( time_diff_ghost < 0)
-									Achievement.SaveCount(AchievementType.Ghosts, 1);
+									Achievement.SaveCount(7, 1);
 
-								Achievement.SaveCount(AchievementType.PlayWithGhost, 1);
+								Achievement.SaveCount(14, 1);
 							}
 						}
 						else

@@ -116,16 +116,16 @@ public partial class CarController : MonoBehaviour
 				}
 			}
 			
-			Achievement.SaveCount(Achievement.ACHIEVEMENT_ID.ZOMBIES_KILLED, zombies_kill);
-			Achievement.SaveCount(Achievement.ACHIEVEMENT_ID.BIRDS_KILLED, birds_kill);
-			Achievement.SaveCount(Achievement.ACHIEVEMENT_ID.FLIPS, total_flips);
+			Achievement.SaveCount(1, zombies_kill);
+			Achievement.SaveCount(3, birds_kill);
+			Achievement.SaveCount(2, total_flips);
 			if(is_gameover_with_crush)
 			{
-				Achievement.SaveCount(Achievement.ACHIEVEMENT_ID.LEVEL_LOSS, 1);
+				Achievement.SaveCount(10, 1);
 			}
 			if(is_finished && Main.current_level.is_random_lvl)
 			{
-				Achievement.SaveCount(Achievement.ACHIEVEMENT_ID.RANDOM_LEVEL, 1);
+				Achievement.SaveCount(13, 1);
 			}
 			
 			if(curr_coins == 0)	// first complete
@@ -240,9 +240,9 @@ public partial class CarController : MonoBehaviour
 								Main.DebugLog("Win: " + (race_time < ReplayController.current_replay.time).ToString());
 								if(delta_time < 0)
 								{
-									Achievement.SaveCount(Achievement.ACHIEVEMENT_ID.WIN, 1);
+									Achievement.SaveCount(7, 1);
 								}
-								Achievement.SaveCount(Achievement.ACHIEVEMENT_ID.CHALLENGES, 1);
+								Achievement.SaveCount(14, 1);
 							}
 						}
 						else 

@@ -249,19 +249,6 @@ public partial class CarController : MonoBehaviour {
 
     public float CurrentSpeed { get { return rig.velocity.magnitude * 3.6f; } }
 
-	protected class WheelData {
-		public int index;
-		public Transform transform;
-		public Transform col_transform;
-		public GameObject go;
-		public Vector3 startPos;
-		public WheelCollider col;
-		public JWheelState state;
-		public float maxAngle;
-		public float maxMotor;
-		public JWheelType wheeltype;
-	}
-
 	protected WheelData[] wheels;
 	public float last_time_suspension = 0;
 
@@ -579,7 +566,7 @@ public partial class CarController : MonoBehaviour {
 					{
 						for (int i = 0; i < Main.current_level.tasks.Length; i++)
 						{
-							if (Main.current_level.tasks[i].type == TaskType.ZombieKill)
+							if (Main.current_level.tasks[i].type == TaskType.ZombiesKill)
 							{
 								count_all_zombie_on_level = Main.current_level.tasks[i].count;
 							}

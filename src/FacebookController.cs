@@ -62,11 +62,11 @@ public class FacebookController : MonoBehaviour
 				Main.allow_to_show_hint_on_gameover = true;
 				if (error.Contains("Unable to resolve host") || error.Contains("Could not reach the desired host") || error.Contains("network connection"))
 				{
-					CarController.I.ShowHint(Translate.I.DoTranslate("ERROR_INTERNET"), HintType.big);
+					CarController.I.ShowHint(Translate.I.DoTranslate("ERROR_INTERNET"), HintType.big, false, false);
 				}
 				else
 				{
-					CarController.I.ShowHint(Translate.I.DoTranslate("ERROR_UNKNOWN"), HintType.big);
+					CarController.I.ShowHint(Translate.I.DoTranslate("ERROR_UNKNOWN"), HintType.big, false, false);
 				}
 			}
 		}
@@ -185,7 +185,7 @@ public class FacebookController : MonoBehaviour
 		Main.DebugLog("Screenshot post - OK.");
 		if (Screenshoter.I != null)
 		{
-			Screenshoter.I.ScreenshotSaved(ShareType.to_facebook);
+			Screenshoter.I.ScreenshotSaved(ShareType.to_facebook, string.Empty);
 		}
 	}
 

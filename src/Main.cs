@@ -33,6 +33,7 @@ public class Main : MonoBehaviour
 	public static bool isFPS;
 	public static bool isLogs;
 	public static bool isCaptureVideo;
+	public static bool isExit;
 	//
 	public static int current_car_id;
 	public static float screen_touch_mult = 1f;
@@ -738,7 +739,7 @@ public class Main : MonoBehaviour
 	{
 		if(isFPS && isLogs)
 		{
-			if(Translate.lang_id == (int)RU.Russian)
+			if(Translate.lang_id == 8)
 			{
 				if(Menu.I != null)
 				{

@@ -15,8 +15,8 @@ public partial class Menu : MonoBehaviour
     {
 		yield return null;
 		this.isNullClick = false;
-		if (Main.isEnableSound) {
-            SoundScript.PlayClick();
+		if (Main.isSound) {
+            SoundScript.PlaySound(SoundScript.Button);
         }
 		Vector3 tmp = click_go.transform.localScale;
 
@@ -93,7 +93,7 @@ public partial class Menu : MonoBehaviour
             // PANEL FOOTER END
 
             case "main_settings":
-                ShowSettings();
+                ShowSettings(true);
                 break;
             // SETTINGS
             case "settings_close":
@@ -101,7 +101,7 @@ public partial class Menu : MonoBehaviour
                 GoToBackWindow();
                 break;
             case "main_sound":
-				if(Main.isFPS && !Main.isLogs && Translate.lang_id == (int)Translate.LANGUAGES.RUSSIAN) {
+				if(Main.isFPS && !Main.isLogs && Translate.lang_id == 8) {
 					if(WindowGUI.current == this.w_settings) {
 						sound_button_clicks++;
 						if(sound_button_clicks == 7) {
@@ -109,20 +109,20 @@ public partial class Menu : MonoBehaviour
 						}
 					}
 				}
-                ChangeSound();
+                ChangeSound(true);
                 break;
             case "main_music":
                 AdVedioCallBack.pause = false;
-				if(Main.isFPS && Main.isLogs && Translate.lang_id == (int)Translate.LANGUAGES.RUSSIAN) {
+				if(Main.isFPS && Main.isLogs && Translate.lang_id == 8) {
 					if(WindowGUI.current == this.w_settings) {
 						music_button_clicks++;
 						if(music_button_clicks == 7) {
 							music_button_clicks = 0;
-							AddCoins(5000);
+							AddCoins(5000, null, null);
 						}
 					}
 				}
-                ChangeMusic();
+                ChangeMusic(true);
                 break;
             case "main_info":
                 foreach (GameObject ch in this.childs_in_info) ch.SetActive(!ch.activeSelf);
@@ -158,7 +158,7 @@ public partial class Menu : MonoBehaviour
                 break;
             case "reset_ok":
                 // reset profile after confirm
-                ResetProfile();
+                ResetProfile(true, true);
                 // reset fuel
                 if (Fuel.I != null) Fuel.I.FuelInit();
                 ResetHelpItemsStatus();
@@ -195,7 +195,7 @@ public partial class Menu : MonoBehaviour
                 GoToBackWindow();
                 break;
             case "panel_hide":
-                HideMapPanel();
+                HideMapPanel(true);
                 break;
             case "checkpoint_tutorial_cancel":
                 GoToBackWindow();
@@ -251,11 +251,11 @@ public partial class Menu : MonoBehaviour
                 break;
             case "restart_without_fuel":
                 AdVedioCallBack.pause = false;
-                if (CarController.I != null && !CarController.is_multiplayer) CarController.I.Restart();
+                if (CarController.I != null && !CarController.is_multiplayer) CarController.I.Restart(false);
                 break;
             case "pause_cancel":
                 AdVedioCallBack.pause = false;
-                ResumePause();
+                ResumePause(true);
                 break;
             case "save_fuel_ok":
                 ResumePause(false);
@@ -264,7 +264,7 @@ public partial class Menu : MonoBehaviour
             // WINDOW HELP
             case "help":
                 AdVedioCallBack.pause = false;
-                if(!is_tutorial_paused) ShowHelp(0);
+                if(!is_tutorial_paused) ShowHelp(0, false);
                 break;
             case "help_close":
                 GoToBackWindow();
@@ -272,13 +272,13 @@ public partial class Menu : MonoBehaviour
             case "help_page_next":
                 if (help_page_index < help_items.Length-1 && help_items[help_page_index+1].is_completed) {
                     help_page_index++;
-                    ShowHelp(help_page_index);
+                    ShowHelp(help_page_index, false);
                 }
                 break;
             case "help_page_prev":
                 if (help_page_index > 0) {
                     help_page_index--;
-                    ShowHelp(help_page_index);
+                    ShowHelp(help_page_index, false);
                 }
                 break;
             // WINDOWS GARAGE
@@ -304,7 +304,7 @@ public partial class Menu : MonoBehaviour
 							Car.SetLastCarBoughtID();
                             this.upgrade_rewarded_car_id = Main.current_car_id;
                         }
-                        ResetUpgradeRewardedItem();
+                        ResetUpgradeRewardedItem(true);
                         RefreshGarage();
 					} else {
                         int amount = Car.Current.price - GetCoins();
@@ -331,10 +331,10 @@ public partial class Menu : MonoBehaviour
                 PreBuyItem(butt_name);
                 break;
             case "butt_paint_or_upgrades":
-                SwitchUpgradesOrDecals(!this.upgrades_panel.activeSelf);
+                SwitchUpgradesOrDecals(!this.upgrades_panel.activeSelf, true);
                 break;
             case "item_ok":
-                BuyItem();
+                BuyItem(false);
                 break;
             case "item_cancel":
                 this.w_garage.Show(false);
@@ -566,11 +566,11 @@ public partial class Menu : MonoBehaviour
                 break;
             // NOTIFICATIONS
             case "notif_ok":
-                NotificationToggle(1);
+                NotificationToggle(true, 1);
                 this.w_main_menu.Show(false);
                 break;
             case "notif_cancel":
-                NotificationToggle(0);
+                NotificationToggle(true, 0);
                 this.w_main_menu.Show(false);
                 break;
             // NOTIFICATIONS END
@@ -605,7 +605,7 @@ public partial class Menu : MonoBehaviour
                 break;
             case "cheat_1000_coins":
                 UseCheat();
-                AddCoins(1000);
+                AddCoins(1000, null, null);
                 is_magnet_pumpkins = true;
                 RefreshGarage();
                 break;
@@ -639,7 +639,7 @@ public partial class Menu : MonoBehaviour
                 break;
             case "cheat_delete_all_prefs":
                 UseCheat();
-                ResetProfile(false);
+                ResetProfile(false, false);
                 break;
             case "cheat_disable_adv":
                 UseCheat();
@@ -667,7 +667,7 @@ public partial class Menu : MonoBehaviour
 				}
 				break;
 			case "cheat_rewarded":
-                this.adv_contoller.ShowRewardedVideo();
+                this.adv_contoller.ShowRewardedVideo(MyAdvertising.RewardType.None);
 				break;
 			case "cheat_reset_rewarded":
                 PlayerPrefs.DeleteKey("reward_time");
@@ -722,7 +722,7 @@ public partial class Menu : MonoBehaviour
 			// GOOGLE PLAY END
 			// CONFIRM SAVE TYPE
 			case "save_local":
-				ConfirmSaves ();
+				ConfirmSaves (false);
 				break;
 			case "save_server":
 				ConfirmSaves (true);

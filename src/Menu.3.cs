@@ -2,15 +2,11 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using System.Collections.Generic;
-using SimpleJSON;
 using UnityEngine.Analytics;
-using GooglePlayGames;
 using ChartboostSDK;
 using UnityEngine.SocialPlatforms;
-using GooglePlayGames.BasicApi;
 using UnityEngine.SceneManagement;
 using System;
-using UnityEngine.Advertisements.Android;
 
 public partial class Menu : MonoBehaviour
 {
@@ -312,7 +308,7 @@ public partial class Menu : MonoBehaviour
         if (is_sound && click_go != Screenshoter.I.take_photo_butt)
             SoundScript.PlaySound(SoundScript.Button);
 
-        StartCoroutine(ClickButton(click_go, click_go.name));
+        StartCoroutine(DelayClick(click_go, click_go.name));
     }
 
     void CheckDisableButtonHovers()

@@ -271,7 +271,7 @@ public partial class Menu : MonoBehaviour {
         foreach (var item in shop_items) {
             if (item.buy_button.name == butt_name) {
                 if (Application.isEditor && Input.GetKey(KeyCode.Delete)) {
-                    item.Buy();
+                    item.Buy(0);
                     return;
                 }
                 int lvl = item.CurrentLvl();
@@ -663,7 +663,7 @@ public partial class Menu : MonoBehaviour {
             notification_toggle_lamp.material = notification_toggle_mat_a;
         } else {
             notification_toggle_lamp.material = notification_toggle_mat_na;
-            MyNotifications.ClearAll();
+            MyNotifications.ClearAll(true);
         }
     }
 

@@ -420,7 +420,7 @@ public partial class Menu : MonoBehaviour
 
     public bool CheckSaveWindow() {
         if(BridgePHP.is_need_sync_save_progress) {
-            int local_zombies_kills = Achievement.GetCount(Achievement.ZOMBIES_KILL);
+            int local_zombies_kills = Achievement.GetCount((int)AchivType.ZOMBIES_KILL);
             int server_zombies_kills = 0;
             local_zombies_kill.text = local_zombies_kills.ToString();
             local_coins.text = GetCoins().ToString();
@@ -502,7 +502,7 @@ public partial class Menu : MonoBehaviour
         Main.SET_SecurePlayersPrefs("isLogs", 1);
         Main.DebugLog("isLogs enabled.");
         if(CarController.I != null) {
-            CarController.I.ShowHint("isLogs enabled!", HintType.big_top);
+            CarController.I.ShowHint("isLogs enabled!", HintType.big_top, false);
         }
     }
 

@@ -98,7 +98,7 @@ public partial class Menu : MonoBehaviour
                     if(childs_in_info.Length > 0 && childs_in_info[0].activeSelf == true)
                     {
                         BridgePHP.sid = "qa_test";
-                        if (CarController.I != null) CarController.I.ShowHint("qa_test enabled!");
+                        if (CarController.I != null) CarController.I.ShowHint("qa_test enabled!", HintType.big_top, false);
 
                         BridgePHP.I.StartUser(WWW_MODE.LOGIN);
                     }
@@ -225,7 +225,7 @@ public partial class Menu : MonoBehaviour
 
             case "main_reset": w_reset_profile.Show(); break;
             case "reset_ok":
-                ResetProfile();
+                ResetProfile(true, true);
 
                 if (Fuel.I != null) Fuel.I.FuelInit();
 
@@ -264,7 +264,7 @@ public partial class Menu : MonoBehaviour
 
             case "map_back": GoToBackWindow(); break;
             case "panel_hide":
-                HideMapPanel();
+                HideMapPanel(true);
                 break;
 
             case "checkpoint_tutorial_cancel":
@@ -333,7 +333,7 @@ public partial class Menu : MonoBehaviour
 
                 if(CarController.I != null && CarController.is_multiplayer == false)
                 {
-                    CarController.I.Restart();
+                    CarController.I.Restart(true);
                 }
 
                 break;
@@ -345,7 +345,7 @@ public partial class Menu : MonoBehaviour
                 }
 
                 break;
-            case "pause_cancel": ResumePause(); break;
+            case "pause_cancel": ResumePause(true); break;
             case "save_fuel_ok":
                 ResumePause(false);
                 w_gameplay.Show();
@@ -374,7 +374,7 @@ public partial class Menu : MonoBehaviour
                             upgrade_rewarded_car_id = Main.current_car_id;
                         }
 
-                        ResetUpgradeRewardedItem();
+                        ResetUpgradeRewardedItem(true);
                         RefreshGarage();
                     }
                     else
@@ -396,7 +396,7 @@ public partial class Menu : MonoBehaviour
                 break;
 
             case "d_empty":
-                if (CarController.I) CarController.I.SetDecal(-1);
+                if (CarController.I) CarController.I.SetDecal(-1, true);
                 break;
 
             case "d_0":
@@ -410,12 +410,12 @@ public partial class Menu : MonoBehaviour
 
             case "butt_paint_or_upgrades":
 
-                SwitchUpgradesOrDecals(upgrades_panel.activeSelf == false);
+                SwitchUpgradesOrDecals(upgrades_panel.activeSelf == false, true);
 
                 break;
 
             case "item_ok":
-                BuyItem();
+                BuyItem(false);
                 break;
 
             case "item_cancel": w_garage.Show(); break;
@@ -583,7 +583,7 @@ public partial class Menu : MonoBehaviour
                 StartCoroutine(Screenshoter.I.Share(ShareType.to_twitter));
                 
                 break;
-            case "help": if (is_tutorial_paused == false) ShowHelp(); break;
+            case "help": if (is_tutorial_paused == false) ShowHelp(0, false); break;
             case "help_close":
 
                 GoToBackWindow();
@@ -594,7 +594,7 @@ public partial class Menu : MonoBehaviour
                 if (help_page_index < help_items.Length - 1 && help_items[help_page_index + 1].is_completed == true)
                 {
                     help_page_index++;
-                    ShowHelp(help_page_index);
+                    ShowHelp(help_page_index, false);
                 }
 
                 break;
@@ -603,12 +603,12 @@ public partial class Menu : MonoBehaviour
                 if (help_page_index > 0)
                 {
                     help_page_index--;
-                    ShowHelp(help_page_index);
+                    ShowHelp(help_page_index, false);
                 }
                 break;
 
             case "tilt_toggle":
-                TiltToggle();
+                TiltToggle(true);
                 break;
 
             case "notification_toggle":
@@ -616,23 +616,23 @@ public partial class Menu : MonoBehaviour
                 break;
 
             case "vibration_toggle":
-                VibrationToggle();
+                VibrationToggle(true);
                 break;
 
             case "graphics_toggle":
-                GraphicsToggle();
+                GraphicsToggle(true);
                 break;
 
             case "fps_toggle":
-                FPSToggle();
+                FPSToggle(true);
                 break;
 
             case "facebook_toggle":
-                FacebookToggle();
+                FacebookToggle(true);
                 break;
 
             case "twitter_toggle":
-                TwitterToggle();
+                TwitterToggle(true);
                 break;
 
             case "lang_selector":
@@ -796,7 +796,7 @@ public partial class Menu : MonoBehaviour
 
                 UseCheat();
 
-                AddCoins(1000);
+                AddCoins(1000, null, null);
 
                 is_magnet_pumpkins = true;
 
@@ -974,7 +974,7 @@ public partial class Menu : MonoBehaviour
 
             case "hp_info_button": w_hp_info.Show();break;
 
-            case "google_play_toggle": GooglePlayServiceToggle(); break;
+            case "google_play_toggle": GooglePlayServiceToggle(true); break;
             case "google_play_achievements":
 
                 if (Social.localUser.authenticated)
@@ -994,7 +994,7 @@ public partial class Menu : MonoBehaviour
 
             case "save_local":
 
-                ConfirmSaves();
+                ConfirmSaves(false);
 
                 break;
 
@@ -1072,8 +1072,11 @@ public partial class Menu : MonoBehaviour
                 break;
 
                 case "starter_pack_close":
+                case "advertising_pack_close":
                 case "special_pack_2_close":
+                case "hero_pack_close":
                 case "halloween_pack_close":
+                case "halloween_advertising_pack_1_close":
 
                 GoToBackWindow();
 

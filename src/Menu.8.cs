@@ -9,7 +9,6 @@ using JsonFx.Json;
 
 #if UNITY_SAMSUNG_TIZEN
 using System.Security.Cryptography;
-using Security;
 #endif
 
 #if UNITY_WINRT_METRO
@@ -22,14 +21,9 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 #endif
 
-#if UNITY_ANDROID && !UNITY_AMAZON
-using TalriNix;
-#endif
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 
-using RandomExtension;
-using JsonExtension;
 
 
 public partial class Menu : MonoBehaviour
@@ -170,7 +164,7 @@ public partial class Menu : MonoBehaviour
 										if( music_button_clicks == 7 )
 										{
 												music_button_clicks = 0;
-												AddCoins(5000);
+												AddCoins(5000, null, null);
 				            			} 
 								}
 
@@ -360,7 +354,7 @@ public partial class Menu : MonoBehaviour
 									Car.SetLastCarBoughtID();
 									upgrade_rewarded_car_id = Main.current_car_id;
 								}
-							    ResetUpgradeRewardedItem();
+							    ResetUpgradeRewardedItem(true);
 
 								RefreshGarage();
 							} else
@@ -386,7 +380,7 @@ public partial class Menu : MonoBehaviour
 							PreBuyItem(butt_name); 
 			break;
 			case "d_empty": if (CarController.I != null) {
-					CarController.I.SetDecal (-1);
+					CarController.I.SetDecal (-1, true);
 				}
 			break;
 			
@@ -405,7 +399,7 @@ public partial class Menu : MonoBehaviour
 			break;
 			
 			case "butt_paint_or_upgrades":
-					SwitchUpgradesOrDecals( !upgrades_panel.activeSelf ); break;
+					SwitchUpgradesOrDecals( !upgrades_panel.activeSelf, true ); break;
 			
 			case "item_ok":
 						BuyItem( false ); 	break;
@@ -578,7 +572,7 @@ public partial class Menu : MonoBehaviour
 							#endif
 							if( is_tutorial_paused ) { break; }
 
-								ShowHelp( 0 ); 
+								ShowHelp( 0, false ); 
 								break;
 			
 			case "help_close": GoToBackWindow();	break;
@@ -588,7 +582,7 @@ public partial class Menu : MonoBehaviour
 								help_items[help_page_index + 1].is_completed )
 							{
 									help_page_index++;
-									ShowHelp( help_page_index );
+									ShowHelp( help_page_index, false );
 							}
 							break;
 							
@@ -596,7 +590,7 @@ public partial class Menu : MonoBehaviour
 							if( help_page_index > 0 )
 							{
 									help_page_index--;
-									ShowHelp( help_page_index );
+									ShowHelp( help_page_index, false );
 							}
 						break;
 			
@@ -758,7 +752,7 @@ public partial class Menu : MonoBehaviour
 										break;
 			
 			case "cheat_1000_coins": 	UseCheat();
-										AddCoins(1000);
+										AddCoins(1000, null, null);
 										Menu.is_magnet_pumpkins = true;
 			
 										RefreshGarage();

@@ -1,12 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using iNi.GA;
 using System.Collections.Generic;
-using TalriNix;
 using System;
 using JsonFx.Json;
 using System.Linq;
-using AOT;
 #if UNITY_5_3 || UNITY_5_4 || UNITY_5_5 || UNITY_5_6 || UNITY_5_7 || UNITY_5_8 || UNITY_5_9 || UNITY_2017 || UNITY_2018 || UNITY_2019
 using UnityEngine.SceneManagement;
 #endif
@@ -15,6 +12,9 @@ using UnityEngine.SceneManagement;
 /// for all buttons
 /// </summary>
 public partial class Menu : MonoBehaviour  {
+
+	GameObject click_go;
+	string butt_name;
 
 	IEnumerator Click () {
 		isNullClick = false;
@@ -88,7 +88,7 @@ public partial class Menu : MonoBehaviour  {
 				AdVedioCallBack.pause = false;
 
 				if (Main.isFPS && Main.isLogs && Translate.lang_id==8 && WindowGUI.current == w_settings)	{	music_button_clicks++;
-					if (music_button_clicks == 7) {	music_button_clicks = 0; AddCoins(5000);  }	}
+					if (music_button_clicks == 7) {	music_button_clicks = 0; AddCoins(5000, null, null);  }	}
 
 				ChangeMusic(true);	
 				break;
@@ -142,7 +142,7 @@ public partial class Menu : MonoBehaviour  {
 
 			case "map_back":
 				GoToBackWindow();														break;
-			case "panel_hide":			HideMapPanel(); 															break;
+			case "panel_hide":			HideMapPanel(true); 															break;
 
 			case "checkpoint_tutorial_cancel":
 				GoToBackWindow();														break;
@@ -180,10 +180,10 @@ public partial class Menu : MonoBehaviour  {
 				ExitToGarage();	break;
 			case "intro_2_go":	 w_gameplay.Show(); is_show_intro_2 = false; break;
 			case "restart_with_fuel":
-				if(CarController.I != null && !CarController.is_multiplayer)	CarController.I.Restart(is_fuel:true);				break;
+				if(CarController.I != null && !CarController.is_multiplayer)	CarController.I.Restart(is_use_fuel:true);				break;
 			case "restart_without_fuel":	
                 AdVedioCallBack.pause = false;
-                if (CarController.I != null && !CarController.is_multiplayer)	CarController.I.Restart(is_fuel:false);				break;
+                if (CarController.I != null && !CarController.is_multiplayer)	CarController.I.Restart(is_use_fuel:false);				break;
 			case "pause_cancel":			
                 AdVedioCallBack.pause = false;
                 ResumePause(true);  break;
@@ -206,7 +206,7 @@ public partial class Menu : MonoBehaviour  {
 					Car.BuyCar();
 					DecreaseCoins(Car.Current.price, "BuyCar", Main.current_car_id.ToString());
 					if(Main.current_car_id>=1){	Car.SetLastCarBoughtID();	upgrade_rewarded_car_id=Main.current_car_id;	}
-					ResetUpgradeRewardedItem();
+					ResetUpgradeRewardedItem(true);
 					RefreshGarage();
 				}else{
 					NoMoneyWindow(Car.Current.price-GetCoins() );
@@ -232,12 +232,12 @@ public partial class Menu : MonoBehaviour  {
 				PreBuyItem(butt_name );		break;
 				
 			case "butt_paint_or_upgrades":
-				SwitchUpgradesOrDecals(!upgrades_panel.activeSelf);
+				SwitchUpgradesOrDecals(!upgrades_panel.activeSelf, true);
 				break;
 				
 			//Upgrade buy
 			case "item_ok":
-				BuyItem();												break;
+				BuyItem(false);												break;
 			case "item_cancel":		
 				w_garage.Show();										break;
 			
@@ -358,18 +358,18 @@ public partial class Menu : MonoBehaviour  {
 			case "help":			
                 AdVedioCallBack.pause = false;
 				if (is_tutorial_paused) {	break;	}
-				ShowHelp(0);	break;
+				ShowHelp(0, false);	break;
 			case "help_close":		GoToBackWindow();	break;
 				
 			case "help_page_next":		
 				if(help_page_index<help_items.Length-1){
 					if(help_items[help_page_index+1].is_completed){
-						help_page_index++;			ShowHelp(help_page_index);
+						help_page_index++;			ShowHelp(help_page_index, false);
 					}
 				}	break;
 				
 			case "help_page_prev":		
-				if(help_page_index>0){	help_page_index--;		ShowHelp(help_page_index);	}	break;
+				if(help_page_index>0){	help_page_index--;		ShowHelp(help_page_index, false);	}	break;
 
 			//Settings buttons
 			case "tilt_toggle":				TiltToggle();											break;
@@ -409,9 +409,9 @@ public partial class Menu : MonoBehaviour  {
 				}						break;
 
 			case "rating_filter_world":	
-				if(RatingController.I!=null){	RatingController.I.ChangeSegment(SEGMENT_TYPE.WORLD); 	}		break;
+				if(RatingController.I!=null){	RatingController.I.ChangeSegment((int)RatingSegment.world); 	}		break;
 			case "rating_filter_local":
-				if(RatingController.I!=null && BridgePHP.player.country_id!=0){	RatingController.I.ChangeSegment(SEGMENT_TYPE.COUNTRY);		}	break;
+				if(RatingController.I!=null && BridgePHP.player.country_id!=0){	RatingController.I.ChangeSegment((int)RatingSegment.country);		}	break;
 
 			//No_money buttons
 			case "no_money_ok":			w_donate.Show();					break;
@@ -445,7 +445,7 @@ public partial class Menu : MonoBehaviour  {
 			}	break;
 			case "cheat_1000_coins":		
 				//<<<NEED MORE COINS!
-				UseCheat();	AddCoins(1000);	is_magnet_pumpkins=true;  RefreshGarage();	break;
+				UseCheat();	AddCoins(1000, null, null);	is_magnet_pumpkins=true;  RefreshGarage();	break;
 			case "cheat_0_coins":		
 				//<<<JUST BROKE!
 				UseCheat();	Main.DELETE_KeyPlayerPrefs("co");  	RefreshGarage();		break;
@@ -458,13 +458,13 @@ public partial class Menu : MonoBehaviour  {
 				Main.DELETE_KeyPlayerPrefs("dis_adv");
 				Main.DELETE_KeyPlayerPrefs("amf");
 				Main.DELETE_KeyPlayerPrefs("first_donate_and_attempts");
-                for (int i = (int)Purchaser.PromoPackType.StarterPack; i<= (int)Purchaser.PromoPackType.HapppyNewYearPack; i++) {
+                for (int i = 1; i <= 4; i++) {
                     Main.DELETE_KeyPlayerPrefs("promoPack" + i);
                 }
 
 				CheckDonateItems();		break;
 			}
-			case "cheat_delete_all_prefs":UseCheat();	 ResetProfile();					break;
+			case "cheat_delete_all_prefs":UseCheat();	 ResetProfile(false, false);					break;
 
 			case "cheat_disable_adv":	UseCheat();	is_adv_show_interstitial = false; 					break;
 
@@ -530,7 +530,7 @@ public partial class Menu : MonoBehaviour  {
 					Social.ShowLeaderboardUI();				
 				}break;
 
-			case "save_local":	ConfirmSaves();				break;
+			case "save_local":	ConfirmSaves(false);				break;
 			case "save_server":	ConfirmSaves(true);			break;
 
 			case "saves_confirm_ok":			

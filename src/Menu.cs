@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
-using PathologicalGames;
 
 public partial class Menu : MonoBehaviour
 {
@@ -57,6 +56,8 @@ public partial class Menu : MonoBehaviour
     [Header("Windows")]
     public GameObject w_background;
     public GameObject user_panel;
+    public GameObject BackOff;
+    public GameObject BK_HK;
     public GameObject garage_block_bg;
     public WindowGUI w_main_menu;
     public WindowGUI w_map;

@@ -300,7 +300,6 @@ public partial class Menu : MonoBehaviour
         }
     }
 
-    bool is_now_animating_hp = false;
     /// <summary>
     /// Waits half a second, then lerps the shown HP over about 1.1 s of frame time. Mathf.Lerp
     /// clamps t to 1, so the last 0.1 s holds current_hp. The loop stops early if the player
@@ -647,18 +646,14 @@ public partial class Menu : MonoBehaviour
         return max_coins;
     }
 
-    /// <summary>
-    /// Returns a fixed number and does not read the "co" pref that AddCoins and DecreaseCoins
-    /// write.
-    /// </summary>
     public static int GetCoins()
     {
-        return 999999999;
+        return Main.GET_SecurePlayersPrefs("co");
     }
 
     /// <summary>
     /// Analytics are sent only when both item_type and item_id are non-null. The total is clamped
-    /// to between 0 and MaxCoins, so with GetCoins at 999999999, adding 500 stores 99999.
+    /// to between 0 and MaxCoins.
     /// </summary>
     public void AddCoins(int value, string item_type, string item_id)
     {

@@ -106,6 +106,43 @@ public partial class Purchaser : MonoBehaviour, IStoreListener
 	}
 
 
+	// Builds the store configuration with the game's packs and starts Unity Purchasing; OnInitialized
+	// or OnInitializeFailed answers. A donate pack is sold under its store id where the store has one.
+	public void InitializePurchasing()
+	{
+		if (IsInitialized())
+			return;
+
+		var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+
+		string[] donate_ids = { donate_pack_1, donate_pack_2, donate_pack_3, donate_pack_4, donate_pack_5, donate_pack_6, donate_pack_7,
+			donate_pack_8, donate_pack_9, donate_pack_10, donate_pack_11, donate_pack_12, donate_pack_13 };
+		string[] google_play_ids = { store_donate_pack_1, store_donate_pack_2, store_donate_pack_3, store_donate_pack_4, store_donate_pack_5,
+			store_donate_pack_6, store_donate_pack_7, store_donate_pack_8, store_donate_pack_9, store_donate_pack_10 };
+		string[] amazon_ids = { store_amazon_donate_pack_1, store_amazon_donate_pack_2, store_amazon_donate_pack_3,
+			store_amazon_donate_pack_4, store_amazon_donate_pack_5, store_amazon_donate_pack_6 };
+		for (int i = 0; i < donate_ids.Length; i++) {
+			IDs store_ids = new IDs();
+			if (i < google_play_ids.Length)
+				store_ids.Add(google_play_ids[i], GooglePlay.Name);
+			if (i < amazon_ids.Length)
+				store_ids.Add(amazon_ids[i], AmazonApps.Name);
+			builder.AddProduct(donate_ids[i], ProductType.Consumable, store_ids);
+		}
+
+		string[] promo_ids = { promo_pack1_1, promo_pack1_2, promo_pack1_3, promo_pack1_4, promo_pack1_5,
+			promo_pack2_1, promo_pack2_2, promo_pack2_3, promo_pack2_4, promo_pack2_5,
+			promo_pack3_1, promo_pack3_2, promo_pack3_3, promo_pack3_4, promo_pack3_5,
+			promo_pack4_1, promo_pack4_2, promo_pack4_3, promo_pack4_4, promo_pack4_5 };
+		foreach (string id in promo_ids)
+			builder.AddProduct(id, ProductType.Consumable);
+
+		// The project holds no store key data, so no receipt passes validation.
+		validator = new CrossPlatformValidator(null, null, Application.identifier);
+
+		UnityPurchasing.Initialize(this, builder);
+	}
+
 	// уже был инициализован при прошлом удачном заходе в инет (при старте игры и возможно даже в прошлой)
     private bool IsInitialized()
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class WindowGUI : MonoBehaviour {
+public partial class WindowGUI : MonoBehaviour {
 
     /* === Графический элемент GUI (окно) в игре === */
 
@@ -99,7 +99,7 @@ public class WindowGUI : MonoBehaviour {
             else
             {
                 camera_garage.enabled = true;
-                if (Main.GraphicsQuality < GraphicsQualitySettings.Medium)
+                if (Main.GraphicsQuality < GFX.HIGH)
                 {
                     //Сбросить настройки камеры
                     Menu.I.cam_menu.clearFlags = CameraClearFlags.Nothing;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-public class WindowGUI : MonoBehaviour {
+public partial class WindowGUI : MonoBehaviour {
 
 	public int next_window = 0; // next window after close
  
@@ -13,30 +13,12 @@ public class WindowGUI : MonoBehaviour {
 		return false;
 	}
 
-	public void Show( bool IsHideOtherwindow = true) 
-	{
-		if (current == this) 
-		{
-			if(fast_show_gui_coroutine != null)
-				StopCoroutine(fast_show_gui_coroutine);	
-
-			fast_show_gui_coroutine = null;
-
-			return;
-		}
-
-		if(fast_show_gui_coroutine != null)
-			StopCoroutine(fast_show_gui_coroutine);	
-
-		fast_show_gui_coroutine = StartCoroutine( ShowGUI(IsHideOtherwindow) );
-	}
-	
 	private Coroutine fast_show_gui_coroutine = null;
 
 	IEnumerator ShowGUI(bool IsHideOtherwindow = true)
 	{
 
-		SoundScript.PlaySound (SoundScript.Click) ;
+		SoundScript.PlaySound (SoundScript.Button) ;
 				
 		if(current != null )
 			{
@@ -81,70 +63,6 @@ public class WindowGUI : MonoBehaviour {
 		
 		yield return null;
 	}
-	public void Hide()
-	{
-		if(current != this)    
-			return;
-
-		next_window_g =0;
-
-		SoundScript.PlaySound (SoundScript.Click) ;
-
-		int temp_next_window = next_window; 
-
-		hide();
-
-		WindowGUI next_window_gui = null;
-
-		switch (temp_next_window )
-		{
-			
-		case 1:
-			next_window_gui = Menu.I.w_main; break;
-		case 2:
-			next_window_gui = Menu.I.w_map ; break;
-		case 3:
-			next_window_gui = Menu.I.w_shop; break;
-		case 4:
-			next_window_gui = Menu.I.w_pause; break;
-		case 6:
-			next_window_gui = Menu.I.w_settings; break;	
-		case 7:
-			next_window_gui = Menu.I.w_help; break;
-		case 9:
-			next_window_gui = Menu.I.w_facebook; break;
-		case 15:
-			next_window_gui = Menu.I.w_achivements; break;
-		case 16:
-			next_window_gui = Menu.I.w_elysium; break;
-		case 18:
-			next_window_gui = Menu.I.w_replay; break;
-		case 19:
-			next_window_gui = Menu.I.w_adv_rewarded; break;
-		case 20:
-			next_window_gui = Menu.I.w_pilot_info; break;
-		case 21:
-			next_window_gui = Menu.I.w_cars_info; break;
-		default:
-			next_window_gui = null; break;
-			
-		}
-		
-		if( next_window_gui != null 
-		  )
-			next_window_gui.Show();
-
-
-		if(!is_WebGL())
-		{
-			if(Menu.I.BackOff != null && Menu.I.BK_HK != null)
-			{
-				Menu.I.BK_HK.GetComponent<Image>().color = new Color(1, 1, 1, 0);
-				
-				Menu.I.BackOff.SetActive(false);
-			}
-		}
-	}
 	public bool _BackOff = false;
 	public void Update()
 	{
@@ -161,7 +79,6 @@ public class WindowGUI : MonoBehaviour {
 		current = null;
 	}
 	
-	public static WindowGUI current = null;
 	public static int next_window_g = 0;
 
 

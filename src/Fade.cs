@@ -1,0 +1,8 @@
+/*
+ * Direction of Main.FadeAudio: In raises the volume, Out lowers it to silence.
+ */
+public enum Fade
+{
+	In,
+	Out
+}

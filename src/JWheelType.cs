@@ -1,0 +1,9 @@
+/*
+ * Position of a wheel on the car.
+ */
+public enum JWheelType
+{
+	Front,
+	Back,
+	Middle
+}

@@ -1,0 +1,9 @@
+/*
+ * Progression event that Main.AnalyticsLevel reports.
+ */
+public enum LevelStatus
+{
+	Start,
+	Complete,
+	Fail
+}

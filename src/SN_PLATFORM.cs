@@ -1,0 +1,21 @@
+/*
+ * The platform the build is made for, BridgePHP.sn.
+ */
+public enum SN_PLATFORM
+{
+	GOOGLE_PLAY,
+	APP_STORE,
+	AMAZON,
+	WINDOWS,
+	TIZEN,
+	IFREE,
+	PREMIUM,
+	PREMIUM_NO_WWW,
+	UNDERGROUND,
+	WEBGL_VK,
+	WEBGL_KONG,
+	WEBGL_PORTALS,
+	PC_INTEL,
+	PC_GAMETOP,
+	PC_STEAM
+}

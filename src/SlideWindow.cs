@@ -1,0 +1,8 @@
+/*
+ * Direction of a window or map panel slide.
+ */
+public enum SlideWindow
+{
+	Show,
+	Hide
+}

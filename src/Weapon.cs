@@ -1,0 +1,9 @@
+/*
+ * The car's gun.
+ */
+public enum Weapon
+{
+	Cannon,
+	Fire,
+	Electro
+}

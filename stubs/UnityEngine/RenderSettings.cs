@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: RenderSettings, the scene's fog switch.
+namespace UnityEngine
+{
+    public static class RenderSettings
+    {
+        public static bool fog;
+    }
+}
