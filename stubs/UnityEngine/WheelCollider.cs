@@ -56,11 +56,11 @@ namespace UnityEngine
             {
                 if (other == null || other == this || !other.enabled || other.isTrigger || other is WheelCollider) continue;
                 if (!other.gameObject.activeInHierarchy) continue;
-                if (own != null && other.AttachedRigidbody() == own) continue;
                 float distance;
                 Vector3 normal;
                 if (!other.RaycastShape(ray, out distance, out normal)) continue;
                 if (distance > reach || distance >= best) continue;
+                if (own != null && other.AttachedRigidbody() == own) continue;
                 best = distance;
                 hit.collider = other;
                 hit.point = ray.GetPoint(distance);

@@ -1,0 +1,66 @@
+// Plays the engine's part around the game: a fresh engine, the scenes and assets registered, the
+// boot scene loaded, then frames on demand.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class GameHost
+{
+    static Dictionary<FieldInfo, object> first_statics;
+
+    // Starts the game as a phone does: the boot scene, then the frames of the logos (2 s) and the
+    // garage scene's first window.
+    public static void Start(string prefsFolder, string serverUrl = null)
+    {
+        EngineHost.Reset();
+        PluginsHost.Reset();
+        ResetGameStatics();
+        EngineHost.PrefsFolder = prefsFolder;
+        GameScenes.ServerUrl = serverUrl;
+        GameScenes.Register();
+        GameScenes.RegisterAssets();
+        SceneManager.LoadScene(GameScenes.BootScene);
+        EngineHost.RunSeconds(3f);
+    }
+
+    // The game's static fields hold one run's state (as a new process would start without it):
+    // they are put back to the values they had before the first run.
+    static void ResetGameStatics()
+    {
+        Assembly game = typeof(Menu).Assembly;
+        bool first = first_statics == null;
+        if (first) first_statics = new Dictionary<FieldInfo, object>();
+        foreach (Type type in game.GetTypes())
+        {
+            if (type.ContainsGenericParameters) continue;
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (field.IsLiteral) continue;
+                if (first)
+                {
+                    first_statics[field] = Copy(field.GetValue(null));
+                    continue;
+                }
+                object saved = first_statics[field];
+                if (!field.IsInitOnly) field.SetValue(null, Copy(saved));
+                else if (field.GetValue(null) is IList && saved is IList)
+                {
+                    IList list = (IList)field.GetValue(null);
+                    list.Clear();
+                    foreach (object item in (IList)saved) list.Add(item);
+                }
+            }
+        }
+    }
+
+    static object Copy(object value)
+    {
+        if (value is Array) return ((Array)value).Clone();
+        if (value != null && value.GetType().IsGenericType && (value is IList || value is IDictionary))
+            return Activator.CreateInstance(value.GetType(), value);
+        return value;
+    }
+}

@@ -1,0 +1,161 @@
+// Turns a player's typed commands into touches, keys and frames, and reads the screen back.
+// Every tap goes the way a finger does: a touch on the button's screen point, taken by
+// Menu.Update's raycast (or CarController.Controls for held race buttons).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class PlayerCommands
+{
+    // Seconds of frames after a command, for the game to react.
+    public static float ReactSeconds = 0.5f;
+    public static bool QuitAsked;
+
+    public static string Do(string line)
+    {
+        string[] parts = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0 || parts[0].StartsWith("#")) return string.Empty;
+        string arg = parts.Length > 1 ? parts[1] : null;
+        float seconds;
+        switch (parts[0])
+        {
+            case "tap":
+                if (arg == null) return "usage: tap NAME";
+                return Touch(arg, 0f);
+            case "hold":
+                if (arg == null || parts.Length < 3 || !float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    return "usage: hold NAME SECONDS";
+                return Touch(arg, seconds);
+            case "key":
+                KeyCode key;
+                if (arg == null || !Enum.TryParse(arg, true, out key)) return "unknown key: " + arg;
+                EngineHost.SetKey(key, true);
+                EngineHost.Step();
+                EngineHost.SetKey(key, false);
+                EngineHost.RunSeconds(ReactSeconds);
+                return "pressed " + key;
+            case "wait":
+                if (arg == null || !float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return "usage: wait SECONDS";
+                EngineHost.RunSeconds(seconds);
+                return "waited " + seconds.ToString(CultureInfo.InvariantCulture) + " s";
+            case "show":
+                return Show();
+            case "prefs":
+                if (arg == null) return "usage: prefs KEY";
+                return Prefs(arg);
+            case "quit":
+                QuitAsked = true;
+                EngineHost.Quit();
+                return "bye";
+            default:
+                return "unknown command: " + parts[0] + " (commands: tap, hold, key, wait, show, prefs, quit)";
+        }
+    }
+
+    // The active button of that name (or "parent/name"), pressed where it shows on the screen.
+    static string Touch(string name, float holdSeconds)
+    {
+        Collider button = FindButton(name);
+        if (button == null) return "no active button named " + name + " (hidden, locked or not in this window)";
+        Vector2 point;
+        if (!ScreenPoint(button.bounds.center, out point)) return name + " is off the screen";
+        RaycastHit hit;
+        Camera cam = Menu.I.cam_menu;
+        if (Physics.Raycast(cam.ScreenPointToRay(point), out hit, 40, (int)Menu.I.raycastLayers) && hit.collider != button)
+            return name + " is covered by " + hit.collider.name;
+        EngineHost.SetTouch(0, point, TouchPhase.Began);
+        EngineHost.Step();
+        if (holdSeconds > 0f) EngineHost.RunSeconds(holdSeconds);
+        EngineHost.SetTouch(0, point, TouchPhase.Ended);
+        EngineHost.Step();
+        if (holdSeconds <= 0f) EngineHost.RunSeconds(ReactSeconds);
+        return (holdSeconds > 0f ? "held " : "tapped ") + name;
+    }
+
+    static Collider FindButton(string name)
+    {
+        string parent = null;
+        int slash = name.LastIndexOf('/');
+        if (slash >= 0)
+        {
+            parent = name.Substring(0, slash);
+            name = name.Substring(slash + 1);
+        }
+        if (Menu.I == null) return null;
+        foreach (Collider c in Menu.I.GetComponentsInChildren<Collider>())
+        {
+            if (!c.enabled || c.gameObject.layer != GameScenes.MenuLayer || c.name != name) continue;
+            if (parent != null && (c.transform.parent == null || c.transform.parent.name != parent)) continue;
+            return c;
+        }
+        return null;
+    }
+
+    // The inverse of the orthographic cam_menu's ScreenPointToRay.
+    static bool ScreenPoint(Vector3 world, out Vector2 point)
+    {
+        Camera cam = Menu.I.cam_menu;
+        Vector3 local = Quaternion.Inverse(cam.transform.rotation) * (world - cam.transform.position);
+        float aspect = (float)Screen.width / Screen.height;
+        float vx = (local.x / (cam.orthographicSize * aspect) + 1f) / 2f;
+        float vy = (local.y / cam.orthographicSize + 1f) / 2f;
+        point = new Vector2(vx * Screen.width, vy * Screen.height);
+        return vx >= 0f && vx <= 1f && vy >= 0f && vy <= 1f;
+    }
+
+    public static string Show()
+    {
+        StringBuilder s = new StringBuilder();
+        WindowGUI current = WindowGUI.current, child = WindowGUI.current_child;
+        s.Append("window: ").Append(current != null ? current.name : "-");
+        s.Append("  child: ").Append(child != null ? child.name : "-").Append('\n');
+        List<string> texts = new List<string>();
+        List<string> buttons = new List<string>();
+        foreach (Component w in new Component[] { current, child, Menu.I != null ? Menu.I.user_panel.transform : null })
+        {
+            if (w == null || !w.gameObject.activeInHierarchy) continue;
+            foreach (TextMesh tm in w.GetComponentsInChildren<TextMesh>())
+            {
+                Vector2 point;
+                if (!string.IsNullOrEmpty(tm.text) && ScreenPoint(tm.transform.position, out point)) texts.Add((tm.transform.parent != w.transform ? tm.transform.parent.name + "/" : "") + tm.name + "=\"" + tm.text.Replace("\r", "").Replace("\n", " ") + "\"");
+            }
+            foreach (Collider c in w.GetComponentsInChildren<Collider>())
+            {
+                Vector2 point;
+                if (c.enabled && c.gameObject.layer == GameScenes.MenuLayer && ScreenPoint(c.bounds.center, out point)) buttons.Add((c.name == "lvl_1" ? c.transform.parent.name + "/lvl_1" : c.name) + Lamp(c.transform));
+            }
+        }
+        s.Append("texts: ").Append(string.Join("; ", texts)).Append('\n');
+        s.Append("buttons: ").Append(string.Join(" ", buttons)).Append('\n');
+        string level = Main.current_level != null ? Main.current_level.name + " (" + Main.current_level.scene_id + ")" : "-";
+        string car = Main.I != null && Main.current_car_id < Main.I.cars.Length ? Main.current_car_id + " " + Main.I.cars[Main.current_car_id].name : "-";
+        s.Append("coins: ").Append(Menu.I != null ? Menu.GetCoins().ToString() : "-");
+        s.Append("  fuel: ").Append(Fuel.I != null ? Fuel.GetGlobalFuel() + "/" + Fuel.fuel_max : "-");
+        s.Append("  level: ").Append(level).Append("  car: ").Append(car);
+        s.Append("  scene: ").Append(SceneManager.GetActiveScene().name);
+        return s.ToString();
+    }
+
+    // The state a toggle's lamp shows, by its material's name.
+    static string Lamp(Transform button)
+    {
+        foreach (Transform child in button)
+        {
+            Renderer lamp = child.GetComponent<Renderer>();
+            if (child.name == "lamp" && lamp != null && lamp.sharedMaterial != null) return "(" + lamp.sharedMaterial.name + ")";
+        }
+        return string.Empty;
+    }
+
+    // A saved value; secure keys (those with a "_hash") are read through Main's checked getter.
+    static string Prefs(string key)
+    {
+        if (!PlayerPrefs.HasKey(key)) return key + ": (not saved)";
+        if (PlayerPrefs.HasKey(key + "_hash")) return key + " = " + Main.GET_SecurePlayersPrefs(key, 0) + " (secure)";
+        string text = PlayerPrefs.GetString(key, null);
+        return key + " = " + (text ?? PlayerPrefs.GetInt(key).ToString());
+    }
+}
