@@ -3,13 +3,18 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public static class GameHost
 {
     static Dictionary<FieldInfo, object> first_statics;
+    // The phone's language (Application.systemLanguage): the game starts in it while no language is saved.
+    public static SystemLanguage DeviceLanguage = SystemLanguage.English;
 
     // Starts the game as a phone does: the boot scene, then the frames of the logos (2 s) and the
     // garage scene's first window.
@@ -19,11 +24,27 @@ public static class GameHost
         PluginsHost.Reset();
         ResetGameStatics();
         EngineHost.PrefsFolder = prefsFolder;
+        SetPhone(prefsFolder);
+        Application.systemLanguage = DeviceLanguage;
+        // Photos saved to the gallery and posted to Facebook and Twitter go beside the saved values.
+        ScreenshotManager.HostFolder = Path.Combine(prefsFolder, "Screenshots");
+        Prime31.Facebook.HostFolder = Path.Combine(prefsFolder, "FacebookPosts");
+        Prime31.TwitterAndroid.HostFolder = Path.Combine(prefsFolder, "TwitterPosts");
         GameScenes.ServerUrl = serverUrl;
         GameScenes.Register();
         GameScenes.RegisterAssets();
         SceneManager.LoadScene(GameScenes.BootScene);
         EngineHost.RunSeconds(3f);
+    }
+
+    // Each prefs folder is one phone: its own device id, and its own Google Play and Facebook players
+    // (so two prefs folders are two players on the server).
+    static void SetPhone(string prefsFolder)
+    {
+        string id = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(Path.GetFullPath(prefsFolder)))).ToLowerInvariant();
+        SystemInfo.deviceUniqueIdentifier = id;
+        Social.HostPlayerId = "g" + id.Substring(0, 12);
+        Prime31.Facebook.HostUserId = "f" + id.Substring(0, 12);
     }
 
     // The game's static fields hold one run's state (as a new process would start without it):

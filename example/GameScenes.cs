@@ -149,7 +149,18 @@ public static class GameScenes
 
         Screenshoter shot = Child(t, "screenshoter").AddComponent<Screenshoter>();
         shot.take_photo_butt = Btn(m.w_take_photo.transform, "take_photo_action");
-        Btn(m.w_take_photo.transform, "photo_back");
+        shot.take_photo_back = Btn(m.w_take_photo.transform, "photo_back");
+        shot.screenshot_preview_block = Child(m.w_take_photo.transform, "preview");
+        shot.screenshot_renderer = Ren(shot.screenshot_preview_block.transform, "photo");
+        Btns(shot.screenshot_preview_block.transform, "screenshot_to_disk", "screenshot_to_facebook", "screenshot_to_twitter");
+        // The complete window's photo: a small preview to tap (behind the buttons when it grows),
+        // then the big one with its share buttons.
+        shot.complete_screenshot_renderer = Btn(m.w_complete.transform, "complete_screenshot_preview").GetComponent<Renderer>();
+        shot.complete_screenshot_renderer.transform.localPosition += new Vector3(0f, 0f, 1f);
+        m.complete_screenshot_block = Child(m.w_complete.transform, "screenshot_block");
+        Btns(m.complete_screenshot_block.transform, "screenshot_to_disk", "screenshot_to_facebook", "screenshot_to_twitter", "complete_photo_back");
+        m.complete_screenshot_block.SetActive(false);
+        shot.renderCamera_prefab = EngineHost.BuildAsset<GameObject>(null, () => Child(null, "render_camera").AddComponent<Camera>().gameObject);
         SceneFiller.Fill(shot);
         SceneFiller.Fill(m);
     }
@@ -169,6 +180,7 @@ public static class GameScenes
         m.w_exit = Win(t, "exit", "EXIT_QUESTION");
         Btns(m.w_exit.transform, "exit_ok", "exit_cancel");
         m.w_reset_profile = Win(t, "reset_profile", "RESET_QUESTION");
+        m.w_reset_profile.gameObject.GetComponentsInChildren<TranslateTextMesh>(true)[0].is_wrap = true;
         Btns(m.w_reset_profile.transform, "reset_ok", "reset_cancel");
         m.w_notifications = Win(t, "notifications", "NOTIFICATIONS_QUESTION");
         Btns(m.w_notifications.transform, "notif_ok", "notif_cancel");
@@ -240,6 +252,14 @@ public static class GameScenes
         m.setting_lang_flag = Ren(lang.transform, "flag");
         m.restore_purchase_butt = Btn(s, "restore_purchase");
         m.sync_hint_label = Text(s, "sync_hint");
+
+        // The nickname field (a UI canvas the settings window shows); its end of edit is wired to
+        // InputNickname.IsEndEdit.
+        m.Canvas_InputField = Child(t, "Canvas_InputField");
+        InputNickname nickname = Child(m.Canvas_InputField.transform, "nickname").AddComponent<InputNickname>();
+        nickname.input = nickname.gameObject.AddComponent<UnityEngine.UI.InputField>();
+        nickname.input.onEndEdit.AddListener(text => nickname.IsEndEdit());
+        m.Canvas_InputField.SetActive(false);
     }
 
     static void BuildMap(Menu m, Transform t)
@@ -308,6 +328,21 @@ public static class GameScenes
         m.replay_error_label_1 = Text(content, "replay_error_1");
         m.replay_error_label_2 = Text(content, "replay_error_2");
         m.lvl_panel_replay_bg = Ren(content, "replay_bg").transform;
+        m.lvl_panel_replay_bg.localScale = new Vector3(4f, 4f, 1f);
+        // The ghost list: tabs for everyone's and friends' replays, and a line a replay (tap
+        // "replay_line_gui N" for the Nth line).
+        m.replay_panel = Child(content, "replay_panel");
+        Transform rp = m.replay_panel.transform;
+        Btn(rp, "replay_tab_all").transform.localPosition = new Vector3(0f, -0.2f, 0f);
+        m.replay_tab_friends = Btn(rp, "replay_tab_friends");
+        m.replay_tab_friends.transform.localPosition = new Vector3(1f, -0.2f, 0f);
+        m.replay_tab_all_bg = Child(rp, "tab_all_bg");
+        m.replay_tab_friends_bg = Child(rp, "tab_friends_bg");
+        m.replay_facebook_login = Btn(rp, "replay_facebook_login");
+        m.replay_facebook_login.transform.localPosition = new Vector3(3f, -0.2f, 0f);
+        m.replay_text_invite_friends = Text(rp, "invite_friends", "Invite friends").gameObject;
+        m.replay_lines_container = Child(rp, "replay_lines");
+        m.replay_line_gui = EngineHost.BuildAsset<GameObject>(null, ReplayLine);
         m.lvl_panel_halloween_rating_bg = Ren(content, "halloween_rating_bg").transform;
 
         // The go block sits at the bottom edge of the screen: its buttons are half a unit above.
@@ -316,6 +351,26 @@ public static class GameScenes
         m.map_go = PanelBtn(go_block, "map_go", 0);
         m.map_go_with_ghost = PanelBtn(go_block, "map_go_with_ghost", 1);
         m.panel_hide = PanelBtn(go_block, "panel_hide", 2);
+    }
+
+    // A line of the ghost list: position and name, time and points, and the selection mark.
+    static GameObject ReplayLine()
+    {
+        GameObject line = new GameObject("replay_line_gui");
+        line.layer = MenuLayer;
+        line.AddComponent<MeshRenderer>();
+        line.AddComponent<BoxCollider>();
+        line.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        line.transform.position = new Vector3(2f, 0f, 0f);
+        ReplayGUI gui = line.AddComponent<ReplayGUI>();
+        gui.r_pos_name = Text(line.transform, "name");
+        gui.r_time = Text(line.transform, "time");
+        gui.r_points = Text(line.transform, "points");
+        gui.r_selected = Child(line.transform, "selected");
+        gui.r_selected.AddComponent<MeshRenderer>();
+        Text(gui.r_selected.transform, "mark", "selected");
+        gui.r_selected.SetActive(false);
+        return line;
     }
 
     static GameObject PanelBtn(Transform block, string name, int place)
@@ -458,13 +513,15 @@ public static class GameScenes
         }
         m.w_help = Win(t, "help");
         Transform h = m.w_help.transform;
-        Btn(h, "help_close");
+        m.help_close = Btn(h, "help_close");
         m.help_next = Btn(h, "help_page_next");
         m.help_prev = Btn(h, "help_page_prev");
-        HelpPage[] pages = (HelpPage[])Enum.GetValues(typeof(HelpPage));
+        m.help_timer = Text(h, "timer");
+        // One page a HelpPage value (nitro, tilt and fuel have a second name), at the index of its value.
+        string[] pages = { "accelerate", "fire", "nitro", "tilt", "fuel", "tramplin", "zombie_boss", "plasma_crystal" };
         m.help_items = new HelpItem[pages.Length];
         for (int i = 0; i < pages.Length; i++)
-            m.help_items[i] = new HelpItem { type = pages[i], go = Text(h, "page_" + pages[i], "Help: " + pages[i]).gameObject };
+            m.help_items[i] = new HelpItem { type = (HelpPage)i, go = Text(h, "page_" + pages[i], "Help: " + pages[i]).gameObject };
 
         m.w_gameplay = Win(t, "gameplay_gui");
         Transform gp = m.w_gameplay.transform;
@@ -500,7 +557,7 @@ public static class GameScenes
         m.complete_stars = new Renderer[3];
         for (int i = 0; i < 3; i++) m.complete_stars[i] = Ren(m.complete_main_block.transform, "star_" + i);
         m.w_pause = Win(t, "pause");
-        Btns(m.w_pause.transform, "pause_cancel", "pause_to_garage");
+        Btns(m.w_pause.transform, "pause_cancel", "pause_to_garage", "restart_without_fuel", "help");
         m.pause_cross_sound = Child(m.w_pause.transform, "cross_sound");
         m.pause_cross_music = Child(m.w_pause.transform, "cross_music");
         m.w_revive = Win(t, "revive");
@@ -514,15 +571,44 @@ public static class GameScenes
         Btn(m.w_intro_2.transform, "intro_2_go");
 
         m.w_rating = Win(t, "rating");
-        Btn(m.w_rating.transform, "rating_back");
-        SceneFiller.Fill(m.w_rating.gameObject.AddComponent<RatingController>());
+        Transform r = m.w_rating.transform;
+        Btn(r, "rating_back");
+        // Tabs 0..4 (tap "tab_N/rating_tab"), the world and country filters and the table's columns.
+        RatingController rating = m.w_rating.gameObject.AddComponent<RatingController>();
+        rating.tab_items = new TabItem[5];
+        for (int i = 0; i < rating.tab_items.Length; i++)
+        {
+            rating.tab_items[i] = Child(r, "tab_" + i).AddComponent<TabItem>();
+            rating.tab_items[i].id = i;
+            Btn(rating.tab_items[i].transform, "rating_tab");
+            Ren(rating.tab_items[i].transform, "bg");
+        }
+        rating.tab_active = Color.white;
+        rating.tab_inactive = Color.grey;
+        rating.segment_renderers = new Renderer[] { Btn(r, "rating_filter_world").GetComponent<Renderer>(), Btn(r, "rating_filter_local").GetComponent<Renderer>() };
+        rating.local_segment_textmesh = Text(rating.segment_renderers[1].transform, "country");
+        rating.r_pos = Text(r, "r_pos");
+        rating.r_name = Text(r, "r_name");
+        rating.r_points = Text(r, "r_points");
+        rating.error_label = Text(r, "error");
+        rating.flag_container = Child(r, "flags").transform;
+        rating.flag_prefab = EngineHost.BuildAsset<GameObject>(null, () => Ren(null, "flag").gameObject);
+        SceneFiller.Fill(rating);
         m.w_rate_me = Win(t, "rate_me");
         Btns(m.w_rate_me.transform, "rate_me_now", "rate_me_later", "rate_me_never");
         m.w_restore_purchases = Win(t, "restore_purchases");
         Btn(m.w_restore_purchases.transform, "restore_purchases_cancel");
         m.w_restore_purchases_label = Text(m.w_restore_purchases.transform, "label");
         m.w_saves = Win(t, "saves");
-        Btns(m.w_saves.transform, "save_local", "save_server");
+        m.local_button = Btn(m.w_saves.transform, "save_local").GetComponent<Renderer>();
+        m.server_button = Btn(m.w_saves.transform, "save_server").GetComponent<Renderer>();
+        m.local_zombies_kill = Text(m.local_button.transform, "zombies");
+        m.local_coins = Text(m.local_button.transform, "coins");
+        m.local_grand_total = Text(m.local_button.transform, "grand_total");
+        m.server_zombies_kill = Text(m.server_button.transform, "zombies");
+        m.server_coins = Text(m.server_button.transform, "coins");
+        m.server_grand_total = Text(m.server_button.transform, "grand_total");
+        m.server_save_time = Text(m.server_button.transform, "time");
         m.w_saves_confirm = Win(t, "saves_confirm");
         Btns(m.w_saves_confirm.transform, "saves_confirm_ok", "saves_confirm_cancel");
         m.save_confirm_label = Text(m.w_saves_confirm.transform, "label");
@@ -624,6 +710,9 @@ public static class GameScenes
         translate.languages = new Translate.Lang[languages.Length];
         for (int i = 0; i < languages.Length; i++)
             translate.languages[i] = new Translate.Lang { system_name = languages[i][0], native_name = languages[i][1] };
+        // English (entry 0) holds the voice clips, one second each, that the other languages fall back to.
+        foreach (System.Reflection.FieldInfo field in typeof(Translate.Lang).GetFields())
+            if (field.FieldType == typeof(AudioClip)) field.SetValue(translate.languages[0], new AudioClip(field.Name, 1f));
         SceneFiller.Fill(translate);
 
         BridgePHP bridge = Child(t, "BridgePHP").AddComponent<BridgePHP>();

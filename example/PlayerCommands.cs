@@ -23,8 +23,9 @@ public static class PlayerCommands
         switch (parts[0])
         {
             case "tap":
-                if (arg == null) return "usage: tap NAME";
-                return Touch(arg, 0f);
+                int nth;
+                if (arg == null) return "usage: tap NAME [N]";
+                return Touch(arg, 0f, parts.Length > 2 && int.TryParse(parts[2], out nth) ? nth : 1);
             case "hold":
                 if (arg == null || parts.Length < 3 || !float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
                     return "usage: hold NAME SECONDS";
@@ -46,19 +47,24 @@ public static class PlayerCommands
             case "prefs":
                 if (arg == null) return "usage: prefs KEY";
                 return Prefs(arg);
+            case "type":
+                if (arg == null) return "usage: type TEXT";
+                return Type(line.Trim().Substring(parts[0].Length).Trim());
+            case "notifications":
+                return Notifications();
             case "quit":
                 QuitAsked = true;
                 EngineHost.Quit();
                 return "bye";
             default:
-                return "unknown command: " + parts[0] + " (commands: tap, hold, key, wait, show, prefs, quit)";
+                return "unknown command: " + parts[0] + " (commands: tap, hold, key, wait, show, prefs, type, notifications, quit)";
         }
     }
 
     // The active button of that name (or "parent/name"), pressed where it shows on the screen.
-    static string Touch(string name, float holdSeconds)
+    static string Touch(string name, float holdSeconds, int nth = 1)
     {
-        Collider button = FindButton(name);
+        Collider button = FindButton(name, nth);
         if (button == null) return "no active button named " + name + " (hidden, locked or not in this window)";
         Vector2 point;
         if (!ScreenPoint(button.bounds.center, out point)) return name + " is off the screen";
@@ -75,7 +81,22 @@ public static class PlayerCommands
         return (holdSeconds > 0f ? "held " : "tapped ") + name;
     }
 
-    static Collider FindButton(string name)
+    // Types into the input field on the screen and ends the edit, as a phone keyboard's done key does.
+    static string Type(string text)
+    {
+        foreach (UnityEngine.UI.InputField field in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.InputField>())
+        {
+            if (!field.interactable) return field.name + " cannot be edited now";
+            field.text = text;
+            field.onEndEdit.Invoke(text);
+            EngineHost.RunSeconds(ReactSeconds);
+            return "typed " + text + " into " + field.name;
+        }
+        return "no input field on the screen";
+    }
+
+    // The nth (from 1) active button of that name, as lines of a list share one name.
+    static Collider FindButton(string name, int nth = 1)
     {
         string parent = null;
         int slash = name.LastIndexOf('/');
@@ -89,6 +110,7 @@ public static class PlayerCommands
         {
             if (!c.enabled || c.gameObject.layer != GameScenes.MenuLayer || c.name != name) continue;
             if (parent != null && (c.transform.parent == null || c.transform.parent.name != parent)) continue;
+            if (--nth > 0) continue;
             return c;
         }
         return null;
@@ -128,6 +150,11 @@ public static class PlayerCommands
                 if (c.enabled && c.gameObject.layer == GameScenes.MenuLayer && ScreenPoint(c.bounds.center, out point)) buttons.Add((c.name == "lvl_1" ? c.transform.parent.name + "/lvl_1" : c.name) + Lamp(c.transform));
             }
         }
+        if (Menu.I != null && Menu.I.Canvas_InputField.activeInHierarchy)
+            foreach (UnityEngine.UI.InputField field in Menu.I.Canvas_InputField.GetComponentsInChildren<UnityEngine.UI.InputField>()) texts.Add(field.name + "=[" + field.text + "]");
+        if (Menu.I != null)
+            foreach (objDestructorHints hint in Menu.I.hints_instance)
+                if (hint != null && hint.gameObject.activeSelf && !string.IsNullOrEmpty(hint.tm.text)) texts.Add("hint=\"" + hint.tm.text + "\"");
         s.Append("texts: ").Append(string.Join("; ", texts)).Append('\n');
         s.Append("buttons: ").Append(string.Join(" ", buttons)).Append('\n');
         string level = Main.current_level != null ? Main.current_level.name + " (" + Main.current_level.scene_id + ")" : "-";
@@ -136,6 +163,9 @@ public static class PlayerCommands
         s.Append("  fuel: ").Append(Fuel.I != null ? Fuel.GetGlobalFuel() + "/" + Fuel.fuel_max : "-");
         s.Append("  level: ").Append(level).Append("  car: ").Append(car);
         s.Append("  scene: ").Append(SceneManager.GetActiveScene().name);
+        // The survival and random levels: how many road parts EndlessLevel has laid.
+        foreach (EndlessLevel road in UnityEngine.Object.FindObjectsOfType<EndlessLevel>())
+            s.Append("\nroad parts: ").Append(road.current_parts).Append("  car at z ").Append(CarController.I != null ? Mathf.RoundToInt(CarController.I.mytrans.position.z) : 0);
         return s.ToString();
     }
 
@@ -148,6 +178,21 @@ public static class PlayerCommands
             if (child.name == "lamp" && lamp != null && lamp.sharedMaterial != null) return "(" + lamp.sharedMaterial.name + ")";
         }
         return string.Empty;
+    }
+
+    // The reminders scheduled on the phone (the notifications plug-in's list), each with the game's key.
+    static string Notifications()
+    {
+        List<string> lines = new List<string>();
+        foreach (Area730.Notifications.Notification n in Area730.Notifications.AndroidNotifications.HostScheduled)
+        {
+            string key = "?";
+            foreach (KeyValuePair<string, MyNotifications.MyNotif> pair in MyNotifications.active_notifications)
+                if (pair.Value.android_id == n.ID) key = pair.Key;
+            TimeSpan due = n.DueTime - DateTime.Now;
+            lines.Add(key + ": " + n + " (in " + (int)due.TotalDays + "d " + due.Hours + "h " + due.Minutes + "m)");
+        }
+        return lines.Count == 0 ? "no reminders scheduled" : string.Join("\n", lines);
     }
 
     // A saved value; secure keys (those with a "_hash") are read through Main's checked getter.

@@ -1,6 +1,6 @@
 // The start of the game on this machine: `dotnet run --project example -- --prefs DIR [--server URL]
-// [--script FILE] [--verbose]`. Commands come from the script file or standard input, one a line;
-// the game's own log goes to game.log in the prefs folder unless --verbose.
+// [--script FILE] [--verbose] [--language PHONE_LANGUAGE]`. Commands come from the script file or
+// standard input, one a line; the game's own log goes to game.log in the prefs folder unless --verbose.
 using System;
 using System.IO;
 
@@ -18,6 +18,7 @@ public static class Program
             else if (args[i] == "--server" && i + 1 < args.Length) server = args[++i];
             else if (args[i] == "--script" && i + 1 < args.Length) script = args[++i];
             else if (args[i] == "--verbose") verbose = true;
+            else if (args[i] == "--language" && i + 1 < args.Length) GameHost.DeviceLanguage = Enum.Parse<UnityEngine.SystemLanguage>(args[++i], true);
             else
             {
                 Console.Error.WriteLine("unknown argument: " + args[i]);

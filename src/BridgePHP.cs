@@ -1,7 +1,7 @@
 /*
  * The game's bridge to its online server. StartUser queues a request (a WWW_MODE with its
  * parameters) and the queue runs one request at a time as a coroutine: a form POST to server_url
- * plus the mode's name in lower case, carrying the player's sid and sign-in id. While it runs,
+ * plus the mode's name in lower case, carrying the player's sid and sign-in ids. While it runs,
  * is_loading is true and Menu spins www_global_loading. The JSON answer is read into BridgeData
  * and each mode hands its part on: LOGIN and REFRESH_PROFILE the player and the server's cloud
  * save, SAVE_RESULTS the survival table, LOAD_RATING, LOAD_HALLOWEEN_RATING and LOAD_REPLAYS
@@ -87,6 +87,7 @@ public class BridgePHP : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("sid", sid);
         form.AddField("social_id", Social.localUser.authenticated ? Social.localUser.id : string.Empty);
+        form.AddField("facebook_id", PlayerPrefs.GetString("facebook_id", string.Empty));
         switch (query.mode)
         {
             case WWW_MODE.LOGIN:

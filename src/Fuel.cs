@@ -189,7 +189,7 @@ public class Fuel : MonoBehaviour {
 
 		// Example: 700 seconds since fuel_time give fuel_add 1 and a leftover of 100. Because
 		// fuel_timer is now 700, StartTimer restarts at 100, and then one unit is added. Under 600
-		// seconds the leftover is 0 and the running timer just continues from the elapsed time.
+		// seconds the running timer just continues from the elapsed time.
 		if (global_fuel < fuel_max)
 		{
 			Main.DebugLog("fuel_time: " + Main.GET_NormalPlayersPrefsString( "fuel_time", DateTime.Now.ToString()));
@@ -200,7 +200,7 @@ public class Fuel : MonoBehaviour {
 			var fuel_add = total_seconds / fuel_timeout;
 			Main.DebugLog("total_seconds: " + total_seconds + ", fuel_add: " + fuel_add);
 			
-			var new_timer_value = total_seconds - fuel_timeout;
+			var new_timer_value = total_seconds - fuel_timeout * fuel_add;
 			if (new_timer_value < 0)
 			{
 				new_timer_value = 0;

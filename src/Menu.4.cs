@@ -347,7 +347,7 @@ public partial class Menu : MonoBehaviour {
             no_money_window_buttons_for_preview.SetActive(false);
         }
         text_1 = text_1.Replace("[x]", need_value.ToString());
-        Main.SetText(no_money_1_tm, "Do you want more gold coins? Click to watch the video for free.", 7);
+        Main.SetText(no_money_1_tm, text_1, 7);
     }
     
     private void BuyItem(bool is_free) {
@@ -368,12 +368,12 @@ public partial class Menu : MonoBehaviour {
                             Car.SetLastCarBoughtID();
                             upgrade_rewarded_car_id = Main.current_car_id;
                         }
+                        item.Buy(upgrade_level + 1);
                         if (!is_free) DecreaseCoins(item.PriceFinal(upgrade_level)
                                                                                 , item.analytics_item_type
                                                                                 , analytics_label);
                         SoundScript.PlaySound(SoundScript.Buy);
                         upgrade_level++;
-                        item.Buy(upgrade_level);
                         if (item.is_need_respawn_car) {
                             if (upgrade_level == 1 || item_name_for_buy == "wh")
                                 CameraGarage.SetView(item.view_cam);

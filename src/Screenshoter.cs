@@ -211,7 +211,7 @@ public class Screenshoter : MonoBehaviour
 			switch (share_type)
 			{
 				case ShareType.to_disk:
-					ScreenshotManager.SaveImageMy(texture, "Zombie Derby 2", "ZD2");
+					ScreenshotSaved(ShareType.to_disk, ScreenshotManager.SaveImageMy(texture, "Zombie Derby 2", "ZD2"));
 					break;
 				case ShareType.to_vk:
 					break;

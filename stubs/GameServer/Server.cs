@@ -130,6 +130,7 @@ namespace GameServer
             if (sid == "") return Error("no sid");
 
             PlayerRecord player = FindOrSignUp(sid, Field(form, "social_id"));
+            if (Field(form, "facebook_id") != "") player.facebook_id = Field(form, "facebook_id");
             Dictionary<string, object> answer = new Dictionary<string, object>();
             switch (mode)
             {
@@ -369,7 +370,7 @@ namespace GameServer
         }
 
         // A level's replays, fastest first: everyone's, or the asking player's and those of the players
-        // whose sign-in id is in the comma-separated friend ids. Paths are sent by load_replay_path.
+        // whose sign-in or Facebook id is in the comma-separated friend ids. Paths are sent by load_replay_path.
         public List<Dictionary<string, object>> Replays(int level, string friends, PlayerRecord asking)
         {
             HashSet<string> friend_ids = friends == null ? null
@@ -377,7 +378,8 @@ namespace GameServer
             var rows = store.results
                 .Where(r => r.level == level && r.replay != "")
                 .Select(r => new { r, p = store.players.First(p => p.id == r.player_id) })
-                .Where(x => friend_ids == null || x.p == asking || (x.p.social_id != "" && friend_ids.Contains(x.p.social_id)))
+                .Where(x => friend_ids == null || x.p == asking || (x.p.social_id != "" && friend_ids.Contains(x.p.social_id))
+                    || (x.p.facebook_id != "" && friend_ids.Contains(x.p.facebook_id)))
                 .OrderBy(x => x.r.replay_time).ThenBy(x => x.r.id)
                 .ToList();
             List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();

@@ -13,6 +13,8 @@ namespace GameServer
         public int country_id;
         // The player's sign-in id (Google Play), matched against the friend ids of a replay list.
         public string social_id = "";
+        // The player's Facebook id, also matched against the friend ids.
+        public string facebook_id = "";
         public string save = "";
         public string save_time = "";
     }

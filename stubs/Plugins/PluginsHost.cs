@@ -31,6 +31,9 @@ public static class PluginsHost
         UnityEngine.Purchasing.UnityPurchasing.HostCatalog.Clear();
         UnityEngine.Purchasing.UnityPurchasing.HostLog.Clear();
 
+        Prime31.LoginDialog.Clear();
+        Prime31.FacebookManager.Clear();
+        Prime31.TwitterManager.Clear();
         Prime31.FacebookCombo.logout();
         Prime31.Facebook.HostUserId = "local";
         Prime31.Facebook.HostUserName = "Local Player";

@@ -20,19 +20,16 @@ namespace UnityEngine
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public RenderTexture targetTexture;
 
-        // The first enabled camera tagged MainCamera, else the first enabled camera.
+        // The first enabled camera tagged MainCamera, or null when there is none.
         public static Camera main
         {
             get
             {
-                Camera first = null;
                 foreach (Camera camera in Object.FindObjectsOfType<Camera>())
                 {
-                    if (camera == null || !camera.enabled) continue;
-                    if (camera.gameObject.tag == "MainCamera") return camera;
-                    if (first == null) first = camera;
+                    if (camera != null && camera.enabled && camera.gameObject.tag == "MainCamera") return camera;
                 }
-                return first;
+                return null;
             }
         }
 

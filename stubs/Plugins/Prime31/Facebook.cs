@@ -1,6 +1,7 @@
 // Stand-in for the Prime31 Facebook plugin (FacebookCombo, Facebook, FacebookManager): login signs in a
-// local player at once and raises sessionOpenedEvent; posting an image writes it into HostFolder and
-// answers with the post's ids; friends come from HostFriends, empty by default.
+// local player when its dialog answers (LoginDialog) and raises sessionOpenedEvent; posting an image
+// writes it into HostFolder and answers with the post's ids; friends come from HostFriends, empty by
+// default.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,13 +45,16 @@ namespace Prime31
 
         private static void Login(string[] granted)
         {
-            is_session_valid = true;
-            foreach (string permission in granted)
+            LoginDialog.Open(() =>
             {
-                if (!permissions.Contains(permission))
-                    permissions.Add(permission);
-            }
-            FacebookManager.OnSessionOpened();
+                is_session_valid = true;
+                foreach (string permission in granted)
+                {
+                    if (!permissions.Contains(permission))
+                        permissions.Add(permission);
+                }
+                FacebookManager.OnSessionOpened();
+            });
         }
     }
 
@@ -63,6 +67,13 @@ namespace Prime31
         {
             if (sessionOpenedEvent != null)
                 sessionOpenedEvent();
+        }
+
+        // A fresh start has no listeners (the scripts of an earlier run are gone).
+        internal static void Clear()
+        {
+            sessionOpenedEvent = null;
+            loginFailedEvent = null;
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Prime31 Twitter plugin (TwitterCombo, TwitterAndroid, TwitterManager): the login
-// dialog signs in a local player at once and raises loginSucceededEvent; a status update with an image
-// writes the image into HostFolder and raises requestDidFinishEvent with the new status.
+// dialog signs in a local player when it answers (LoginDialog) and raises loginSucceededEvent; a status
+// update with an image writes the image into HostFolder and raises requestDidFinishEvent with the new
+// status.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,8 +22,11 @@ namespace Prime31
 
         public static void showLoginDialog()
         {
-            is_logged_in = true;
-            TwitterManager.OnLoginSucceeded(HostUserName);
+            LoginDialog.Open(() =>
+            {
+                is_logged_in = true;
+                TwitterManager.OnLoginSucceeded(HostUserName);
+            });
         }
 
         public static void logout()
@@ -76,6 +80,16 @@ namespace Prime31
         public static event Action<string> loginFailedEvent;
         public static event Action<object> requestDidFinishEvent;
         public static event Action<string> requestDidFailEvent;
+
+        // A fresh start has no listeners (the scripts of an earlier run are gone).
+        internal static void Clear()
+        {
+            twitterInitializedEvent = null;
+            loginSucceededEvent = null;
+            loginFailedEvent = null;
+            requestDidFinishEvent = null;
+            requestDidFailEvent = null;
+        }
 
         internal static void OnInitialized()
         {

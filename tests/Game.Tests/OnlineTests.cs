@@ -1,0 +1,205 @@
+// The online jobs (20 login, nickname, results and cloud save; 21 rating window; 22 ghost replays)
+// against the server stand-in started in-process on a free loopback port, and the rules they rest on.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class OnlineTests : GameTest, IDisposable
+{
+    readonly string store_path = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
+    readonly Server server;
+    readonly string url;
+    bool stopped;
+
+    public OnlineTests()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server = new Server(port, store_path);
+        server.Start();
+        url = "http://127.0.0.1:" + port + "/";
+    }
+
+    public new void Dispose()
+    {
+        if (!stopped) server.Stop();
+        File.Delete(store_path);
+        base.Dispose();
+    }
+
+    // A level 1 race (level 0 done) from the map to the complete window.
+    void RaceLevel1()
+    {
+        Main.SET_SecurePlayersPrefs("l0", 100);
+        Do("tap main_play");
+        Do("tap level_1/lvl_1");
+        Do("tap map_go");
+        Do("tap butt_go");
+        Do("wait 3");
+        Do("tap intro_2_go");
+        for (int i = 0; i < 8 && !Show().Contains("window: complete"); i++) Do("hold butt_accel 15");
+        Assert.Contains("window: complete", Show());
+    }
+
+    // Frames run faster than the network here: they go on until the bridge's requests are answered.
+    static void Settle()
+    {
+        DateTime end = DateTime.Now.AddSeconds(10);
+        while (BridgePHP.is_loading && DateTime.Now < end)
+        {
+            EngineHost.Step();
+            Thread.Sleep(5);
+        }
+    }
+
+    new string Do(string line)
+    {
+        string answer = base.Do(line);
+        Settle();
+        return answer;
+    }
+
+    void StartOnline()
+    {
+        Start(url);
+        Settle();
+    }
+
+    string Store()
+    {
+        return File.ReadAllText(store_path);
+    }
+
+    [Fact]
+    public void LoginNicknameRaceResultsAndCloudSaveChosenFromServer()
+    {
+        StartOnline();
+        Assert.Contains("\"name\": \"Player 1\"", Store());
+        Do("tap notif_ok");
+        Do("tap main_settings");
+        Assert.Contains("nickname=[Player 1]", Show());
+        Do("type Alice");
+        Do("tap settings_close");
+        Assert.Contains("\"name\": \"Alice\"", Store());
+
+        RaceLevel1();
+        Assert.Contains("\"level\": 1", Store());
+        Assert.Contains("\\u0022l1att\\u0022:1", Store());
+        int coins = Menu.GetCoins();
+
+        // The game is installed again on the same phone: the server's save is offered.
+        EngineHost.Quit();
+        File.Delete(Path.Combine(Prefs, "PlayerPrefs.txt"));
+        StartOnline();
+        Do("tap notif_ok");
+        Assert.Contains("window: saves", Show());
+        Assert.Contains("save_server/coins=\"" + coins + "\"", Show());
+        Do("tap save_server");
+        Do("tap saves_confirm_ok");
+        Assert.Contains("window: main_menu", Show());
+        Assert.Equal(coins, Menu.GetCoins());
+    }
+
+    // A second phone (its own prefs folder) with the same server.
+    void StartSecondPhone()
+    {
+        string prefs = Prefs + "_b";
+        Directory.CreateDirectory(prefs);
+        EngineHost.Quit();
+        GameHost.Start(prefs, url);
+        Settle();
+        Do("tap notif_ok");
+    }
+
+    [Fact]
+    public void RatingWindowShowsTabsWorldAndCountryWithOwnRow()
+    {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        StartOnline();
+        Do("tap notif_ok");
+        RaceLevel1();
+        int kills = Achievement.GetCount((int)AchivType.ZOMBIES_KILL), total = Level.GrandTotalPoints(false);
+        StartSecondPhone();
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+
+        Do("tap main_rating");
+        string screen = Show();
+        Assert.Contains("rating_filter_local/country=\"DE\"", screen);
+        Assert.Contains("r_pos=\"1 <color=#F75C32>2</color> \"", screen);
+        Assert.Contains("r_name=\"Player 1 <color=#F75C32>Player 2</color> \"", screen);
+        Assert.Contains("r_points=\"" + total + " <color=#F75C32>0</color> \"", screen);
+        Do("tap tab_1/rating_tab");
+        Assert.Contains("r_points=\"" + kills + " ", Show());
+        Do("tap rating_filter_local");
+        Assert.Contains("r_name=\"Player 1 <color=#F75C32>Player 2</color> \"", Show());
+    }
+
+    [Fact]
+    public void GhostReplayUploadedListedGlobalAndFriendsAndRaced()
+    {
+        // Phone A holds a finished level 1 whose replay is not yet sent; it goes with the next race.
+        StartOnline();
+        Do("tap notif_ok");
+        Do("tap main_settings");
+        Do("tap facebook_toggle");
+        Do("tap settings_close");
+        string facebook_a = Prime31.Facebook.HostUserId;
+        Main.SET_SecurePlayersPrefs("l1", 150);
+        Menu.I.levels[1].SetRaceTime(6500);
+        Menu.I.levels[1].SetReplayPointsTEMP(150);
+        Menu.I.levels[1].SetReplayPathTEMP("0.9i0i0i0.9i20i0i0.9i40i0i0.9i60i0i0.9i80i0");
+        RaceLevel1();
+        Assert.False(Menu.I.levels[1].HasReplayPathTEMP());
+        Assert.Contains("\"replay\": \"0.9i0i0i0.9i20i0", Store());
+
+        StartSecondPhone();
+        Main.SET_SecurePlayersPrefs("l0", 100);
+        Main.SET_SecurePlayersPrefs("l1", 50);
+        Do("tap main_play");
+        Do("tap level_1/lvl_1");
+        Assert.Contains("replay_line_gui/name=\"1.  Player 1\"", Show());
+        Do("tap replay_tab_friends");
+        Assert.DoesNotContain("replay_line_gui/name", Show());
+        Prime31.Facebook.HostFriends.Add(new Prime31.FacebookFriend { id = facebook_a, name = "A" });
+        Do("tap replay_facebook_login");
+        Do("wait 2");
+        Assert.Contains("replay_line_gui/name=\"1.  Player 1\"", Show());
+
+        Do("tap replay_line_gui 1");
+        Assert.Equal("0.9i0i0i0.9i20i0i0.9i40i0i0.9i60i0i0.9i80i0", ReplayController.current_replay.path);
+        Do("tap map_go_with_ghost");
+        Do("tap butt_go");
+        Do("wait 3");
+        Do("tap intro_2_go");
+        SplineController ghost = SplineController.I;
+        Assert.NotNull(ghost);
+        Do("hold butt_accel 2");
+        Assert.InRange(ghost.transform.position.z, 1f, 80f);
+    }
+
+    [Fact]
+    public void ServerStoppedShowsErrorHintsAndTheGameGoesOn()
+    {
+        server.Stop();
+        stopped = true;
+        StartOnline();
+        Assert.Contains("hint=\"NO INTERNET CONNECTION\"", Show());
+        Do("tap notif_ok");
+        Do("tap main_rating");
+        Assert.Contains("error=\"No internet connection\"", Show());
+        Do("tap rating_back");
+        RaceLevel1();
+        Do("tap complete_to_garage");
+        Do("wait 3");
+        Assert.Contains("scene: garage", Show());
+    }
+}
