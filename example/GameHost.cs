@@ -3,11 +3,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 
 public static class GameHost
@@ -30,11 +32,30 @@ public static class GameHost
         ScreenshotManager.HostFolder = Path.Combine(prefsFolder, "Screenshots");
         Prime31.Facebook.HostFolder = Path.Combine(prefsFolder, "FacebookPosts");
         Prime31.TwitterAndroid.HostFolder = Path.Combine(prefsFolder, "TwitterPosts");
+        SetStoreAndAds();
         GameScenes.ServerUrl = serverUrl;
         GameScenes.Register();
         GameScenes.RegisterAssets();
         SceneManager.LoadScene(GameScenes.BootScene);
         EngineHost.RunSeconds(3f);
+    }
+
+    // The store's listing of the game's packs (title and price in dollars), and the ad SDK's campaign
+    // that offers the unlock video for car 1.
+    static void SetStoreAndAds()
+    {
+        string[] titles =
+        {
+            "1000 Coins", "No Ads", "Coins Doubler", "Unlimited Fuel", "5000 Coins", "Starter Pack", "Special Pack", "Halloween Pack",
+            "Fuel Tank", "2000 Coins", "3000 Coins", "7500 Coins", "10000 Coins"
+        };
+        decimal[] prices = { 0.99m, 1.99m, 2.99m, 4.99m, 3.99m, 4.99m, 9.99m, 1.99m, 0.99m, 1.99m, 2.99m, 5.99m, 7.99m };
+        for (int i = 0; i < titles.Length; i++)
+            UnityPurchasing.HostCatalog["donate_pack_" + (i + 1)] = new ProductMetadata("$" + prices[i].ToString(CultureInfo.InvariantCulture), titles[i], "USD", prices[i]);
+        for (int n = 1; n <= 4; n++)
+            for (int i = 1; i <= 5; i++)
+                UnityPurchasing.HostCatalog["promo_pack" + n + "_" + i] = new ProductMetadata("$" + (2 * i - 1) + ".99", "Promo Pack " + n, "USD", 2 * i - 0.01m);
+        Adunion4Unity.HostIconCar = 1;
     }
 
     // Each prefs folder is one phone: its own device id, and its own Google Play and Facebook players

@@ -535,6 +535,10 @@ public static class GameScenes
         m.coins_label_gameplay.tm = m.coins_label_gameplay.GetComponent<TextMesh>();
         m.gun_ammo_label = Text(gp, "ammo");
         m.speed_label = Text(gp, "speed");
+        // The fuel and nitro bars: their x scale is the share left of a full bar (scale 1).
+        m.fuel_nitro_max_scale = 1f;
+        m.fuel_bar = Child(gp, "fuel_bar").transform;
+        m.nitro_bar = Child(gp, "nitro_bar").transform;
 
         GameObject hints = Child(t, "hints");
         m.hints_instance = new objDestructorHints[Enum.GetValues(typeof(HintType)).Length];
@@ -556,6 +560,16 @@ public static class GameScenes
         m.coins_rewarded_button = Btn(m.complete_main_block.transform, "coins_rewarded_button").transform;
         m.complete_stars = new Renderer[3];
         for (int i = 0; i < 3; i++) m.complete_stars[i] = Ren(m.complete_main_block.transform, "star_" + i);
+        // The results: title, points, coins earned, the car's HP, distance, zombies and race time.
+        Transform results = m.complete_main_block.transform;
+        m.complete_title_label = Text(results, "result_title");
+        m.complete_points_label = Text(results, "points");
+        m.complete_coins_label = Text(results, "coins_earned");
+        m.complete_hp_block = Child(results, "hp").transform;
+        m.complete_hp_value = Text(m.complete_hp_block, "hp_value");
+        m.complete_distance_label = Text(results, "distance");
+        m.complete_kill_zombies_label = Text(results, "zombies");
+        m.complete_time_label = Text(results, "time");
         m.w_pause = Win(t, "pause");
         Btns(m.w_pause.transform, "pause_cancel", "pause_to_garage", "restart_without_fuel", "help");
         m.pause_cross_sound = Child(m.w_pause.transform, "cross_sound");

@@ -52,12 +52,20 @@ public static class PlayerCommands
                 return Type(line.Trim().Substring(parts[0].Length).Trim());
             case "notifications":
                 return Notifications();
+            case "ads":
+                return Ads();
+            case "icon":
+                // A finger on the ad SDK's video icon, which it draws over the game.
+                if (Adunion4Unity.HostVideoIcon == null) return "no video icon shown";
+                Adunion4Unity.HostTapVideoIcon = true;
+                EngineHost.RunSeconds(ReactSeconds);
+                return "tapped the video icon";
             case "quit":
                 QuitAsked = true;
                 EngineHost.Quit();
                 return "bye";
             default:
-                return "unknown command: " + parts[0] + " (commands: tap, hold, key, wait, show, prefs, type, notifications, quit)";
+                return "unknown command: " + parts[0] + " (commands: tap, hold, key, wait, show, prefs, type, notifications, ads, icon, quit)";
         }
     }
 
@@ -166,6 +174,16 @@ public static class PlayerCommands
         // The survival and random levels: how many road parts EndlessLevel has laid.
         foreach (EndlessLevel road in UnityEngine.Object.FindObjectsOfType<EndlessLevel>())
             s.Append("\nroad parts: ").Append(road.current_parts).Append("  car at z ").Append(CarController.I != null ? Mathf.RoundToInt(CarController.I.mytrans.position.z) : 0);
+        // In a race: the car's place and pitch (nose up is above 0), the HUD's fuel and nitro bars, and
+        // on the complete window the stars it lights.
+        if (CarController.I != null && !Menu.is_garage && Menu.I != null)
+        {
+            Transform body = CarController.I.mytrans;
+            s.Append("\nrace: z ").Append(Mathf.RoundToInt(body.position.z)).Append("  pitch ").Append((int)Math.Round(Math.Atan2(body.forward.y, body.forward.z) * 180.0 / Math.PI));
+            s.Append("  fuel ").Append(Mathf.RoundToInt(100f * Menu.I.fuel_bar.localScale.x)).Append("%  nitro ").Append(Mathf.RoundToInt(100f * Menu.I.nitro_bar.localScale.x)).Append('%');
+            if (Menu.I.w_complete.gameObject.activeSelf)
+                s.Append("  stars ").Append(Array.FindAll(Menu.I.complete_stars, star => star.material.color == Menu.I.color_red_text).Length).Append("/3");
+        }
         return s.ToString();
     }
 
@@ -193,6 +211,22 @@ public static class PlayerCommands
             lines.Add(key + ": " + n + " (in " + (int)due.TotalDays + "d " + due.Hours + "h " + due.Minutes + "m)");
         }
         return lines.Count == 0 ? "no reminders scheduled" : string.Join("\n", lines);
+    }
+
+    // What the phone's ad and store SDKs did since the last look (their records are taken), and the
+    // ad icons they draw.
+    static string Ads()
+    {
+        List<string>[] records = { Adunion4Unity.HostLog, ChartboostSDK.Chartboost.HostLog, UnityEngine.Advertisements.Advertisement.HostLog, UnityEngine.Purchasing.UnityPurchasing.HostLog };
+        string[] sdks = { "adunion", "chartboost", "unity ads", "store" };
+        List<string> lines = new List<string>();
+        for (int i = 0; i < records.Length; i++)
+        {
+            foreach (string line in records[i]) lines.Add(sdks[i] + ": " + line);
+            records[i].Clear();
+        }
+        lines.Add("icons: video " + (Adunion4Unity.HostVideoIcon ?? "-") + ", offer " + (Adunion4Unity.HostDoubleIcon ?? "-"));
+        return string.Join("\n", lines);
     }
 
     // A saved value; secure keys (those with a "_hash") are read through Main's checked getter.

@@ -282,7 +282,8 @@ public static class RaceScenes
     {
         int length = lengths[id];
         MakeCamera();
-        Ground("road", -30f, length + 60f);
+        // The road goes on past the finish, where the finish scene drives and the car rolls out.
+        Ground("road", -30f, length + 1000f);
 
         // A hill every 120 m: zombies stand on its slopes; from level 1 a ramp before it for jumps.
         for (float z = 90f; z < length - 60f; z += 120f)

@@ -19,6 +19,8 @@ public class ShareTests : GameTest
         Main.SET_SecurePlayersPrefs("l0", 100);
         Main.SET_SecurePlayersPrefs("l1", 100);
         Restart();
+        // The map draws the random level's car and road: a fixed seed draws the same ones every time.
+        UnityEngine.Random.InitState(1);
         Do("tap main_play");
     }
 
@@ -35,7 +37,7 @@ public class ShareTests : GameTest
     void RaceToPhoto()
     {
         StartRace("level_random");
-        Do("hold butt_accel 30");
+        Do("hold butt_accel 45");
         Do("tap complete_screenshot_preview");
         Do("wait 1");
     }
@@ -126,7 +128,8 @@ public class ShareTests : GameTest
         StartRace("level_random");
         // One fuel unit spent: full again after one refill time (10 minutes, less what has run).
         Assert.InRange(DueIn("fuel").TotalMinutes, 9.5, 10);
-        Do("hold butt_accel 30");
+        Do("hold butt_accel 45");
+        Assert.Contains("window: complete", Show());
         // The first race of the day's random level: a new one in 24 hours.
         Assert.InRange(DueIn("l_rnd").TotalHours, 23.9, 24);
     }
