@@ -12,6 +12,8 @@ namespace UnityEngine
     {
         // Unity's default angular drag; the stand-in's Rigidbody has no setting for it.
         const float AngularDrag = 0.05f;
+        // The speed a free-rolling wheel on the ground loses each second (m/s).
+        const float RollingLoss = 0.1f;
 
         // A collider's shape as a turned box: centre, unit axes and half sizes along them.
         struct Box
@@ -150,7 +152,9 @@ namespace UnityEngine
             forward = forward.normalized;
             body.velocity += forward * (wheel.motorTorque / wheel.radius * dt / body.mass);
             float rolling = Vector3.Dot(body.velocity, forward);
-            float brake = Math.Min(wheel.brakeTorque / wheel.radius * dt / body.mass, Math.Abs(rolling));
+            // Besides its brake, a tyre rolling free (no motor torque) loses a little speed, so a car left to roll comes to rest.
+            float loss = wheel.motorTorque == 0f ? RollingLoss : 0f;
+            float brake = Math.Min((wheel.brakeTorque / wheel.radius / body.mass + loss) * dt, Math.Abs(rolling));
             body.velocity -= forward * (Mathf.Sign(rolling) * brake);
         }
 
