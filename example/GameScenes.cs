@@ -201,6 +201,10 @@ public static class GameScenes
         m.achievements_count_label = Text(ach, "count");
         m.achievements_progress = Child(ach, "progress").transform;
         int[] counts = { 0, 100, 10, 10, 0, 0, 0, 3, 10000, 0, 5, 0, 1000, 3 };
+        string[] google_play_ids = { Scripts.GPGS.achievement_first_steps, Scripts.GPGS.achievement_one_hundred, Scripts.GPGS.achievement_stuntman,
+            Scripts.GPGS.achievement_birder, Scripts.GPGS.achievement_3_stars, Scripts.GPGS.achievement_destination_point, Scripts.GPGS.achievement_master,
+            Scripts.GPGS.achievement_well_done, Scripts.GPGS.achievement_big_haul, Scripts.GPGS.achievement_full_set, Scripts.GPGS.achievement_vandal,
+            Scripts.GPGS.achievement_visual_tuning, Scripts.GPGS.achievement_trucker, Scripts.GPGS.achievement_happenstance };
         m.achievements = new Achievement[counts.Length];
         for (int i = 0; i < counts.Length; i++)
         {
@@ -209,6 +213,7 @@ public static class GameScenes
             Achievement item = go.AddComponent<Achievement>();
             item.id = type;
             item.count = counts[i];
+            item.GPGSID = google_play_ids[i];
             item.is_check_in_PlayerPrefs = type == AchivType.ZOMBIES_KILL || type == AchivType.FLIPS || type == AchivType.BIRDS_KILL
                 || type == AchivType.WIN_GHOST || type == AchivType.CRASH_CAR || type == AchivType.RANDOM_RACES;
             item.title = Text(go.transform, "title");

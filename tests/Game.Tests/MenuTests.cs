@@ -68,7 +68,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void AchievementsWindowShowsSavedProgressAndCompletion()
+    public void AchievementsWindowShowsSavedProgressAndCompletionAndReportsItToGooglePlay()
     {
         StartWith(("a" + (int)AchivType.ZOMBIES_KILL + "c", 40), ("a" + (int)AchivType.FLIPS, 1));
         Do("tap main_achievements");
@@ -76,6 +76,9 @@ public class MenuTests : GameTest
         Assert.Contains("count=\"1/14\"", screen);
         Assert.Contains("ach_ZOMBIES_KILL/desc=\"Kill 100 zombies <color=#990000>40</color>/100", screen);
         Assert.True(Menu.I.achievements[(int)AchivType.FLIPS].status);
+        StartWith(("a" + (int)AchivType.BIRDS_KILL + "c", 10));
+        Do("tap main_achievements");
+        Assert.Contains(Social.HostReports, r => r.kind == "progress" && r.id == Scripts.GPGS.achievement_birder && r.value == 100.0);
     }
 
     [Fact]
