@@ -22,8 +22,11 @@ public static class RaceScenes
     const float WheelRadius = 0.45f;
     const int PartLength = 140;
 
-    // Level lengths to the finish (tutorial first), long enough for each level's tutorial pages.
-    static readonly int[] lengths = { 420, 460, 520, 600, 640, 700, 760, 820, 900 };
+    // Level lengths to the finish (tutorial first), long enough for each level's tutorial pages; level 2
+    // takes over a minute, so that its finish saves the level's time and replay path (CarController.Finish).
+    static readonly int[] lengths = { 420, 460, 1500, 600, 640, 700, 760, 820, 900 };
+    // Checkpoints, evenly spread: enough fuel top-ups on the long level to reach the finish accelerating.
+    static readonly int[] checkpoints = { 1, 1, 7, 1, 1, 1, 1, 1, 1 };
     static readonly FinishType[] finishes =
     {
         FinishType.tutorial, FinishType.tunnel, FinishType.bunker_standart, FinishType.forest_camp, FinishType.tank,
@@ -285,10 +288,11 @@ public static class RaceScenes
         // The road goes on past the finish, where the finish scene drives and the car rolls out.
         Ground("road", -30f, length + 1000f);
 
-        // A hill every 120 m: zombies stand on its slopes; from level 1 a ramp before it for jumps.
+        // A hill every 120 m: zombies stand on its slopes; from level 1 a ramp before it for jumps (not on the
+        // long level 2, where a car would sooner or later land on its roof).
         for (float z = 90f; z < length - 60f; z += 120f)
         {
-            if (id > 0) Ramp(null, z - 25f, 12f, 8f);
+            if (id > 0 && id != 2) Ramp(null, z - 25f, 12f, 8f);
             Hill(null, z, 8f, 16f);
         }
 
@@ -311,7 +315,7 @@ public static class RaceScenes
         for (int i = 0; i < birds; i++) Bird(length * (i + 1) / (birds + 2f));
         BirdSpawn(length * 0.45f);
 
-        MakeCheckpoint(length * 0.5f);
+        for (int i = 1; i <= checkpoints[id]; i++) MakeCheckpoint(length * i / (checkpoints[id] + 1f));
         MakeFinish(null, finishes[id], length);
     }
 

@@ -256,4 +256,17 @@ public class RaceTests : GameTest
         Assert.Contains("window: complete", Show());
         Assert.Contains("main_block/distance=\"59.67 %\"", Show());
     }
+
+    [Fact]
+    public void AFinishOverAMinuteSavesTheLevelsTimeDistanceAndReplayPath()
+    {
+        // Level 2 with its car (1) is long: its checkpoints top up the fuel on the way.
+        Race(2, "c1=1", "c1fuel=4");
+        for (int i = 0; i < 10 && !Show().Contains("window: complete"); i++) Do("hold butt_accel 8");
+        int time = Number(Do("prefs l2t"), "l2t = ");
+        Assert.True(time > 6000, "l2t " + time);
+        Assert.Contains(string.Format("main_block/time=\"{0}:{1:00.00}\"", time / 6000, time % 6000 / 100f), Show());
+        Assert.Contains("l2d = 1500 (secure)", Do("prefs l2d"));
+        Assert.StartsWith("l2replay = 0.91i0i0i", Do("prefs l2replay"));
+    }
 }
