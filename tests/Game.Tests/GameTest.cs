@@ -28,6 +28,26 @@ public abstract class GameTest : IDisposable
         GameHost.Start(Prefs, serverUrl);
     }
 
+    // A profile that an earlier run saved with these secure values, started again.
+    protected void StartWith(params (string key, int value)[] saved)
+    {
+        Start();
+        Main.SET_SecurePlayersPrefs("is_notifications", 1);
+        foreach (var pair in saved) Main.SET_SecurePlayersPrefs(pair.key, pair.value);
+        Restart();
+    }
+
+    // Frames run faster than the network here: they go on until the bridge's requests are answered.
+    protected static void Settle()
+    {
+        DateTime end = DateTime.Now.AddSeconds(10);
+        while (BridgePHP.is_loading && DateTime.Now < end)
+        {
+            UnityEngine.EngineHost.Step();
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
     protected string Do(string line)
     {
         return PlayerCommands.Do(line);

@@ -1,6 +1,7 @@
 // The garage jobs (6 cars, 7 upgrades and paints, 8 the race start, 16 global fuel) and the rules
 // they rest on: prices by level and upgrade factor, coin limits, fuel refill by the clock.
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,11 +10,7 @@ public class GarageTests : GameTest
     // A profile that an earlier run saved (level 0 done opens the garage), then the garage of level 1.
     void GarageWith(params (string key, int value)[] saved)
     {
-        Start();
-        Main.SET_SecurePlayersPrefs("l0", 100);
-        Main.SET_SecurePlayersPrefs("is_notifications", 1);
-        foreach (var pair in saved) Main.SET_SecurePlayersPrefs(pair.key, pair.value);
-        Restart();
+        StartWith(saved.Prepend(("l0", 100)).ToArray());
         Do("tap main_play");
         Do("tap level_1/lvl_1");
         Do("tap map_go");

@@ -5,15 +5,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    // A profile that an earlier run saved with these secure values, started again.
-    void StartWith(params (string key, int value)[] saved)
-    {
-        Start();
-        Main.SET_SecurePlayersPrefs("is_notifications", 1);
-        foreach (var pair in saved) Main.SET_SecurePlayersPrefs(pair.key, pair.value);
-        Restart();
-    }
-
     [Fact]
     public void WindowNavigationBackEscapeAndExitWindow()
     {

@@ -50,17 +50,6 @@ public class OnlineTests : GameTest, IDisposable
         Assert.Contains("window: complete", Show());
     }
 
-    // Frames run faster than the network here: they go on until the bridge's requests are answered.
-    static void Settle()
-    {
-        DateTime end = DateTime.Now.AddSeconds(10);
-        while (BridgePHP.is_loading && DateTime.Now < end)
-        {
-            EngineHost.Step();
-            Thread.Sleep(5);
-        }
-    }
-
     new string Do(string line)
     {
         string answer = base.Do(line);

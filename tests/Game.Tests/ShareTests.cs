@@ -38,6 +38,8 @@ public class ShareTests : GameTest
     {
         StartRace("level_random");
         Do("hold butt_accel 45");
+        // The race's results go to the server (none here): its error hint comes before the photo's.
+        Settle();
         Do("tap complete_screenshot_preview");
         Do("wait 1");
     }
