@@ -167,7 +167,7 @@ public static class GameScenes
 
     static void BuildMainMenu(Menu m, Transform t)
     {
-        m.w_main_menu = Win(t, "main_menu", "PLAY", true);
+        m.w_main_menu = Win(t, "main_menu", "PLAY");
         Transform w = m.w_main_menu.transform;
         Btns(w, "main_play", "main_settings", "main_achievements", "main_credits", "main_reset", "game_exit", "main_rating");
         m.main_info = Btn(w, "main_info");
@@ -191,7 +191,11 @@ public static class GameScenes
         m.about_label_version_game = Text(a, "version");
         AboutEasterEgg egg = m.w_about.gameObject.AddComponent<AboutEasterEgg>();
         egg.text_label = Text(a, "credits_line");
-        for (int i = 0; i < egg.trans_array.Length; i++) egg.trans_array[i] = Child(a, "figure_" + i).transform;
+        for (int i = 0; i < egg.trans_array.Length; i++)
+        {
+            egg.trans_array[i] = Child(a, "figure_" + i).transform;
+            egg.trans_array[i].localPosition = new Vector3(i - 4f, 0f, 0f);
+        }
         egg.enabled = false;
 
         m.w_achiements = Win(t, "achievements", "ACHIEVEMENTS");
@@ -403,10 +407,15 @@ public static class GameScenes
         m.car_locked_block = Child(g, "car_locked");
         m.car_buy = Btn(m.car_locked_block.transform, "car_buy");
         m.car_locked_label = Text(m.car_locked_block.transform, "locked_text");
-        m.car_create_price = Text(m.car_locked_block.transform, "price");
+        m.car_create_price = Text(m.car_buy.transform, "price");
         m.car_hp_block = Child(g, "hp");
         m.car_hp_value = Text(m.car_hp_block.transform, "hp_value");
         m.car_hp_progress = Ren(m.car_hp_block.transform, "hp_bar").transform;
+        // The hp refill's timer, shown while the car's hp is under 100.
+        m.hp_contoller.hp_block = Child(m.car_hp_block.transform, "hp_refill").transform;
+        m.hp_contoller.hp_timer_label = Text(m.hp_contoller.hp_block, "timer");
+        m.hp_contoller.car_hp_progress = m.car_hp_progress;
+        m.hp_contoller.car_hp_value = m.car_hp_value;
         m.butt_go = Btn(g, "butt_go");
         m.butt_go_attention = Child(g, "butt_go_attention");
         Btns(g, "butt_back", "hp_info_button");
@@ -508,6 +517,7 @@ public static class GameScenes
     static void BuildOtherWindows(Menu m, Transform t)
     {
         m.w_logos = Win(t, "logos");
+        m.w_logos.isDontSaveLastWindow = true;
         Text(m.w_logos.transform, "logo", "Logo");
         m.w_loader = Win(t, "loader");
         m.loader_panel_tasks_block = Child(m.w_loader.transform, "tasks");
@@ -545,26 +555,20 @@ public static class GameScenes
         m.fuel_bar = Child(gp, "fuel_bar").transform;
         m.nitro_bar = Child(gp, "nitro_bar").transform;
 
-        GameObject hints = Child(t, "hints");
-        m.hints_instance = new objDestructorHints[Enum.GetValues(typeof(HintType)).Length];
-        for (int i = 0; i < m.hints_instance.Length; i++)
-        {
-            GameObject go = Child(hints.transform, "hint_" + (HintType)i);
-            m.hints_instance[i] = go.AddComponent<objDestructorHints>();
-            m.hints_instance[i].type = (HintType)i;
-            m.hints_instance[i].tm = Text(go.transform, "text");
-            go.AddComponent<MeshRenderer>();
-            SceneFiller.Fill(m.hints_instance[i]);
-            go.SetActive(false);
-        }
-
         m.w_complete = Win(t, "complete");
         Transform c = m.w_complete.transform;
         m.complete_main_block = Child(c, "main_block");
-        Btns(m.complete_main_block.transform, "complete_to_garage", "restart_with_fuel", "restart_without_fuel");
-        m.coins_rewarded_button = Btn(m.complete_main_block.transform, "coins_rewarded_button").transform;
+        Btn(m.complete_main_block.transform, "complete_to_garage");
+        m.restart_button = Child(m.complete_main_block.transform, "restart");
+        Btns(m.restart_button.transform, "restart_with_fuel", "restart_without_fuel");
+        // The results coins video: the label holds its button, so the game hides both.
+        m.coins_rewarded_label = Text(m.complete_main_block.transform, "coins_rewarded_label");
+        m.coins_rewarded_button = Btn(m.coins_rewarded_label.transform, "coins_rewarded_button").transform;
+        m.complete_stars_block = Child(m.complete_main_block.transform, "stars");
         m.complete_stars = new Renderer[3];
-        for (int i = 0; i < 3; i++) m.complete_stars[i] = Ren(m.complete_main_block.transform, "star_" + i);
+        for (int i = 0; i < 3; i++) m.complete_stars[i] = Ren(m.complete_stars_block.transform, "star_" + i);
+        m.play_with_ghost_block = Child(m.complete_main_block.transform, "ghost");
+        m.ghost_players_nicknames = Text(m.play_with_ghost_block.transform, "nicknames");
         // The results: title, points, coins earned, the car's HP, distance, zombies and race time.
         Transform results = m.complete_main_block.transform;
         m.complete_title_label = Text(results, "result_title");
@@ -576,6 +580,8 @@ public static class GameScenes
         m.complete_kill_zombies_label = Text(results, "zombies");
         m.complete_time_label = Text(results, "time");
         m.w_pause = Win(t, "pause");
+        m.w_pause.back_window = m.w_gameplay;
+        m.w_help.back_window = m.w_pause;
         Btns(m.w_pause.transform, "pause_cancel", "pause_to_garage", "restart_without_fuel", "help");
         m.pause_cross_sound = Child(m.w_pause.transform, "cross_sound");
         m.pause_cross_music = Child(m.w_pause.transform, "cross_music");
@@ -641,8 +647,10 @@ public static class GameScenes
         m.w_y8_window = Win(t, "y8_window");
         m.w_starter_pack = Win(t, "starter_pack");
         Btn(m.w_starter_pack.transform, "starter_pack_close");
+        Btn(m.w_starter_pack.transform, "d6").AddComponent<DonateItem>().id = "donate_pack_6";
         m.w_special_pack_2 = Win(t, "special_pack_2");
         Btn(m.w_special_pack_2.transform, "special_pack_2_close");
+        Btn(m.w_special_pack_2.transform, "d7").AddComponent<DonateItem>().id = "donate_pack_7";
         m.w_halloween_pack = Win(t, "halloween_pack");
         Btn(m.w_halloween_pack.transform, "halloween_pack_close");
     }

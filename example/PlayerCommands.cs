@@ -30,6 +30,16 @@ public static class PlayerCommands
                 if (arg == null || parts.Length < 3 || !float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
                     return "usage: hold NAME SECONDS";
                 return Touch(arg, seconds);
+            case "tilt":
+                // The phone held tilted sideways (Input.acceleration.x, right is above 0) for that time.
+                float tilt;
+                if (arg == null || parts.Length < 3 || !float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out tilt)
+                    || !float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    return "usage: tilt X SECONDS";
+                EngineHost.Acceleration = new Vector3(tilt, 0f, 0f);
+                EngineHost.RunSeconds(seconds);
+                EngineHost.Acceleration = Vector3.zero;
+                return "tilted " + tilt.ToString(CultureInfo.InvariantCulture) + " for " + seconds.ToString(CultureInfo.InvariantCulture) + " s";
             case "key":
                 KeyCode key;
                 if (arg == null || !Enum.TryParse(arg, true, out key)) return "unknown key: " + arg;
@@ -65,7 +75,7 @@ public static class PlayerCommands
                 EngineHost.Quit();
                 return "bye";
             default:
-                return "unknown command: " + parts[0] + " (commands: tap, hold, key, wait, show, prefs, type, notifications, ads, icon, quit)";
+                return "unknown command: " + parts[0] + " (commands: tap, hold, tilt, key, wait, show, prefs, type, notifications, ads, icon, quit)";
         }
     }
 
@@ -162,7 +172,7 @@ public static class PlayerCommands
             foreach (UnityEngine.UI.InputField field in Menu.I.Canvas_InputField.GetComponentsInChildren<UnityEngine.UI.InputField>()) texts.Add(field.name + "=[" + field.text + "]");
         if (Menu.I != null)
             foreach (objDestructorHints hint in Menu.I.hints_instance)
-                if (hint != null && hint.gameObject.activeSelf && !string.IsNullOrEmpty(hint.tm.text)) texts.Add("hint=\"" + hint.tm.text + "\"");
+                if (hint != null && hint.gameObject.activeInHierarchy && !string.IsNullOrEmpty(hint.tm.text)) texts.Add("hint=\"" + hint.tm.text + "\"");
         s.Append("texts: ").Append(string.Join("; ", texts)).Append('\n');
         s.Append("buttons: ").Append(string.Join(" ", buttons)).Append('\n');
         string level = Main.current_level != null ? Main.current_level.name + " (" + Main.current_level.scene_id + ")" : "-";
@@ -181,7 +191,7 @@ public static class PlayerCommands
             Transform body = CarController.I.mytrans;
             s.Append("\nrace: z ").Append(Mathf.RoundToInt(body.position.z)).Append("  pitch ").Append((int)Math.Round(Math.Atan2(body.forward.y, body.forward.z) * 180.0 / Math.PI));
             s.Append("  fuel ").Append(Mathf.RoundToInt(100f * Menu.I.fuel_bar.localScale.x)).Append("%  nitro ").Append(Mathf.RoundToInt(100f * Menu.I.nitro_bar.localScale.x)).Append('%');
-            if (Menu.I.w_complete.gameObject.activeSelf)
+            if (Menu.I.complete_stars_block.activeInHierarchy)
                 s.Append("  stars ").Append(Array.FindAll(Menu.I.complete_stars, star => star.material.color == Menu.I.color_red_text).Length).Append("/3");
         }
         return s.ToString();

@@ -264,16 +264,18 @@ public static class RaceScenes
         return hint;
     }
 
-    // ---- the race HUD's hints (one per HintType), shown in the gameplay window
+    // ---- the hints (one per HintType), under the Menu so that they show over every window
 
     public static void FillHud(Menu m)
     {
         HintType[] types = (HintType[])Enum.GetValues(typeof(HintType));
         m.hints_instance = new objDestructorHints[types.Length];
+        Transform hints = new GameObject("hints").transform;
+        hints.SetParent(m.transform, false);
         for (int i = 0; i < types.Length; i++)
         {
             objDestructorHints hint = Hint("hint_" + types[i], types[i]);
-            hint.transform.SetParent(m.w_gameplay.transform, false);
+            hint.transform.SetParent(hints, false);
             hint.transform.localPosition = new Vector3(0f, 3f - 0.6f * i, 0f);
             m.hints_instance[i] = hint;
         }

@@ -284,9 +284,9 @@ public class Fuel : MonoBehaviour {
 		
 		if (MyNotifications.is_active == 1)
 		{
-			// With fuel_max 12, a new value of 10 and fuel_timer 100, this gives 600*2-100 = 1100
-			// seconds, added to the stored fuel_time.
-			var time_full_refresh = fuel_timeout * (fuel_max - new_fuel_value) - fuel_timer;
+			// With fuel_max 12 and a new value of 10, this gives 600*2 = 1200 seconds, added to the
+			// stored fuel_time (the start of the running refill period).
+			var time_full_refresh = fuel_timeout * (fuel_max - new_fuel_value);
 			var new_pushlocal_date = DateTime.Parse( PlayerPrefs.GetString("fuel_time", DateTime.Now.ToString()));
 			new_pushlocal_date = new_pushlocal_date.AddSeconds(time_full_refresh);
 			Main.DebugLog("time_full_refresh: " + time_full_refresh + ", Notifications in: " + new_pushlocal_date);

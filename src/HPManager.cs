@@ -1,6 +1,6 @@
 /*
- * Declares settings for a timed hp refill, one percent every 60 seconds, and holds references to
- * the hp block, its timer label, and the car's hp bar and value label.
+ * A timed hp refill of the current car, one percent every 60 seconds while its hp is under 100. It
+ * shows the time to the next percent in the hp block, and the car's hp on its bar and value label.
  */
 using UnityEngine;
 
@@ -23,11 +23,43 @@ public class HPManager : MonoBehaviour {
 	
 	void Awake()
 	{
+		hp_timer = 0;
 	}
 
 	void Start()
 	{
-		
+		hp_timer_last_update = Time.time;
+	}
+
+	void Update()
+	{
+		// Ticks once per second of game time, like the fuel timer.
+		if (Time.time - hp_timer_last_update < 1)
+			return;
+		hp_timer_last_update = Time.time;
+
+		int hp = Car.GetHP();
+		is_need_refresh_hp = hp < 100;
+		hp_block.gameObject.SetActive(is_need_refresh_hp);
+		if (!is_need_refresh_hp)
+		{
+			hp_timer = 0;
+			return;
+		}
+
+		hp_timer++;
+		if (hp_timer >= hp_timeout)
+		{
+			hp_timer = 0;
+			Car.SetHP(hp + Mathf.RoundToInt(100 * hp_perc_for_add));
+			int new_hp = Car.GetHP();
+			// The bar grows by the same share as the hp.
+			Vector3 scale = car_hp_progress.localScale;
+			scale.x *= new_hp / (float)hp;
+			car_hp_progress.localScale = scale;
+			car_hp_value.text = new_hp + "%";
+		}
+		hp_timer_label.text = string.Format("{0}:{1:00}", (hp_timeout - hp_timer) / 60, (hp_timeout - hp_timer) % 60);
 	}
 	
 }

@@ -201,7 +201,7 @@ public partial class Menu : MonoBehaviour
                 }
             }
         }
-        else if ((CarController.is_play_with_ghost && Main.current_car_id != Main.current_level.id - 1) ||
+        else if ((CarController.is_play_with_ghost && Main.current_level != null && Main.current_car_id != Main.current_level.id - 1) ||
             (Main.current_level != null && Main.current_level.is_random_lvl && !Main.current_level.is_random_lvl_test && Main.current_car_id != Main.current_level.GetRandomCar()) ||
             (Main.current_level != null && Main.current_level.is_extreme && Main.current_car_id != Main.current_level.id - 13) ||
             (Main.current_level != null && Main.current_level.is_halloween && Main.current_car_id != Main.current_level.id - 21))

@@ -169,7 +169,7 @@ public partial class WindowGUI : MonoBehaviour {
         //Show gameobject
         gameObject.SetActive(true);
 
-        last_window = current;
+        if (current == null || !current.isDontSaveLastWindow) last_window = current;
         if (!is_child)
             current = this;
         else

@@ -421,7 +421,7 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in queued)
                 {
                     mb.start_queued = false;
-                    if (mb.destroyed || mb.started || !mb.live_enabled) continue;
+                    if (mb.destroyed || mb.started || !mb.live_enabled || destroy_queue.Contains(mb)) continue;
                     mb.started = true;
                     SendTo(mb, "Start");
                 }
@@ -481,12 +481,13 @@ namespace UnityEngine
         }
 
         // To every enabled script on an active object; with startedOnly, to those whose Start has run.
+        // A script that is to be destroyed at the end of the frame gets no further messages.
         private static void SendToAll(string name, bool startedOnly, params object[] args)
         {
             Type arg_type = args.Length > 0 ? args[0].GetType() : null;
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
-                if (mb.destroyed || !mb.live_enabled || (startedOnly && !mb.started)) continue;
+                if (mb.destroyed || !mb.live_enabled || (startedOnly && !mb.started) || destroy_queue.Contains(mb)) continue;
                 MethodInfo method = FindMethod(mb.GetType(), name, arg_type);
                 if (method != null) CallMethod(mb, method, method.GetParameters().Length == 1 ? args : null);
             }

@@ -21,7 +21,7 @@ public class GarageTests : GameTest
     {
         GarageWith(("l1", 100), ("l2", 100), ("co", 2000), ("c0wh", 1));
         Do("tap car_next");
-        Assert.Contains("car_name=\"Peacemaker\"; car_locked/price=\"1500\"", Show());
+        Assert.Contains("car_name=\"Peacemaker\"; car_buy/price=\"1500\"", Show());
         Do("tap car_buy");
         Assert.Contains("coins: 500", Show());
         Assert.Equal(1, Main.GET_SecurePlayersPrefs("c1"));

@@ -122,6 +122,7 @@ public class MenuTests : GameTest
         Do("tap main_credits");
         Do("tap about_main_logo");
         Do("tap about_back");
+        Do("tap main_play");
         for (int i = 0; i < 8; i++) Do("tap donate_button");
         Assert.Contains("window: cheats", Show());
         Do("tap cheat_1000_coins");

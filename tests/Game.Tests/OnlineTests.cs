@@ -181,10 +181,11 @@ public class OnlineTests : GameTest, IDisposable
         server.Stop();
         stopped = true;
         StartOnline();
-        Assert.Contains("hint=\"NO INTERNET CONNECTION\"", Show());
         Do("tap notif_ok");
         Do("tap main_rating");
-        Assert.Contains("error=\"No internet connection\"", Show());
+        string screen = Show();
+        Assert.Contains("error=\"No internet connection\"", screen);
+        Assert.Contains("hint=\"NO INTERNET CONNECTION\"", screen);
         Do("tap rating_back");
         RaceLevel1();
         Do("tap complete_to_garage");
