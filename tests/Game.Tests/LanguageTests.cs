@@ -15,10 +15,9 @@ public class LanguageTests : GameTest
         Assert.Contains("title=\"Settings\"", Show());
         Assert.True(Menu.I.panel_social_zd1.activeSelf);
 
-        // German has no section in the translation file: every key is missing and shows "error".
         Do("tap lang_selector");
         string screen = Show();
-        Assert.Contains("title=\"error\"", screen);
+        Assert.Contains("title=\"Einstellungen\"", screen);
         Assert.Contains("lang_selector/label=\"Deutsch\"", screen);
 
         for (int i = 0; i < 7; i++) Do("tap lang_selector");
