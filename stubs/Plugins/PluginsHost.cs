@@ -25,9 +25,6 @@ public static class PluginsHost
         UnityEngine.Advertisements.Advertisement.HostLog.Clear();
         GameAnalyticsSDK.GameAnalytics.HostEvents.Clear();
 
-        UnityEngine.Purchasing.UnityPurchasing.HostPaid = false;
-        UnityEngine.Purchasing.UnityPurchasing.HostSigningKey = null;
-        UnityEngine.Purchasing.UnityPurchasing.HostPackageName = string.Empty;
         UnityEngine.Purchasing.UnityPurchasing.HostCatalog.Clear();
         UnityEngine.Purchasing.UnityPurchasing.HostLog.Clear();
 

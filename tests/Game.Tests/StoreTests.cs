@@ -3,7 +3,9 @@
 using System;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Text;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -44,6 +46,17 @@ public class StoreTests : GameTest
         Do("wait " + seconds);
         EngineHost.FrameTime = 1f / 30f;
         Time.fixedDeltaTime = fixed_step;
+    }
+
+    // The store's paid answer, which its stand-in never gives: a Google Play receipt for the pack, signed
+    // with a key of the test's own, handed to the game's store listener as the store would.
+    static PurchaseProcessingResult Paid(string pack)
+    {
+        string json = JsonConvert.SerializeObject(new { orderId = "GPA.1", packageName = Application.identifier, productId = pack, purchaseTime = 0, purchaseState = 0, purchaseToken = "token" });
+        string signature = Convert.ToBase64String(RSA.Create(2048).SignData(Encoding.UTF8.GetBytes(json), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1));
+        Product product = new Product(new ProductDefinition(pack, pack, ProductType.Consumable), new ProductMetadata("$0.99", pack, "USD", 0.99m), true);
+        product.receipt = JsonConvert.SerializeObject(new { Store = GooglePlay.Name, TransactionID = "GPA.1", Payload = JsonConvert.SerializeObject(new { json, signature }) });
+        return ((IStoreListener)Purchaser.I).ProcessPurchase(new PurchaseEventArgs(product));
     }
 
     static int Interstitials()
@@ -175,8 +188,7 @@ public class StoreTests : GameTest
 
         // Off Android and the Apple players the receipt checks are skipped.
         Application.platform = RuntimePlatform.tvOS;
-        UnityPurchasing.HostPaid = true;
-        foreach (string pack in new[] { "donate_pack_1", "donate_pack_4", "donate_pack_9", "donate_pack_6" }) Purchaser.I.BuyProductID(pack);
+        foreach (string pack in new[] { "donate_pack_1", "donate_pack_4", "donate_pack_9", "donate_pack_6" }) Paid(pack);
         Assert.Equal(6000, Menu.GetCoins());
         Assert.Equal(1, Main.GET_SecurePlayersPrefs("d4"));
         Assert.Equal(1, Main.GET_SecurePlayersPrefs("d6"));
@@ -192,11 +204,7 @@ public class StoreTests : GameTest
     public void ReceiptFailingValidationGrantsNothingOnAndroid()
     {
         StartInGarage();
-        UnityPurchasing.HostPaid = true;
-        UnityPurchasing.HostSigningKey = RSA.Create(2048);
-        UnityPurchasing.HostPackageName = Application.identifier;
-        Purchaser.I.BuyProductID("donate_pack_4");
-        Assert.Contains("purchase donate_pack_4: paid, Pending", UnityPurchasing.HostLog);
+        Assert.Equal(PurchaseProcessingResult.Pending, Paid("donate_pack_4"));
         Assert.Equal(0, Menu.GetCoins());
         Assert.False(Main.HAS_KeyPlayersPrefs("d4"));
         Assert.True(Menu.is_adv_show_interstitial);

@@ -98,9 +98,9 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get; private set; }
-        public string receipt { get; internal set; }
+        public string receipt { get; set; }
 
-        internal Product(ProductDefinition definition, ProductMetadata metadata, bool availableToPurchase)
+        public Product(ProductDefinition definition, ProductMetadata metadata, bool availableToPurchase)
         {
             this.definition = definition;
             this.metadata = metadata;
@@ -137,7 +137,7 @@ namespace UnityEngine.Purchasing
     {
         public Product purchasedProduct { get; private set; }
 
-        internal PurchaseEventArgs(Product purchasedProduct)
+        public PurchaseEventArgs(Product purchasedProduct)
         {
             this.purchasedProduct = purchasedProduct;
         }

@@ -1,24 +1,13 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing.UnityPurchasing) and the Google Play billing store
 // behind it: it initializes with the products that it is given, every purchase answers unpaid and
-// restore finds nothing. Only test code sets HostPaid, and then the store answers paid with a
-// Google Play receipt that it builds (signed with HostSigningKey when one is set).
+// restore finds nothing.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Security.Cryptography;
-using System.Text;
-using Newtonsoft.Json;
 
 namespace UnityEngine.Purchasing
 {
     public static class UnityPurchasing
     {
-        // Set by test code only: purchases answer paid.
-        public static bool HostPaid;
-        // Signs the purchase data of the receipts that a paid answer builds; none leaves them unsigned.
-        public static RSA HostSigningKey;
-        // The package name written into the receipts that a paid answer builds.
-        public static string HostPackageName = string.Empty;
         // Store metadata by product id; a product not listed gets its id as title and a price of $0.00.
         public static readonly Dictionary<string, ProductMetadata> HostCatalog = new Dictionary<string, ProductMetadata>();
         // What the store did: initializations, purchases and their answers, restores.
@@ -47,7 +36,6 @@ namespace UnityEngine.Purchasing
 
         private class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions, IManagedStoreExtensions
         {
-            private static int transactions;
             private readonly IStoreListener listener;
 
             public ProductCollection products { get; private set; }
@@ -80,15 +68,8 @@ namespace UnityEngine.Purchasing
                     listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, productId, ProductType.Consumable), MetadataFor(productId), false), PurchaseFailureReason.ProductUnavailable);
                     return;
                 }
-                if (!HostPaid)
-                {
-                    HostLog.Add("purchase " + productId + ": unpaid");
-                    listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-                    return;
-                }
-                product.receipt = BuildReceipt(product);
-                PurchaseProcessingResult result = listener.ProcessPurchase(new PurchaseEventArgs(product));
-                HostLog.Add("purchase " + productId + ": paid, " + result);
+                HostLog.Add("purchase " + productId + ": unpaid");
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }
 
             // Restore finds no earlier purchases: it succeeds without delivering any.
@@ -96,33 +77,6 @@ namespace UnityEngine.Purchasing
             {
                 HostLog.Add("restore: nothing to restore");
                 callback(true);
-            }
-
-            // Unity's receipt form: {"Store","TransactionID","Payload"}, the payload holding Google Play's
-            // purchase data ("json") and its signature.
-            private static string BuildReceipt(Product product)
-            {
-                transactions++;
-                string transaction_id = "GPA.0000-0000-0000-" + transactions.ToString("00000", CultureInfo.InvariantCulture);
-                string json = JsonConvert.SerializeObject(new Dictionary<string, object>
-                {
-                    { "orderId", transaction_id },
-                    { "packageName", HostPackageName },
-                    { "productId", product.definition.storeSpecificId },
-                    { "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() },
-                    { "purchaseState", 0 },
-                    { "purchaseToken", Guid.NewGuid().ToString("N") }
-                });
-                string signature = string.Empty;
-                if (HostSigningKey != null)
-                    signature = Convert.ToBase64String(HostSigningKey.SignData(Encoding.UTF8.GetBytes(json), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1));
-                string payload = JsonConvert.SerializeObject(new Dictionary<string, string> { { "json", json }, { "signature", signature } });
-                return JsonConvert.SerializeObject(new Dictionary<string, string>
-                {
-                    { "Store", GooglePlay.Name },
-                    { "TransactionID", transaction_id },
-                    { "Payload", payload }
-                });
             }
         }
     }
