@@ -33,24 +33,15 @@ public class HPManager : MonoBehaviour {
 
 	void Update()
 	{
-		// Ticks once per second of game time, like the fuel timer.
+		// Ticks once per second of game time.
 		if (Time.time - hp_timer_last_update < 1)
 			return;
-		hp_timer_last_update = Time.time;
+		hp_timer_last_update += 1;
 
-		int hp = Car.GetHP();
-		is_need_refresh_hp = hp < 100;
-		hp_block.gameObject.SetActive(is_need_refresh_hp);
-		if (!is_need_refresh_hp)
+		if (is_need_refresh_hp && ++hp_timer >= hp_timeout)
 		{
 			hp_timer = 0;
-			return;
-		}
-
-		hp_timer++;
-		if (hp_timer >= hp_timeout)
-		{
-			hp_timer = 0;
+			int hp = Car.GetHP();
 			Car.SetHP(hp + Mathf.RoundToInt(100 * hp_perc_for_add));
 			int new_hp = Car.GetHP();
 			// The bar grows by the same share as the hp.
@@ -59,7 +50,13 @@ public class HPManager : MonoBehaviour {
 			car_hp_progress.localScale = scale;
 			car_hp_value.text = new_hp + "%";
 		}
-		hp_timer_label.text = string.Format("{0}:{1:00}", (hp_timeout - hp_timer) / 60, (hp_timeout - hp_timer) % 60);
+
+		is_need_refresh_hp = Car.GetHP() < 100;
+		hp_block.gameObject.SetActive(is_need_refresh_hp);
+		if (is_need_refresh_hp)
+			hp_timer_label.text = string.Format("{0}:{1:00}", (hp_timeout - hp_timer) / 60, (hp_timeout - hp_timer) % 60);
+		else
+			hp_timer = 0;
 	}
 	
 }

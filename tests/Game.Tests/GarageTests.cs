@@ -31,10 +31,31 @@ public class GarageTests : GameTest
         Assert.Contains("child: garage_no_money", screen);
         Assert.Contains("text_1=\"You need 2500 more coins", screen);
         Do("tap no_money_cancel");
-        Do("tap car_prev");
-        Do("tap car_prev");
+        // Car 3 is locked until level 3 is done: nothing to buy, no price.
+        Do("tap car_next");
+        screen = Show();
+        Assert.Contains("car_name=\"Speedy\"", screen);
+        Assert.DoesNotContain("price=", screen);
+        for (int i = 0; i < 3; i++) Do("tap car_prev");
         Assert.Contains("child: -", Show());
         Assert.Contains("car: 0 Veteran", Show());
+    }
+
+    [Fact]
+    public void CarHpUnderAHundredGainsAPercentEachMinute()
+    {
+        GarageWith(("c0hp", 20));
+        Assert.Contains("hp_value=\"20%\"", Show());
+        Do("wait 60");
+        string screen = Show();
+        Assert.Contains("hp_value=\"21%\"", screen);
+        Assert.Contains("hp_refill/timer=\"0:", screen);
+        Assert.Equal(21, Main.GET_SecurePlayersPrefs("c0hp"));
+        Main.SET_SecurePlayersPrefs("c0hp", 99);
+        Do("wait 60");
+        screen = Show();
+        Assert.Contains("hp_value=\"100%\"", screen);
+        Assert.DoesNotContain("timer=", screen);
     }
 
     [Fact]

@@ -8,7 +8,12 @@ public class MenuTests : GameTest
     [Fact]
     public void WindowNavigationBackEscapeAndExitWindow()
     {
-        StartWith();
+        Start();
+        // The first run's reminder question: Escape does not go back to the logos before it.
+        Do("key Escape");
+        Assert.Contains("window: notifications", Show());
+        Do("tap notif_ok");
+        Assert.DoesNotContain("coins=\"\"", Show());
         Do("tap main_settings");
         Assert.Contains("window: settings", Show());
         Do("key Escape");
@@ -110,6 +115,9 @@ public class MenuTests : GameTest
         Do("tap about_main_logo");
         Do("wait 4");
         Assert.Contains("credits_line=", Show());
+        Transform[] figures = Menu.I.w_about.GetComponent<AboutEasterEgg>().trans_array;
+        Assert.All(figures, f => Assert.False(float.IsNaN(f.localPosition.x)));
+        Assert.True(figures[0].localPosition.x > -4f);
     }
 
     [Fact]

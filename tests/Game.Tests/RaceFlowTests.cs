@@ -67,9 +67,6 @@ public class RaceFlowTests : GameTest
     {
         Start();
         Do("tap notif_ok");
-        Do("tap main_settings");
-        Do("tap tilt_toggle");
-        Do("tap settings_close");
         Do("tap main_play");
         Do("tap level_0/lvl_1");
         Do("tap map_go");
@@ -85,7 +82,7 @@ public class RaceFlowTests : GameTest
         Do("hold butt_nitro 1");
         Assert.Contains("page_tilt=", Show());
         Do("wait 2");
-        Do("hold butt_tilt_left 0.3");
+        Do("tilt 0.5 0.3");
         Do("hold butt_accel 5");
         for (int page = 0; page <= 4; page++) Assert.Contains("h" + page + " = 1", Do("prefs h" + page));
 
@@ -98,6 +95,15 @@ public class RaceFlowTests : GameTest
         Assert.Contains("page_accelerate=", Show());
         Do("tap help_close");
         Assert.Contains("window: pause", Show());
+        Do("tap pause_cancel");
+        Assert.Contains("window: gameplay_gui  child: -", Show());
+
+        // The finished tutorial offers neither a restart nor the coins video.
+        for (int i = 0; i < 4 && !Show().Contains("window: complete"); i++) Do("hold butt_accel 10");
+        string screen = Show();
+        Assert.Contains("complete_to_garage", screen);
+        Assert.DoesNotContain("restart_", screen);
+        Assert.DoesNotContain("coins_rewarded_button", screen);
     }
 
     [Fact]

@@ -156,7 +156,7 @@ public class RaceTests : GameTest
     [Fact]
     public void LandingOnTheRoofDestroysTheWheelsAndEndsTheRace()
     {
-        Race(1, FullCar0("isTiltWithButtons=1"));
+        Race(1, FullCar0("isTiltWithButtons=1", "gf=1"));
         Do("hold butt_nitro 8");
         Do("hold butt_tilt_left 1.8");
         Do("wait 1");
@@ -164,7 +164,11 @@ public class RaceTests : GameTest
         Assert.True(CarController.I.GetComponentsInChildren<WheelCollider>().Length > 0);
         Assert.DoesNotContain(CarController.I.GetComponentsInChildren<WheelCollider>(), w => w.enabled);
         Do("wait 4");
-        Assert.Contains("window: complete", Show());
+        // A lost race shows no stars, and with no global fuel left no restart.
+        string screen = Show();
+        Assert.Contains("window: complete", screen);
+        Assert.DoesNotContain("stars ", screen);
+        Assert.DoesNotContain("restart_", screen);
         Assert.Contains("a10c = 1 (secure)", Do("prefs a10c"));
     }
 

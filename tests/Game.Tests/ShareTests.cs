@@ -137,6 +137,22 @@ public class ShareTests : GameTest
     }
 
     [Fact]
+    public void FuelReminderIsDueWhenTheTankIsFull()
+    {
+        // Two units short, in a refill period that began 100 s ago: with one more spent, full 3 x 10
+        // minutes after that period's start.
+        Start();
+        Do("tap notif_ok");
+        Main.SET_SecurePlayersPrefs("l0", 100);
+        Main.SET_SecurePlayersPrefs("gf", 10);
+        Main.SET_NormalPlayersPrefsString("fuel_time", DateTime.Now.AddSeconds(-100).ToString());
+        Restart();
+        Do("tap main_play");
+        StartRace("level_1");
+        Assert.InRange(DueIn("fuel").TotalMinutes, 28, 28.4);
+    }
+
+    [Fact]
     public void RemindersRefusedAtFirstStartAreNotScheduledUntilTheToggleIsOn()
     {
         StartOnMap("notif_cancel");

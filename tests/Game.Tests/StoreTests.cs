@@ -131,6 +131,22 @@ public class StoreTests : GameTest
     }
 
     [Fact]
+    public void StarterPackPopupAfterTheThirdLostTryBuysItsPack()
+    {
+        StartInGarage(("l1att", 2));
+        Do("tap butt_go");
+        Do("wait 3");
+        Do("tap intro_2_go");
+        Do("hold butt_accel 2");
+        Do("wait 30");
+        Do("tap complete_to_garage");
+        Do("wait 3");
+        Assert.Contains("window: starter_pack", Show());
+        Do("tap d6");
+        Assert.Contains("adunion: pay donate_pack_6: unpaid", Do("ads"));
+    }
+
+    [Fact]
     public void FuelVideoGivesOneFuelAndTheEmptyTankPromoShowsOnce()
     {
         StartInGarage(("gf", 1), ("c0wh", 1));
