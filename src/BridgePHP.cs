@@ -8,7 +8,8 @@
  * their tables, LOAD_REPLAY_PATH the chosen replay's path. A failed request becomes a BridgeError
  * whose hint (ERROR_INTERNET when the server could not be reached, ERROR_UNKNOWN otherwise) is
  * shown where the mode's answer would be. Sign-in, achievements and leaderboards go through
- * Social; country ids map to two-letter codes from Resources/countries.txt.
+ * Social, sign-out through the Google Play games plug-in; country ids map to two-letter codes
+ * from Resources/countries.txt.
  */
 using UnityEngine;
 using System;
@@ -16,6 +17,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using Scripts;
+using GooglePlayGames;
 
 public class BridgePHP : MonoBehaviour
 {
@@ -82,7 +84,7 @@ public class BridgePHP : MonoBehaviour
     IEnumerator RunQuery(UserQuery query)
     {
         object[] p = query.param;
-        string sent_replay = string.Empty;
+        string sent_replay = string.Empty, sent_save = string.Empty;
 
         WWWForm form = new WWWForm();
         form.AddField("sid", sid);
@@ -119,7 +121,8 @@ public class BridgePHP : MonoBehaviour
                         form.AddField("replay_points", lvl.GetReplayPointsTEMP());
                     }
                 }
-                form.AddField("save", Menu.I.GETSaves());
+                sent_save = Menu.I.GETSaves();
+                form.AddField("save", sent_save);
                 form.AddField("save_lower", is_can_save_lower_progress_to_server ? 1 : 0);
                 break;
             case WWW_MODE.LOAD_RATING:
@@ -179,6 +182,7 @@ public class BridgePHP : MonoBehaviour
                         Menu.I.DonateFinishVK(donate_id);
                 break;
             case WWW_MODE.SAVE_RESULTS:
+                PlayerPrefs.SetString("synced_save", sent_save);
                 FillProfile(data);
                 is_can_save_lower_progress_to_server = false;
                 if (sent_replay != string.Empty && ((Level)p[0]).GetReplayPathTEMP() == sent_replay)
@@ -219,20 +223,33 @@ public class BridgePHP : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the player from the answer. A server save that differs from the device's is kept for
-    /// the save window, which Menu.CheckSaveWindow shows when the next menu window opens.
+    /// Takes the player from the answer. A server save that differs from the device's and from the
+    /// save this device last sent or chose ("synced_save") is kept for the save window, which
+    /// Menu.CheckSaveWindow shows when the next menu window opens.
     /// </summary>
     void FillProfile(BridgeData data)
     {
         if (data.player != null)
             player = data.player;
 
-        if (!String.IsNullOrEmpty(data.save) && data.save != Menu.I.GETSaves())
+        if (!String.IsNullOrEmpty(data.save) && data.save != Menu.I.GETSaves() && data.save != PlayerPrefs.GetString("synced_save", string.Empty))
         {
             save_json = data.save;
             save_time = player.save_time;
             is_need_sync_save_progress = true;
+            StartCoroutine(KeepChosenSave(data.save));
         }
+    }
+
+    /// <summary>
+    /// Once the save window's choice is made (Menu.SETSaves, which first deletes every saved value when
+    /// the server's save is chosen), the offered save is remembered as synced.
+    /// </summary>
+    IEnumerator KeepChosenSave(string save)
+    {
+        while (is_need_sync_save_progress)
+            yield return null;
+        PlayerPrefs.SetString("synced_save", save);
     }
 
     /// <summary>
@@ -336,6 +353,7 @@ public class BridgePHP : MonoBehaviour
 
     public void GooglePlaySignOut()
     {
+        PlayGamesPlatform.Instance.SignOut();
         if (Menu.I != null)
             Menu.I.GooglePlayServiceToggle(false);
     }

@@ -37,7 +37,6 @@ public static class PluginsHost
         Prime31.FacebookCombo.logout();
         Prime31.Facebook.HostUserId = "local";
         Prime31.Facebook.HostUserName = "Local Player";
-        Prime31.Facebook.HostFriends.Clear();
         Prime31.Facebook.HostFolder = Path.Combine(AppContext.BaseDirectory, "FacebookPosts");
         Prime31.TwitterCombo.logout();
         Prime31.TwitterCombo.HostUserName = "local_player";

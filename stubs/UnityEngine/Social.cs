@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Social and UnityEngine.SocialPlatforms, a sign-in stand-in that signs in a
-// local player when asked and records what is reported in a list the host can read.
+// local player when asked (and out, for the sign-in platform's plug-in) and records what is reported in a
+// list the host can read.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -52,6 +53,13 @@ namespace UnityEngine
         public static readonly List<HostReport> HostReports = new List<HostReport>();
 
         private static LocalUser local_user = new LocalUser();
+
+        // The sign-in platform's sign-out, which the Google Play games stand-in calls: the player is
+        // signed out until Authenticate is called again.
+        public static void HostSignOut()
+        {
+            local_user = new LocalUser();
+        }
 
         internal static void Reset()
         {

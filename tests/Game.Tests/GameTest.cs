@@ -14,6 +14,8 @@ public abstract class GameTest : IDisposable
     {
         Prefs = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Prefs);
+        // The Facebook players who signed in on this machine: the test's phones only.
+        Prime31.Facebook.HostUsersFile = Path.Combine(Prefs, "FacebookUsers.txt");
     }
 
     protected void Start(string serverUrl = null)

@@ -63,6 +63,12 @@ public class OnlineTests : GameTest, IDisposable
         Settle();
     }
 
+    void RestartOnline()
+    {
+        Restart(url);
+        Settle();
+    }
+
     string Store()
     {
         return File.ReadAllText(store_path);
@@ -96,6 +102,54 @@ public class OnlineTests : GameTest, IDisposable
         Do("tap saves_confirm_ok");
         Assert.Contains("window: main_menu", Show());
         Assert.Equal(coins, Menu.GetCoins());
+    }
+
+    [Fact]
+    public void SaveWindowOnlyForAServerSaveThisPhoneNeitherSentNorChose()
+    {
+        StartOnline();
+        Do("tap notif_ok");
+        RaceLevel1();
+        int coins = Menu.GetCoins();
+        for (int i = 0; i < 2; i++)
+        {
+            RestartOnline();
+            Do("tap main_play");
+            Assert.Contains("window: map", Show());
+        }
+
+        Do("tap map_back");
+        Do("tap main_reset");
+        Do("tap reset_ok");
+        RestartOnline();
+        Do("tap main_play");
+        Assert.Contains("save_server/coins=\"" + coins + "\"", Show());
+        Do("tap save_server");
+        Do("tap saves_confirm_ok");
+        RestartOnline();
+        Do("tap main_play");
+        Assert.Contains("window: map", Show());
+        Assert.Equal(coins, Menu.GetCoins());
+    }
+
+    [Fact]
+    public void GooglePlayToggleSignsOutAndInAgain()
+    {
+        StartOnline();
+        Do("tap notif_ok");
+        Do("tap main_settings");
+        Assert.Contains("google_play_toggle/label=\"Connected\"", Show());
+        Do("tap google_play_toggle");
+        Assert.Contains("google_play_toggle/label=\"Disconnected\"", Show());
+        Do("tap settings_close");
+        Main.SET_SecurePlayersPrefs("a" + (int)AchivType.BIRDS_KILL + "c", 10);
+        Do("tap main_achievements");
+        Assert.True(Menu.I.achievements[(int)AchivType.BIRDS_KILL].status);
+        Assert.Empty(Social.HostReports);
+        Do("key Escape");
+        Do("tap main_settings");
+        Do("tap google_play_toggle");
+        Assert.Contains("google_play_toggle/label=\"Connected\"", Show());
     }
 
     // A second phone (its own prefs folder) with the same server.
@@ -141,7 +195,6 @@ public class OnlineTests : GameTest, IDisposable
         Do("tap main_settings");
         Do("tap facebook_toggle");
         Do("tap settings_close");
-        string facebook_a = Prime31.Facebook.HostUserId;
         Main.SET_SecurePlayersPrefs("l1", 150);
         Menu.I.levels[1].SetRaceTime(6500);
         Menu.I.levels[1].SetReplayPointsTEMP(150);
@@ -158,7 +211,6 @@ public class OnlineTests : GameTest, IDisposable
         Assert.Contains("replay_line_gui/name=\"1.  Player 1\"", Show());
         Do("tap replay_tab_friends");
         Assert.DoesNotContain("replay_line_gui/name", Show());
-        Prime31.Facebook.HostFriends.Add(new Prime31.FacebookFriend { id = facebook_a, name = "A" });
         Do("tap replay_facebook_login");
         Do("wait 2");
         Assert.Contains("replay_line_gui/name=\"1.  Player 1\"", Show());

@@ -1,7 +1,7 @@
 // Stand-in for the Prime31 Facebook plugin (FacebookCombo, Facebook, FacebookManager): login signs in a
-// local player when its dialog answers (LoginDialog) and raises sessionOpenedEvent; posting an image
-// writes it into HostFolder and answers with the post's ids; friends come from HostFriends, empty by
-// default.
+// local player when its dialog answers (LoginDialog), keeps it in HostUsersFile and raises
+// sessionOpenedEvent; posting an image writes it into HostFolder and answers with the post's ids; the
+// friends are the other players in HostUsersFile.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,6 +53,8 @@ namespace Prime31
                     if (!permissions.Contains(permission))
                         permissions.Add(permission);
                 }
+                if (!Facebook.Users().Exists(user => user.id == Facebook.HostUserId))
+                    File.AppendAllText(Facebook.HostUsersFile, Facebook.HostUserId + "\t" + Facebook.HostUserName + "\n");
                 FacebookManager.OnSessionOpened();
             });
         }
@@ -101,12 +103,13 @@ namespace Prime31
 
     public class Facebook
     {
-        // Host settings: the signed-in player, the friends that the player has, and where posted
-        // images are written.
+        // Host settings: the signed-in player and where posted images are written. HostUsersFile keeps
+        // the players who signed in on this machine, one "id<tab>name" a line; every phone that the host
+        // starts shares it (PluginsHost.Reset leaves it).
         public static string HostUserId = "local";
         public static string HostUserName = "Local Player";
-        public static readonly List<FacebookFriend> HostFriends = new List<FacebookFriend>();
         public static string HostFolder = Path.Combine(AppContext.BaseDirectory, "FacebookPosts");
+        public static string HostUsersFile = Path.Combine(Path.GetTempPath(), "FacebookUsers.txt");
 
         private static Facebook _instance;
         private static int posts;
@@ -155,8 +158,23 @@ namespace Prime31
                 return;
             }
             FacebookFriendsResult result = new FacebookFriendsResult();
-            result.data.AddRange(HostFriends);
+            result.data.AddRange(Users().FindAll(user => user.id != HostUserId));
             completionHandler(null, result);
+        }
+
+        internal static List<FacebookFriend> Users()
+        {
+            List<FacebookFriend> users = new List<FacebookFriend>();
+            if (File.Exists(HostUsersFile))
+            {
+                foreach (string line in File.ReadAllLines(HostUsersFile))
+                {
+                    string[] parts = line.Split('\t');
+                    if (parts.Length == 2)
+                        users.Add(new FacebookFriend { id = parts[0], name = parts[1] });
+                }
+            }
+            return users;
         }
 
         public void getMe(Action<string, FacebookMeResult> completionHandler)
