@@ -206,6 +206,7 @@ public class OnlineTests : GameTest, IDisposable
         StartSecondPhone();
         Main.SET_SecurePlayersPrefs("l0", 100);
         Main.SET_SecurePlayersPrefs("l1", 50);
+        Main.SET_SecurePlayersPrefs("c0fuel", 4);
         Do("tap main_play");
         Do("tap level_1/lvl_1");
         Assert.Contains("replay_line_gui/name=\"1.  Player 1\"", Show());
@@ -218,13 +219,30 @@ public class OnlineTests : GameTest, IDisposable
         Do("tap replay_line_gui 1");
         Assert.Equal("0.9i0i0i0.9i20i0i0.9i40i0i0.9i60i0i0.9i80i0", ReplayController.current_replay.path);
         Do("tap map_go_with_ghost");
-        Do("tap butt_go");
-        Do("wait 3");
-        Do("tap intro_2_go");
-        SplineController ghost = SplineController.I;
-        Assert.NotNull(ghost);
-        Do("hold butt_accel 2");
-        Assert.InRange(ghost.transform.position.z, 1f, 80f);
+        // The ghost race, its finish and the way back to the map run without an exception.
+        TextWriter stderr = Console.Error;
+        StringWriter errors = new StringWriter();
+        Console.SetError(errors);
+        try
+        {
+            Do("tap butt_go");
+            Do("wait 3");
+            Do("tap intro_2_go");
+            SplineController ghost = SplineController.I;
+            Assert.NotNull(ghost);
+            Do("hold butt_accel 2");
+            Assert.InRange(ghost.transform.position.z, 1f, 80f);
+            for (int i = 0; i < 4 && !Show().Contains("window: complete"); i++) Do("hold butt_accel 10");
+            Assert.Contains("ghost/nicknames=\"Player 2 <color=#EEBAB4FF>vs</color>  Player 1\"", Show());
+            Do("tap complete_to_garage");
+            Do("wait 3");
+            Assert.Contains("window: map", Show());
+        }
+        finally
+        {
+            Console.SetError(stderr);
+        }
+        Assert.DoesNotContain("Exception", errors.ToString());
     }
 
     [Fact]
