@@ -560,7 +560,7 @@ public static class GameScenes
         m.complete_main_block = Child(c, "main_block");
         Btn(m.complete_main_block.transform, "complete_to_garage");
         m.restart_button = Child(m.complete_main_block.transform, "restart");
-        Btns(m.restart_button.transform, "restart_with_fuel", "restart_without_fuel");
+        Btn(m.restart_button.transform, "restart_with_fuel");
         // The results coins video: the label holds its button, so the game hides both.
         m.coins_rewarded_label = Text(m.complete_main_block.transform, "coins_rewarded_label");
         m.coins_rewarded_button = Btn(m.coins_rewarded_label.transform, "coins_rewarded_button").transform;
@@ -576,9 +576,21 @@ public static class GameScenes
         m.complete_coins_label = Text(results, "coins_earned");
         m.complete_hp_block = Child(results, "hp").transform;
         m.complete_hp_value = Text(m.complete_hp_block, "hp_value");
-        m.complete_distance_label = Text(results, "distance");
+        // An ordinary race's distance and time in their blocks; a survival race's distance in metres and its table instead.
+        m.complete_default_block = Child(results, "default");
+        m.complete_distance_label = Text(m.complete_default_block.transform, "distance");
         m.complete_kill_zombies_label = Text(results, "zombies");
-        m.complete_time_label = Text(results, "time");
+        m.complete_time_icon_block = Child(results, "time_block");
+        m.complete_time_label = Text(m.complete_time_icon_block.transform, "time");
+        m.complete_surv_distance_icon_block = Child(results, "surv_distance");
+        m.complete_surv_distance_label = Text(m.complete_surv_distance_icon_block.transform, "distance");
+        m.complete_surv_rating_block = Child(results, "surv_rating");
+        Transform surv = m.complete_surv_rating_block.transform;
+        m.rating_surv_pos = Text(surv, "pos");
+        m.rating_surv_name = Text(surv, "name");
+        m.rating_surv_points = Text(surv, "points");
+        m.rating_surv_error_label = Text(surv, "error");
+        m.rating_surv_loading = Child(surv, "loading").transform;
         m.w_pause = Win(t, "pause");
         m.w_pause.back_window = m.w_gameplay;
         m.w_help.back_window = m.w_pause;
@@ -756,7 +768,6 @@ public static class GameScenes
         GameObject car = new GameObject("car_" + index);
         car.AddComponent<Rigidbody>();
         car.AddComponent<AudioSource>();
-        car.AddComponent<BoxCollider>();
         car.AddComponent<MeshRenderer>();
         CarController controller = car.AddComponent<CarController>();
         controller.wheel_low = Wheels(car.transform, "low");

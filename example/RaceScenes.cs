@@ -56,7 +56,7 @@ public static class RaceScenes
     // ---- the car prefab
 
     // Everything CarController takes from a car prefab whose root already has the CarController,
-    // Rigidbody, AudioSource, BoxCollider and MeshRenderer: the wheels in three upgrade levels, the
+    // Rigidbody, AudioSource and MeshRenderer: the body's collider, the wheels in three upgrade levels, the
     // gun with its muzzle, the nitro with its flame, the armour, the smoke and blood effects, and the
     // driving values. Cars differ a little by index; car 4 has the electro gun, car 5 the flamethrower.
     // Call it before SceneFiller.Fill(controller), which gives the serialized stabSpring its value.
@@ -68,7 +68,9 @@ public static class RaceScenes
 
         Rigidbody rig = car.GetComponent<Rigidbody>();
         rig.mass = 150f;
-        BoxCollider body = car.GetComponent<BoxCollider>();
+        // The body's collider on a child, which ActivateGhost removes, so that a ghost car passes through.
+        BoxCollider body = new GameObject("body").AddComponent<BoxCollider>();
+        body.transform.SetParent(t, false);
         body.center = new Vector3(0f, 0.15f, 0f);
         body.size = new Vector3(1.6f, 0.7f, 3.8f);
         c.body_material = new Material();
@@ -298,10 +300,12 @@ public static class RaceScenes
             Hill(null, z, 8f, 16f);
         }
 
-        int zombies = 12 + 5 * id;
+        // As many as the level's ZombiesKill task counts (GameScenes.BuildMap); from level 3 the tank is one of them.
+        // Spread so that a car driven slowly meets each one (on level 1 none stands just past a ramp's edge).
+        int zombies = 10 + 5 * id - (id >= 3 ? 1 : 0);
         for (int i = 0; i < zombies; i++)
         {
-            float z = 30f + (length - 70f) * i / zombies;
+            float z = 30f + (length - 60f) * i / zombies;
             MakeZombie(zombie_order[i % zombie_order.Length], new Vector3(0f, 4f, z));
         }
         if (id >= 3) MakeZombie(ZombieType.tank, new Vector3(0f, 4f, length * 0.6f));

@@ -245,6 +245,45 @@ public class OnlineTests : GameTest, IDisposable
         Assert.DoesNotContain("Exception", errors.ToString());
     }
 
+    // A level 2 race from the map, with the list's first ghost or none, back to the map; the car
+    // coasts for the given seconds after the first stretch. Gives the results' screen.
+    string RaceLevel2(bool ghost, float coast)
+    {
+        Do("tap level_2/lvl_1");
+        if (ghost) Do("tap replay_line_gui 1");
+        Do(ghost ? "tap map_go_with_ghost" : "tap map_go");
+        Do("tap butt_go");
+        Do("wait 3");
+        Do("hold butt_accel 8");
+        Do("wait " + coast);
+        for (int i = 0; i < 10 && !Show().Contains("window: complete"); i++) Do("hold butt_accel 8");
+        string results = Show();
+        Do("tap complete_to_garage");
+        Do("wait 3");
+        return results;
+    }
+
+    static int Hundredths(string results)
+    {
+        string[] time = results.Split("time_block/time=\"")[1].Split('"')[0].Split(':');
+        return int.Parse(time[0]) * 6000 + (int)Math.Round(float.Parse(time[1], CultureInfo.InvariantCulture) * 100f);
+    }
+
+    [Fact]
+    public void GhostCarIsPassedThroughAndASlowerOneIsBeaten()
+    {
+        StartOnline();
+        Do("tap notif_ok");
+        foreach (string key in new[] { "l0", "l1", "c1", "c1fuel" }) Main.SET_SecurePlayersPrefs(key, key == "c1fuel" ? 4 : 1);
+        Do("tap main_play");
+        // A slower race with the level's car sends its replay; the same inputs then race with it and alone.
+        RaceLevel2(false, 3);
+        string with_ghost = RaceLevel2(true, 0);
+        string alone = RaceLevel2(false, 0);
+        Assert.Contains("result_title=\"Win\"", with_ghost);
+        Assert.InRange(Hundredths(with_ghost) - Hundredths(alone), -5, 5);
+    }
+
     [Fact]
     public void ServerStoppedShowsErrorHintsAndTheGameGoesOn()
     {

@@ -133,6 +133,19 @@ public class RaceFlowTests : GameTest
         int parts = survival.current_parts;
         Do("hold butt_accel 24");
         Assert.True(survival.current_parts > parts);
+
+        // Its results: the distance in metres with the best one and the survival table (here its error
+        // hint, with no server), in place of the race's distance and time.
+        for (int i = 0; i < 6 && !Show().Contains("window: complete"); i++)
+        {
+            Do("hold butt_accel 10");
+            Do("wait 2");
+        }
+        string screen = Show();
+        Assert.Matches("surv_distance/distance=\"<color=#D9421EFF>[1-9][0-9]* m.</color> <color=#A65E1DFF>\\(best: [1-9][0-9]* m.\\)</color>\"", screen);
+        Assert.Contains("surv_rating/error=", screen);
+        Assert.DoesNotContain("default/distance", screen);
+        Assert.DoesNotContain("time_block/time", screen);
     }
 
     [Fact]

@@ -123,9 +123,9 @@ public class RaceTests : GameTest
         Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Zombie>(), z => z.transform.position.z < 40f);
 
         string hints = string.Empty;
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < 50; i++)
         {
-            Do("hold butt_nitro 0.5");
+            Do("hold butt_nitro 0.1");
             hints += Show();
         }
         Assert.Contains("COMBO (X2)", hints);
@@ -205,7 +205,7 @@ public class RaceTests : GameTest
         int zombies = Number(screen, "main_block/zombies=\"");
         Assert.Contains("main_block/coins_earned=\"" + points + "\"", screen);
         Assert.Contains("hp_value=\"100%\"", screen);
-        Assert.Contains("main_block/distance=\"100.00 %\"", screen);
+        Assert.Contains("default/distance=\"100.00 %\"", screen);
         Assert.Contains("coins: " + points, screen);
         Assert.Contains("l1 = " + points + " (secure)", Do("prefs l1"));
         Assert.Contains("l1d = 460 (secure)", Do("prefs l1d"));
@@ -235,6 +235,27 @@ public class RaceTests : GameTest
     }
 
     [Fact]
+    public void EveryZombieOfLevel1KilledReadsItsTaskCountAndTheResultsRestartSpendsAFuelUnit()
+    {
+        // Driven slowly, car 0 stays on the ground by each zombie.
+        Race(1);
+        for (int i = 0; i < 60 && !Show().Contains("window: complete"); i++)
+        {
+            Do("hold butt_accel 0.7");
+            Do("wait 0.7");
+        }
+        Do("wait 3");
+        string screen = Show();
+        Assert.Contains("main_block/zombies=\"15/15\"", screen);
+        // The free restart is the pause window's; the results' one spends a unit of the global fuel.
+        Assert.DoesNotContain("restart_without_fuel", screen);
+        int fuel = Number(screen, "fuel: ");
+        Do("tap restart_with_fuel");
+        Assert.Contains("window: gameplay_gui", Show());
+        Assert.Equal(fuel - 1, Number(Show(), "fuel: "));
+    }
+
+    [Fact]
     public void TheTankBlastWrecksTheCarItsReviveVideoGoesOnAndCancelEndsTheRace()
     {
         // Level 3 with its car (2): the tank zombie at z 360 blows up beside the car.
@@ -258,7 +279,7 @@ public class RaceTests : GameTest
         Assert.Contains("window: revive", Show());
         Do("tap revive_cancel");
         Assert.Contains("window: complete", Show());
-        Assert.Contains("main_block/distance=\"59.67 %\"", Show());
+        Assert.Contains("default/distance=\"59.67 %\"", Show());
     }
 
     [Fact]
@@ -269,7 +290,7 @@ public class RaceTests : GameTest
         for (int i = 0; i < 10 && !Show().Contains("window: complete"); i++) Do("hold butt_accel 8");
         int time = Number(Do("prefs l2t"), "l2t = ");
         Assert.True(time > 6000, "l2t " + time);
-        Assert.Contains(string.Format("main_block/time=\"{0}:{1:00.00}\"", time / 6000, time % 6000 / 100f), Show());
+        Assert.Contains(string.Format("time_block/time=\"{0}:{1:00.00}\"", time / 6000, time % 6000 / 100f), Show());
         Assert.Contains("l2d = 1500 (secure)", Do("prefs l2d"));
         Assert.StartsWith("l2replay = 0.91i0i0i", Do("prefs l2replay"));
     }
