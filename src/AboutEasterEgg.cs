@@ -59,13 +59,13 @@ public class AboutEasterEgg : MonoBehaviour {
                 Vector3 _loc = trans_array[n].localPosition;
 
                 // max_x spans the distance to the mirrored point; for example, a start x of -4
-                // gives 8, so x ping-pongs over 0..8 at 3 units per second and the figure travels
-                // from -4 to 4 and back.
-                float max_x = start_pos_array[n].x * -2;
+                // (or 4) gives 8, so x ping-pongs over 0..8 at 3 units per second and the figure
+                // travels from -4 to 4 (or from 4 to -4) and back.
+                float max_x = Mathf.Abs(start_pos_array[n].x * -2);
 
                 float x = Mathf.PingPong((cur_time - delay_start_move) * 3, max_x);
 
-                _loc.x = start_pos_array[n].x + x;
+                _loc.x = start_pos_array[n].x - Mathf.Sign(start_pos_array[n].x) * x;
                 // The n*0.7 offset staggers each figure's bob, and subtracting half of y_flow
                 // centres it, giving ±0.25 around the start y.
                 _loc.y = start_pos_array[n].y + Mathf.PingPong((cur_time - delay_start_move + n * 0.7f) / 2f, y_flow) - y_flow / 2f;

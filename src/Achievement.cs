@@ -193,7 +193,10 @@ public class Achievement : MonoBehaviour {
 				foreach (Level _lvl in Menu.I.levels) {
 					if (_lvl.is_survive) {
                         if (_lvl.GetDistance() >= count)
+                        {
                             AchieveObtain();
+                            break;
+                        }
                         else Status(false);
                     }
 				}

@@ -34,7 +34,7 @@ public class Barge : MonoBehaviour {
 
 		//Animation part
 		if (is_animate) {
-			trans.Translate (trans.forward * 2 * Time.deltaTime);
+			trans.Translate (trans.forward * 2 * Time.deltaTime, Space.World);
 
             if (door_trans.eulerAngles.z < 360)
                 if (door_trans.eulerAngles.z > 260)

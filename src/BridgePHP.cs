@@ -208,7 +208,7 @@ public class BridgePHP : MonoBehaviour
                 break;
             case WWW_MODE.LOAD_REPLAYS:
                 if (ReplayController.I != null)
-                    ReplayController.I.LoadReplayFromWWW((Level)p[0], data.replays ?? new Replay[0]);
+                    ReplayController.I.LoadReplayFromWWW((Level)p[0], data.replays ?? new Replay[0], p.Length > 1);
                 break;
             case WWW_MODE.LOAD_REPLAY_PATH:
                 Replay replay = ReplayController.current_replay;

@@ -100,7 +100,7 @@ public class CameraGarage : MonoBehaviour
             deltaY = Mathf.Lerp(deltaY, next_y, Time.deltaTime * 3f);
 
 			if (Mathf.Sign(next_y - deltaY) != Mathf.Sign (val_y))
-				val_y *= Mathf.Sign (next_y - deltaY);
+				val_y *= -1;
         }
         else
         {

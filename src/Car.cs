@@ -63,17 +63,17 @@ public class Car
     {
         if (car_id == -1)
             car_id = Main.current_car_id;
-        if (Main.current_car_id == 8)
+        if (car_id == 8)
             return min_hp;
         return Main.GET_SecurePlayersPrefs("c" + car_id + "hp", 100);
     }
 
     public static void SetHP(int value, int car_id = -1)
     {
-        if (Main.current_car_id == 8)
-            return;
         if (car_id == -1)
             car_id = Main.current_car_id;
+        if (car_id == 8)
+            return;
         Main.I.cars[car_id].last_hp = GetHP(car_id);
         Main.SET_SecurePlayersPrefs("c" + car_id + "hp", Mathf.Clamp(value, min_hp, 100));
     }

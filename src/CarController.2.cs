@@ -237,7 +237,7 @@ public partial class CarController : MonoBehaviour {
 			if (mr != null && mr.enabled && mr.gameObject.activeInHierarchy) {
 				meshFilterDublicate [j] = allMeshes [i];
 				j++;
-				if(allMeshes [i].sharedMesh.subMeshCount == 2){
+				for(int k = 1; k < allMeshes [i].sharedMesh.subMeshCount; k++){
 					meshFilterDublicate [j] = allMeshes [i];
 					j++;
 				}
@@ -249,7 +249,7 @@ public partial class CarController : MonoBehaviour {
 				combineInstances [j].subMeshIndex = k;
 				combineInstances [j].mesh = meshFilterDublicate [j].sharedMesh;
 				combineInstances [j].transform = myTransform * meshFilterDublicate [j].transform.localToWorldMatrix;
-				if(k==0 && meshFilterDublicate [j].sharedMesh.subMeshCount == 2){
+				if(k < meshFilterDublicate [j].sharedMesh.subMeshCount - 1){
 					j++; //коряво, но без этого текстуры подставляются как попало
 				}
 			}

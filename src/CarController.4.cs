@@ -316,7 +316,7 @@ public partial class CarController : MonoBehaviour
 
         foreach (WheelData wheel in wheels)
         {
-            wheel.col.motorTorque = motor_torque * accel;
+            wheel.col.motorTorque = motor_torque;
             wheel.col.brakeTorque = is_brake ? brakeTorque : 0;
         }
     }
@@ -393,7 +393,7 @@ public partial class CarController : MonoBehaviour
 
     void SetDeltaTimeLabel(float _detla_time)
     {
-        Menu.I.complete_delta_time_label.text = (_detla_time < 0 ? "(-" : "(+") + string.Format("{0}:{1:00.00})", (int)(_detla_time / 100) / 60,
+        Menu.I.complete_delta_time_label.text = (_detla_time < 0 ? "(-" : "(+") + string.Format("{0}:{1:00.00})", (int)(Mathf.Sign(_detla_time) * _detla_time / 100) / 60,
             Mathf.Sign(_detla_time) * _detla_time / 100 % 60);
         Menu.I.complete_delta_time_label.color = (_detla_time < 0 ? Menu.I.color_green_text : Menu.I.color_red_bright_text);
         Menu.I.complete_delta_time_label.gameObject.SetActive(true);

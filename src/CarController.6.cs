@@ -107,7 +107,7 @@ public partial class CarController : MonoBehaviour {
 					Main.current_level.CheckRandomLvlNotificatons();
 				}
 			}
-			int new_car_hp = (int)Mathf.Lerp(100f, (float)Car.middle_hp, car_distance / (float)level_length);
+			int new_car_hp = (int)Mathf.Lerp(100f, (float)Car.middle_hp, level_length != 0 ? car_distance / (float)level_length : 0f);
 			if ((play_as_special_car || Main.current_car_id == Main.I.cars.Length - 1) && (new_car_hp < car_hp_count || is_finished && Car.min_hp < car_hp_count))
 				Car.SetHP(is_finished ? Car.min_hp : new_car_hp, -1);
 
@@ -222,6 +222,11 @@ public partial class CarController : MonoBehaviour {
                     is_new_race_time = true;
 					}
 
+				}
+				else
+				{
+					Main.DebugLogError("Very short level - not write ghost.");
+				}
 					if(is_play_with_ghost &&  ReplayController.current_replay != null)
 					{
 						Main.DebugLog("current_replay.time: " + ReplayController.current_replay.time );
@@ -236,11 +241,6 @@ public partial class CarController : MonoBehaviour {
 								Achievement.SaveCount(14, 1);
 						
 					}
-				}
-				else
-				{
-					Main.DebugLogError("Very short level - not write ghost.");
-				}
 				}
 				}
 				
@@ -276,7 +276,7 @@ public partial class CarController : MonoBehaviour {
 			
 			else
 			{
-				float progress = Mathf.Clamp((car_distance / (float)level_length) * 100, 0f, 100f);
+				float progress = Mathf.Clamp(level_length != 0 ? (car_distance / (float)level_length) * 100 : 0f, 0f, 100f);
 				
 				if (ReplayController.I != null && is_play_with_ghost && Main.current_level.is_playable_with_ghost)
 					Main.AnalyticsLevel(LevelStatus.Fail, points, true, "loss", (int)progress);
@@ -584,7 +584,7 @@ public partial class CarController : MonoBehaviour {
 							   Menu.I.play_with_ghost_block.SetActive(false);
 								}
 
-								float distance_progress_value = (float)car_distance / (float)level_length;
+								float distance_progress_value = level_length != 0 ? (float)car_distance / (float)level_length : 0f;
 
 
 								if ( Main.current_level.is_survive) 

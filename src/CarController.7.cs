@@ -107,7 +107,7 @@ public partial class CarController : MonoBehaviour
 
 			}
 
-			var temp__per = Mathf.Lerp (100f, (float)Car.middle_hp, (float)final_distance / (float)level_length);
+			var temp__per = Mathf.Lerp (100f, (float)Car.middle_hp, level_length != 0 ? (float)final_distance / (float)level_length : 0f);
 
 			distance_per_hp = (int)temp__per;
 			
@@ -217,24 +217,24 @@ public partial class CarController : MonoBehaviour
 
 								new_race_track_ = true;
 							}
-							
-							//обработка победил ли или проиграл в gui-режиме гонки с призрком
-							if (is_play_with_ghost && ReplayController.current_replay != null)
-							{
-								Main.DebugLog("current_replay.time: "+ReplayController.current_replay.time);
-	                            time_diff_ghost = race_time - ReplayController.current_replay.time;
-
-	                            Main.DebugLog("Win: " + (race_time < ReplayController.current_replay.time));
-	                            
-								if ( time_diff_ghost < 0)
-									Achievement.SaveCount(7, 1);
-
-								Achievement.SaveCount(14, 1);
-							}
 						}
 						else
 						{
 							Main.DebugLogError("Very short level - not write ghost.");
+						}
+
+						//обработка победил ли или проиграл в gui-режиме гонки с призрком
+						if (is_play_with_ghost && ReplayController.current_replay != null)
+						{
+							Main.DebugLog("current_replay.time: "+ReplayController.current_replay.time);
+                            time_diff_ghost = race_time - ReplayController.current_replay.time;
+
+                            Main.DebugLog("Win: " + (race_time < ReplayController.current_replay.time));
+                            
+							if ( time_diff_ghost < 0)
+								Achievement.SaveCount(7, 1);
+
+							Achievement.SaveCount(14, 1);
 						}
 	                }
 				}
@@ -266,7 +266,7 @@ public partial class CarController : MonoBehaviour
 			}
 			else
 			{
-				var distance_Percentage = Mathf.Clamp((float)final_distance / (float)level_length * 100, 0f, 100f);
+				var distance_Percentage = Mathf.Clamp(level_length != 0 ? (float)final_distance / (float)level_length * 100 : 0f, 0f, 100f);
 				
 				if (ReplayController.I && is_play_with_ghost && Main.current_level.is_playable_with_ghost)
 					Main.AnalyticsLevel(LevelStatus.Fail, points, true, "loss", (int)distance_Percentage);
@@ -567,7 +567,7 @@ public partial class CarController : MonoBehaviour
 			}
 			
 			
-			var distance_Percentage = (float)final_distance / (float)(level_length);
+			var distance_Percentage = level_length != 0 ? (float)final_distance / (float)(level_length) : 0f;
 			if (Main.current_level.is_survive)
 				distance_Percentage = 0f;
 			

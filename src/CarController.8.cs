@@ -104,7 +104,7 @@ public partial class CarController : MonoBehaviour
 				}
 			}
 			
-			int damage = (int) Mathf.Lerp(100f, (float) Car.middle_hp, (float) delta_dist / level_length);
+			int damage = (int) Mathf.Lerp(100f, (float) Car.middle_hp, level_length != 0 ? (float) delta_dist / level_length : 0f);
 			bool is_allow_damage = (is_cur_car_bought || (Main.current_car_id == Main.I.cars.Length - 1));
 			
 			if(is_allow_damage)
@@ -232,22 +232,21 @@ public partial class CarController : MonoBehaviour
 								Main.current_level.SetReplayPathTEMP(ReplayController.I.GenerateJsonPath());
 								is_show_distance_bar_last = true;
 							}
-
-							if(is_play_with_ghost && ReplayController.current_replay != null)
-							{					
-								Main.DebugLog("current_replay.time: " + ReplayController.current_replay.time);
-								delta_time = race_time - ReplayController.current_replay.time;
-								Main.DebugLog("Win: " + (race_time < ReplayController.current_replay.time).ToString());
-								if(delta_time < 0)
-								{
-									Achievement.SaveCount(7, 1);
-								}
-								Achievement.SaveCount(14, 1);
-							}
 						}
 						else 
 						{
 							Main.DebugLogError("Very short level - not write ghost.");
+						}
+						if(is_play_with_ghost && ReplayController.current_replay != null)
+						{					
+							Main.DebugLog("current_replay.time: " + ReplayController.current_replay.time);
+							delta_time = race_time - ReplayController.current_replay.time;
+							Main.DebugLog("Win: " + (race_time < ReplayController.current_replay.time).ToString());
+							if(delta_time < 0)
+							{
+								Achievement.SaveCount(7, 1);
+							}
+							Achievement.SaveCount(14, 1);
 						}
 					}
 				}
@@ -288,7 +287,7 @@ public partial class CarController : MonoBehaviour
 			}
 			else
 			{
-				float level_distance_percents = Mathf.Clamp(delta_dist / ((float) level_length) * 100f, 0, 100f);
+				float level_distance_percents = Mathf.Clamp(level_length != 0 ? delta_dist / ((float) level_length) * 100f : 0f, 0, 100f);
 				
 				if( ReplayController.I != null && is_play_with_ghost && Main.current_level.is_playable_with_ghost)
 				{
@@ -624,7 +623,7 @@ public partial class CarController : MonoBehaviour
 					Menu.I.play_with_ghost_block.SetActive(false);
 				}
 
-				float progress = (float) delta_dist / level_length;
+				float progress = level_length != 0 ? (float) delta_dist / level_length : 0f;
 				if (Main.current_level.is_survive)
 				{
 					progress = 0;

@@ -116,7 +116,7 @@ public partial class CarController : MonoBehaviour {
 	public static float camera_z_pos = 0;
 	private float additional_finish_max_dist;
 	private float additional_lenght_z = 11f;
-	public static float maxShootAng = 10;
+	public float maxShootAng = 10;
 
 	private bool is_show_results_window;
 

@@ -168,7 +168,7 @@ public class EndlessLevel : MonoBehaviour
                         }
                     }
 
-                    if (Main.current_car_id < Main.I.cars.Length - 1)
+                    if (Main.current_car_id < Main.I.cars.Length)
                     {
                         max_parts = Main.I.cars[Main.current_car_id].random_lvl_max_parts;
                     }
@@ -196,7 +196,7 @@ public class EndlessLevel : MonoBehaviour
                     road_manager.road_parts = new Transform[max_parts + 1];
             }
 
-            if (Main.current_car_id < Main.I.cars.Length - 1)
+            if (Main.current_car_id < Main.I.cars.Length)
             {
                 razlom_difficulty = Main.I.cars[Main.current_car_id].random_razlom_difficulty;
             }

@@ -230,7 +230,8 @@ public class FacebookController : MonoBehaviour
 								friends_ids_next_loading = Time.time + 3 * 60;
 								// Zeroing the level's own reload time lets replay loading use the
 								// fresh list straight away.
-								Main.current_level.replay_next_time_loading_friends = 0f;
+								if (Main.current_level != null)
+									Main.current_level.replay_next_time_loading_friends = 0f;
 
 								if (error != null)
 								{

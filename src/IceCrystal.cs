@@ -58,6 +58,10 @@ public class IceCrystal : MonoBehaviour {
 	
 	void FixedUpdate () 
 	{
+		// Nothing moves before StartDestroy has started the clock.
+		if (trans == null)
+			return;
+
 		if (Time.time - timer < 1f)
 		{
 			for (int i = 0; i < parts.Length; i++)

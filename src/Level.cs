@@ -119,7 +119,7 @@ public class Level : MonoBehaviour
 		{
 			gameObject.SetActive(true);
 			if (!is_already_animated && road_renderer != null) {
-				if (!is_random_lvl && !is_extreme && !is_halloween && last_finished+1 == id || (is_random_lvl || is_extreme || is_halloween) && unlocked_after_lvl.id == last_finished) {
+				if (!is_random_lvl && !is_extreme && !is_halloween && last_finished+1 == id || (is_random_lvl || is_extreme || is_halloween) && unlocked_after_lvl != null && unlocked_after_lvl.id == last_finished) {
 					SetVisibility(false);
 					road_anim_time = Time.time + 0.75f;
 					Color trans_color = Color.white;
@@ -265,7 +265,7 @@ public class Level : MonoBehaviour
 		if (tasks.Length > 0) {
 			for (int i=0; i < tasks.Length; i++) {
 				if (tasks[i].type == TaskType.PumpkinsKill) {
-					path_pumpkins = Main.current_level.tasks[i].count;
+					path_pumpkins = tasks[i].count;
 				}
 			}
 		}

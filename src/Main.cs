@@ -599,9 +599,10 @@ public class Main : MonoBehaviour
 			{"GhostIsFriend", Menu.replay_is_friends},
 		});
 
-		Analytics.CustomEvent("LevelFailPerc_" + current_level.id, new Dictionary<string, object>{
-			{"Perc", dist_perc},
-		});
+		if(status == LevelStatus.Fail)
+			Analytics.CustomEvent("LevelFailPerc_" + current_level.id, new Dictionary<string, object>{
+				{"Perc", dist_perc},
+			});
 	}
 
 	public static void AnalyticsLevelCompleteAttempts()
@@ -706,7 +707,7 @@ public class Main : MonoBehaviour
 
 	public static void AnalyticsAdmobClick(string click_window)
 	{
-		int total_attempts = current_level.GetAttempts();
+		int total_attempts = current_level == null ? 0 : current_level.GetAttempts();
 		GameAnalyticsSDK.GameAnalytics.NewDesignEvent("AdmobClick_" + click_window);
 	}
 

@@ -233,7 +233,7 @@ public partial class Menu : MonoBehaviour {
             yield return null;
             t += Time.deltaTime * speed;
         }
-        if(animate_trans == upgrades_panel || animate_trans == decals_panel)
+        if(animate_trans == upgrades_panel.transform || animate_trans == decals_panel.transform)
             Main.start_realtime = Time.realtimeSinceStartup;
         animate_trans.localPosition = end_pos;
     }

@@ -526,22 +526,24 @@ public partial class Menu : MonoBehaviour
 				}
 				break;
 			
-									#if UNITY_ANDROID
 									case "pause_to_garage":
+										#if UNITY_ANDROID
 										AdVedioCallBack.pause = false;
 										AdVedioCallBack.garage = true;
+										#endif
 										ExitToGarage();
 										break;
 			
 									case "complete_to_garage":
+										#if UNITY_ANDROID
 										AdVedioCallBack.garage = true;
+										#endif
 										if( Main.current_level.id == 0 && is_show_intro_1 )
 										{
 												w_intro_1.Show(false);
 				                        } else						
 										ExitToGarage();
 										break;
-									#endif
 			
 			case "take_photo":	Debug.Log("+++ take_photo");  break;
 			case "photo_back":	 	GoToBackWindow(); break;	

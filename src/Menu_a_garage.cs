@@ -327,9 +327,9 @@ public partial class Menu : MonoBehaviour
             yield return null;
         }
 
-        // Records current_hp as last_hp on the car selected at that moment, so the next
-        // RefreshGarage sees no drop and draws the value without animating.
-        Main.I.cars[Main.current_car_id].last_hp = current_hp;
+        // Records current_hp as last_hp on the animated car, so the next RefreshGarage sees no
+        // drop and draws the value without animating.
+        Main.I.cars[car_id].last_hp = current_hp;
 
         is_now_animating_hp = false;
     }

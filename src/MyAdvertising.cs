@@ -419,7 +419,7 @@ public class MyAdvertising : MonoBehaviour
     public void UnityAdsInit()
     {
         string gameId = null;
-        gameId = androidGameId;
+        gameId = BridgePHP.sn == SN_PLATFORM.APP_STORE ? iosGameId : androidGameId;
         if (BridgePHP.sn == SN_PLATFORM.GOOGLE_PLAY || BridgePHP.sn == SN_PLATFORM.APP_STORE)
         {
             if (string.IsNullOrEmpty(gameId))
@@ -465,7 +465,7 @@ public class MyAdvertising : MonoBehaviour
     {
         bool result = false;
         string promo_name = "promoPack" + value;
-        if (!Main.HAS_KeyPlayersPrefs(promo_name) || is_test)
+        if ((!Main.HAS_KeyPlayersPrefs(promo_name) || is_test) && Advertisements.Advertisement.isInitialized && Advertisements.Advertisement.IsReady(promo_name))
         {
             Advertisements.Advertisement.Show(promo_name);
             Main.SET_SecurePlayersPrefs(promo_name, 1);

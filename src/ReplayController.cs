@@ -131,9 +131,8 @@ public class ReplayController : MonoBehaviour
         is_friends_coroutine_working = false;
     }
 
-    public void LoadReplayFromWWW(Level lvl, Replay[] replays)
+    public void LoadReplayFromWWW(Level lvl, Replay[] replays, bool is_friends_replay)
     {
-        replay = replays;
 		if (is_friends_replay)
 		{
             lvl.replay_friends = replays;
@@ -145,8 +144,12 @@ public class ReplayController : MonoBehaviour
 			lvl.replay_next_time_loading = Time.time + 30f * 2;
 		}
 		
-		if (Main.current_level != null && Main.current_level == lvl)
+		// Shown only on the tab that asked for it, as the player may have switched tabs or levels meanwhile.
+		if (Main.current_level != null && Main.current_level == lvl && Menu.replay_is_friends == is_friends_replay)
+		{
+			replay = replays;
 			FillReplayPanel();
+		}
     }
 
     public void ChangeReplayTab(bool is_friend)

@@ -112,6 +112,8 @@ public class Screenshoter : MonoBehaviour
 		{
 			int width = Screen.width;
 			int height = Screen.height;
+			if (garage_screenshot_final != null)
+				Destroy(garage_screenshot_final);
 			garage_screenshot_final = new Texture2D(width, height, TextureFormat.RGB24, false);
 			garage_screenshot_final.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 			garage_screenshot_final.Apply();
@@ -151,6 +153,7 @@ public class Screenshoter : MonoBehaviour
 			    renderCamera.targetTexture = renderTexture;
 			    renderCamera.Render();
 			    renderCamera_go.SetActive(false);
+			    Destroy(renderCamera_go);
 
 			    is_already_screenshoted_in_race = true;
 		    }

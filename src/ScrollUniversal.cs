@@ -159,7 +159,7 @@ public class ScrollUniversal : MonoBehaviour
 		{
 			Vector3 pos2 = scroll_point.localPosition;
 			pos2.y = Mathf.Lerp(scroll_point_start, scroll_point_parent.InverseTransformPoint(bottom_limit_point.position).y,
-				trans.localPosition.y / max_bottom_value);
+				max_bottom_value != 0 ? trans.localPosition.y / max_bottom_value : 0f);
 			scroll_point.localPosition = pos2;
 		}
     }

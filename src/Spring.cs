@@ -53,8 +53,8 @@ public abstract class Spring<T> {
 
     protected void SetDampingRatio() {
         // Critical damping is reached at ratio 1: with force 100, damping is 2*10*1 = 20. Negative
-        // ratios clamp to 0. SetParams assigns force first so a new ratio uses it, but if the
-        // ratio is unchanged, damping is not recomputed.
+        // ratios clamp to 0. SetParams assigns force first and then recomputes damping, also when
+        // the ratio is unchanged.
         damping = 2 * Mathf.Sqrt(force) * Mathf.Max(0, _dampingRatio);
     }
     protected abstract T Add(T a, T b);
@@ -72,6 +72,7 @@ public abstract class Spring<T> {
     public void SetParams(SpringParams p) {
         force = p.force;
         dampingRatio = p.dampingRatio;
+        SetDampingRatio();
     }
     public T Update(T curValue) {
         if(!isInit) {

@@ -49,7 +49,7 @@ public class SpriteSheetAnimation : MonoBehaviour {
 			
 			//Size of every cell
 			float sizeX = 1.0f / colCount;
-			float sizeY = 1.0f / colCount;
+			float sizeY = 1.0f / rowCount;
 			Vector2 newSize = new Vector2(sizeX, sizeY);
 			
 			//split into horizontal and vertical index

@@ -55,7 +55,7 @@ public class Translate : MonoBehaviour
         // A saved index of 0 or more wins. The default of -1 means nothing is saved, so the device
         // language is matched instead. If nothing matches, lang_id stays 0; if several entries
         // match, the last one wins.
-        int search_id = Main.GET_NormalPlayersPrefsInt("lang", -1);
+        int search_id = Main.GET_SecurePlayersPrefs("lang", -1);
         if (search_id >= 0) lang_id = search_id;
         else
         {

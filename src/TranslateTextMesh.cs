@@ -25,6 +25,11 @@ public class TranslateTextMesh : MonoBehaviour
             Translate.global_text_meshes.Add(this);
 	}
 
+	void OnDestroy()
+	{
+		Translate.global_text_meshes.Remove(this);
+	}
+
     void OnEnable()
     {
 		if (tm != null)

@@ -124,9 +124,7 @@ public class TwitterController : MonoBehaviour
 
 	void loginFailed(string error)
 	{
-		// Leaves the loading circle in place while a post is marked as sent.
-		if (!is_already_screen_posting_or_posted)
-			Menu.I.LoadingCircle(false, false);
+		Menu.I.LoadingCircle(false, false);
 
 		if (Menu.I != null)
 			Menu.I.TwitterToggle(false);

@@ -70,6 +70,7 @@ public partial class WindowGUI : MonoBehaviour {
 	}
 	private void show()
 	{
+		this.gameObject.SetActive (true);
 		AfterShowWindow();
 	}
 

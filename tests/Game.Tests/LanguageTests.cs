@@ -29,6 +29,11 @@ public class LanguageTests : GameTest
 
         Restart();
         Assert.Contains("title=\"Играть\"", Show());
+
+        // A choice changed without its hash is dropped for the phone's language.
+        PlayerPrefs.SetInt("lang", 1);
+        Restart();
+        Assert.Contains("title=\"Play\"", Show());
     }
 
     [Fact]

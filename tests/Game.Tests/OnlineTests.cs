@@ -234,6 +234,8 @@ public class OnlineTests : GameTest, IDisposable
             Assert.InRange(ghost.transform.position.z, 1f, 80f);
             for (int i = 0; i < 4 && !Show().Contains("window: complete"); i++) Do("hold butt_accel 10");
             Assert.Contains("ghost/nicknames=\"Player 2 <color=#EEBAB4FF>vs</color>  Player 1\"", Show());
+            // Under a minute against the ghost's 1:05.00.
+            Assert.Contains("result_title=\"Win\"", Show());
             Do("tap complete_to_garage");
             Do("wait 3");
             Assert.Contains("window: map", Show());
