@@ -27,7 +27,7 @@ public partial class CarController : MonoBehaviour
 
         ShowHint(Translate.I.DoTranslate("CRASH_1"), HintType.big, false, true);
         SoundScript.PlayVoice(SoundScript.Crush1Voice);
-        if (Main.GraphicsQuality > 0)
+        if (Main.GraphicsQuality > GFX.LOW)
         {
             ShowHint("", HintType.blood, false, false);
         }
@@ -35,7 +35,7 @@ public partial class CarController : MonoBehaviour
         StartCoroutine("CameraShake");
         VibroExplosion();
 
-        GameObject expl = (GameObject)Instantiate(Main.I.expl_big, mytrans.position, Quaternion.Euler(0, -50, 0));
+        GameObject expl = Instantiate(Main.I.expl_big, mytrans.position, Quaternion.Euler(0, -50, 0));
         if (expl.transform)
         {
             instance_expl_big = expl.transform;
@@ -327,13 +327,13 @@ public partial class CarController : MonoBehaviour
         {
             WheelCollider collider = wheel.col;
 
-            RaycastHit checkObject;
-            if (Physics.Raycast(wheel.col_transform.position, -mytrans.up, out checkObject, 2, 32768))
+            RaycastHit ground_hit;
+            if (Physics.Raycast(wheel.col_transform.position, -mytrans.up, out ground_hit, 2, 1 << (int)PhysicsLayer.Ground))
             {
-                Vector3 v = wheel.transform.localPosition;
-                v.y -= Vector3.Dot(wheel.transform.position - checkObject.point, mytrans.up) - collider.radius;
+                Vector3 local_pos = wheel.transform.localPosition;
+                local_pos.y -= Vector3.Dot(wheel.transform.position - ground_hit.point, mytrans.up) - collider.radius;
 
-                wheel.transform.localPosition = v;
+                wheel.transform.localPosition = local_pos;
             }
         }
     }
@@ -661,7 +661,7 @@ public partial class CarController : MonoBehaviour
     {
         int collided_layer = collision.gameObject.layer;
 
-        if (collided_layer == 15)
+        if (collided_layer == (int)PhysicsLayer.Ground)
         {
             if (angle_forward > 140 && collision.contacts.Length > 0)
             {
@@ -680,7 +680,7 @@ public partial class CarController : MonoBehaviour
     {
         int collided_layer = collision.gameObject.layer;
 
-        if (collided_layer == 15)
+        if (collided_layer == (int)PhysicsLayer.Ground)
         {
             //другой объект - с плейном
             if (angle_forward > 140 && collision.contacts.Length > 0)
@@ -881,7 +881,7 @@ public partial class CarController : MonoBehaviour
                     splatter_bonus_last_time = Time.time + 8;
                     ShowHint(Translate.I.DoTranslate("SPLATTER_BONUS"), HintType.standart, false, true);
 
-                    if (Main.GraphicsQuality > 0)
+                    if (Main.GraphicsQuality > GFX.LOW)
                     {
                         ShowHint("", HintType.blood, false, false);
                     }
@@ -890,7 +890,7 @@ public partial class CarController : MonoBehaviour
                 RaycastHit hit;
                 if (!is_destroyed_wheels && !wheels[0].floorcontact && !wheels[2].floorcontact)
                 {
-                    if (Physics.Raycast(mytrans.position, -Vector3.up, out hit, 5, 32768))
+                    if (Physics.Raycast(mytrans.position, -Vector3.up, out hit, 5, 1 << (int)PhysicsLayer.Ground))
                     {
                         if (hit.distance > stuntman_distanse - (zombie_type == ZombieType.crawl ? 0.1f : 0))
                         {
@@ -973,7 +973,7 @@ public partial class CarController : MonoBehaviour
         {
             if (zombie_combo != 0)
             {
-                result = (int)(zombie_combo / 2) * cost_zombie_bonus;
+                result = (zombie_combo / 2) * cost_zombie_bonus;
             }
             zombie_combo = 0;
         }

@@ -199,12 +199,12 @@ public partial class CarController : MonoBehaviour {
 			}
 		}
 		foreach (GameObject item in wheel_top) {
-			Transform b_trans = item.transform;
-			Vector3 b_scale = b_trans.localScale;
-			if (b_scale.x < 0) {
-				b_scale.x *= -1;
-				b_trans.localScale = b_scale;
-				b_trans.Rotate (Vector3.up, 180f, Space.World);
+			Transform wheel_trans = item.transform;
+			Vector3 wheel_scale = wheel_trans.localScale;
+			if (wheel_scale.x < 0) {
+				wheel_scale.x *= -1;
+				wheel_trans.localScale = wheel_scale;
+				wheel_trans.Rotate (Vector3.up, 180f, Space.World);
 			}
 			if (item != null) {
 				item.SetActive (true);
@@ -220,7 +220,7 @@ public partial class CarController : MonoBehaviour {
 			Destroy (sound);
 		}
 		Matrix4x4 myTransform = transform.worldToLocalMatrix;
-		MeshFilter[] allMeshes = (MeshFilter[])GetComponentsInChildren<MeshFilter> ();
+		MeshFilter[] allMeshes = GetComponentsInChildren<MeshFilter> ();
 		MeshRenderer mr;
 		int countImportedMeshes = 0;
 		foreach (MeshFilter meshFilter in allMeshes) {
@@ -254,10 +254,10 @@ public partial class CarController : MonoBehaviour {
 				}
 			}
 		}
-		MeshFilter meshFilter2 = (MeshFilter)gameObject.AddComponent<MeshFilter>();
+		MeshFilter meshFilter2 = gameObject.AddComponent<MeshFilter>();
 		meshFilter2.mesh = new Mesh();
 		meshFilter2.mesh.CombineMeshes(combineInstances);
-		MeshRenderer meshRenderer = (MeshRenderer)gameObject.AddComponent<MeshRenderer>();
+		MeshRenderer meshRenderer = gameObject.AddComponent<MeshRenderer>();
 		if (meshRenderer != null) { //создается заново, т.к. счищает рабочий из-за метода CombineMeshes
 			//Выставляем новый ghost-материал, последний в mesfilter понес на себе glass, с ним вроде норм не трогать больше, подстановится
 			meshRenderer.material = Main.I.ghost_car;
@@ -649,12 +649,12 @@ public partial class CarController : MonoBehaviour {
 			for (int i = 0; i < pumpkins_trans.Length; i++) {
 				if (pumpkins_trans [i] == null)
 					continue;
-				Vector3 vector3 = pumpkins_trans [i].position - magnet_effect_trans.position;
-				float magnitude = vector3.magnitude;
-				if (magnitude < 5f + magnet_delta_dist && !Physics.Raycast(magnet_effect_trans.position, vector3, magnitude, 1 << (int)PhysicsLayer.Ground)) {
+				Vector3 to_pumpkin = pumpkins_trans [i].position - magnet_effect_trans.position;
+				float magnitude = to_pumpkin.magnitude;
+				if (magnitude < 5f + magnet_delta_dist && !Physics.Raycast(magnet_effect_trans.position, to_pumpkin, magnitude, 1 << (int)PhysicsLayer.Ground)) {
 					magnet_timer = Time.time + 0.35f;
 					if (magnitude < 3.3f + magnet_delta_dist) {
-						pumpkins_trans [i].Translate (-vector3 * Time.deltaTime * 10f, Space.World);
+						pumpkins_trans [i].Translate (-to_pumpkin * Time.deltaTime * 10f, Space.World);
 					}
 				}
 			}

@@ -362,24 +362,24 @@ public partial class CarController : MonoBehaviour {
   }
 
   void ExplosionsInit() {
-    GameObject instance = (GameObject)(Instantiate(Main.I.expl_very_small_fast, new Vector3(0.0f, 0.0f, -30.0f), Quaternion.Euler(0.0f, -50.0f, 0.0f)));
+    GameObject instance = Instantiate(Main.I.expl_very_small_fast, new Vector3(0.0f, 0.0f, -30.0f), Quaternion.Euler(0.0f, -50.0f, 0.0f));
     instance_expl_fast_small = instance.GetComponent<WFX_AutoDestructShuriken>();
 
-    GameObject instance_big = (GameObject)(Instantiate(Main.I.expl_very_big_fast, new Vector3(0.0f, 0.0f, -30.0f), Quaternion.Euler(0.0f, -50.0f, 0.0f)));
+    GameObject instance_big = Instantiate(Main.I.expl_very_big_fast, new Vector3(0.0f, 0.0f, -30.0f), Quaternion.Euler(0.0f, -50.0f, 0.0f));
     instance_expl_fast_big = instance_big.GetComponent<WFX_AutoDestructShuriken>();
 
     int count_s = 2;
     instance_expl_plus_small = new WFX_AutoDestructShuriken[count_s];
     for (int i = 0; i < count_s; i++) {
-      GameObject instance_s = (GameObject)(Instantiate(Main.I.expl_plus_small, new Vector3(0.0f, 0.0f, -30.0f), Quaternion.Euler(0.0f, -50.0f, 0.0f)));
+      GameObject instance_s = Instantiate(Main.I.expl_plus_small, new Vector3(0.0f, 0.0f, -30.0f), Quaternion.Euler(0.0f, -50.0f, 0.0f));
       instance_expl_plus_small[i] = instance_s.GetComponent<WFX_AutoDestructShuriken>();
     }
 
     int count_b = 3;
     instance_expl_plus_big = new WFX_AutoDestructShuriken[count_b];
     for (int i = 0; i < count_b; i++) {
-      GameObject instance_s = (GameObject)(Instantiate(Main.I.expl_plus_big, new Vector3(0.0f, 0.0f, -30.0f), Quaternion.Euler(0.0f, -50.0f, 0.0f)));
-      instance_expl_plus_big[i] = instance_s.GetComponent<WFX_AutoDestructShuriken>();
+      GameObject instance_b = Instantiate(Main.I.expl_plus_big, new Vector3(0.0f, 0.0f, -30.0f), Quaternion.Euler(0.0f, -50.0f, 0.0f));
+      instance_expl_plus_big[i] = instance_b.GetComponent<WFX_AutoDestructShuriken>();
     }
   }
 
@@ -450,7 +450,7 @@ public partial class CarController : MonoBehaviour {
         break;
       }
 
-      GameObject parts = (GameObject)(Instantiate(zombies_parts_instances[(int)zpa.parts_type], spawn_pos, spawn_rot));
+      GameObject parts = Instantiate(zombies_parts_instances[(int)zpa.parts_type], spawn_pos, spawn_rot);
       
       if (is_explosion_to_camera) {
 
@@ -515,12 +515,12 @@ public partial class CarController : MonoBehaviour {
 
       fire_point = mytrans.position;
       fire_point += mytrans.forward * (2.5f - i);
-      fire_point += mytrans.up * ((float)i / 1.5f);
+      fire_point += mytrans.up * (i / 1.5f);
 
       RaycastHit hit;
       if (Physics.Raycast(fire_point, mytrans.forward, out hit, 20.0f, Main.I.fire_layers)) {
         Transform _trans = hit.collider.gameObject.transform;
-        if (!targets.ContainsKey(_trans) && hit.collider.gameObject.layer != 15) {
+        if (!targets.ContainsKey(_trans) && hit.collider.gameObject.layer != (int)PhysicsLayer.Ground) {
           targets.Add(_trans, hit);
         }
 
@@ -530,14 +530,14 @@ public partial class CarController : MonoBehaviour {
 
     }
 
-    foreach (KeyValuePair<Transform, RaycastHit> gun in targets) {
+    foreach (KeyValuePair<Transform, RaycastHit> candidate in targets) {
       if (target == null) {
-        target = gun.Key;
+        target = candidate.Key;
       } else {
         float dist_1 = (target.position - mytrans.position).sqrMagnitude;
-        float dist_2 = (gun.Key.position - mytrans.position).sqrMagnitude;
+        float dist_2 = (candidate.Key.position - mytrans.position).sqrMagnitude;
         if (dist_1 > dist_2) {
-          target = gun.Key;
+          target = candidate.Key;
         }
       }
     }
@@ -561,7 +561,7 @@ public partial class CarController : MonoBehaviour {
       if (gun_effect_trans != null) {
         fire_point = gun_effect_trans.position;
         RaycastHit hit_check_ground;
-        if (Physics.Raycast(fire_point, hit_point - fire_point, out hit_check_ground, (hit_point - fire_point).magnitude, 1 << 15) == false) {
+        if (Physics.Raycast(fire_point, hit_point - fire_point, out hit_check_ground, (hit_point - fire_point).magnitude, 1 << (int)PhysicsLayer.Ground) == false) {
           is_hit_successful = true;
           if (tag == "zombie") {
             KillZombie(DamageType.Fire, target.gameObject);
@@ -601,7 +601,7 @@ public partial class CarController : MonoBehaviour {
       is_hit_successful = false;
       fire_point = gun_effect_trans.position;
       RaycastHit hit;
-      if (Physics.Raycast(fire_point, mytrans.forward, out hit, 20.0f, 1 << 15)) {
+      if (Physics.Raycast(fire_point, mytrans.forward, out hit, 20.0f, 1 << (int)PhysicsLayer.Ground)) {
         target = hit.collider.gameObject.transform;
         targets.Add(target, hit);
         hit_point = hit.point;

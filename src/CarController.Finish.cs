@@ -18,7 +18,7 @@ public partial class CarController : MonoBehaviour
 		int final_coins = 0;
 
 		bool is_new_race_track = false;
-		bool new_race_track_ = false;
+		bool is_new_race_time = false;
 		
 		int player_track_hp = Car.GetHP();
 		
@@ -68,12 +68,12 @@ public partial class CarController : MonoBehaviour
 				if (pumpkins_kill > Main.current_level.GetPumpkins())
 					Main.current_level.SetPumpkins(pumpkins_kill);
 				
-				int t_a = Level.GetTotalHalloweenAttemps() + 1;
-				Level.SetTotalHalloweenAttemps(t_a);
+				int halloween_attempts = Level.GetTotalHalloweenAttemps() + 1;
+				Level.SetTotalHalloweenAttemps(halloween_attempts);
 				
 				if (!Menu.is_magnet_pumpkins && BridgePHP.sn == SN_PLATFORM.GOOGLE_PLAY)
 				{
-					if (t_a == 5 || t_a == 15 || t_a == 30)
+					if (halloween_attempts == 5 || halloween_attempts == 15 || halloween_attempts == 30)
 						Menu.is_halloween_pack_show_popup = true;
 				}
 			}
@@ -107,9 +107,7 @@ public partial class CarController : MonoBehaviour
 
 			}
 
-			var temp__per = Mathf.Lerp (100f, (float)Car.middle_hp, level_length != 0 ? (float)final_distance / (float)level_length : 0f);
-
-			distance_per_hp = (int)temp__per;
+			distance_per_hp = (int)Mathf.Lerp (100f, Car.middle_hp, level_length != 0 ? (float)final_distance / (float)level_length : 0f);
 			
 			if (new_car_reward_complete || Main.current_car_id == Main.I.cars.Length-1)  //если новая машина или последняя
 			{
@@ -120,15 +118,15 @@ public partial class CarController : MonoBehaviour
 				}
 			}
 
-			Achievement.SaveCount(1, zombies_kill);
-			Achievement.SaveCount(3, birds_kill);
-			Achievement.SaveCount(2, total_flips);
+			Achievement.SaveCount((int)AchivType.ZOMBIES_KILL, zombies_kill);
+			Achievement.SaveCount((int)AchivType.BIRDS_KILL, birds_kill);
+			Achievement.SaveCount((int)AchivType.FLIPS, total_flips);
 
 			if (is_gameover_with_crush)
-				Achievement.SaveCount(10, 1);
+				Achievement.SaveCount((int)AchivType.CRASH_CAR, 1);
 
 			if (is_finished && Main.current_level.is_random_lvl)
-				Achievement.SaveCount(13, 1);
+				Achievement.SaveCount((int)AchivType.RANDOM_RACES, 1);
 
 			if (old_points == 0)
 			{
@@ -215,7 +213,7 @@ public partial class CarController : MonoBehaviour
 								Main.current_level.SetReplayPointsTEMP(points);
 								Main.current_level.SetReplayPathTEMP(ReplayController.I.GenerateJsonPath());
 
-								new_race_track_ = true;
+								is_new_race_time = true;
 							}
 						}
 						else
@@ -232,7 +230,7 @@ public partial class CarController : MonoBehaviour
                             Main.DebugLog("Win: " + (race_time < ReplayController.current_replay.time));
                             
 							if ( time_diff_ghost < 0)
-								Achievement.SaveCount(7, 1);
+								Achievement.SaveCount((int)AchivType.WIN_GHOST, 1);
 
 							Achievement.SaveCount(14, 1);
 						}
@@ -370,12 +368,12 @@ public partial class CarController : MonoBehaviour
 
 						if (finish_obj.obj_for_activate)
 						{
-							AirBalloon ab_ = finish_obj.obj_for_activate.GetComponent<AirBalloon>();
+							AirBalloon balloon = finish_obj.obj_for_activate.GetComponent<AirBalloon>();
 							
-							if (ab_)
+							if (balloon)
 							{
-								ab_.enabled = true;
-								ab_.Activate();
+								balloon.enabled = true;
+								balloon.Activate();
 							}
 						}
 						else Main.DebugLogError("Not find air_balloon.");
@@ -412,8 +410,8 @@ public partial class CarController : MonoBehaviour
 						
 						if (finish_obj.obj_for_activate)
 						{
-							Barge b_ = finish_obj.obj_for_activate.GetComponent<Barge>();
-							if (b_) b_.enabled = true;
+							Barge barge = finish_obj.obj_for_activate.GetComponent<Barge>();
+							if (barge) barge.enabled = true;
 							
 							SoundScript.PlaySound(SoundScript.ForestShip);
 						}
@@ -432,8 +430,8 @@ public partial class CarController : MonoBehaviour
 						
 						if (finish_obj.obj_for_activate)
 						{
-							Helicopter hi_ = finish_obj.obj_for_activate.GetComponent<Helicopter>();
-							if (hi_) hi_.enabled = true;
+							Helicopter heli = finish_obj.obj_for_activate.GetComponent<Helicopter>();
+							if (heli) heli.enabled = true;
 						}
 						
 						yield return new WaitForSeconds(1f);
@@ -465,8 +463,8 @@ public partial class CarController : MonoBehaviour
 						{
 							camtrans.gameObject.SetActive(false);
 							
-							SpaceRocket sr_ = finish_obj.obj_for_activate.GetComponent<SpaceRocket>();
-							if (sr_) sr_.enabled = true;
+							SpaceRocket rocket = finish_obj.obj_for_activate.GetComponent<SpaceRocket>();
+							if (rocket) rocket.enabled = true;
 						}
 						
 						
@@ -567,13 +565,13 @@ public partial class CarController : MonoBehaviour
 			}
 			
 			
-			var distance_Percentage = level_length != 0 ? (float)final_distance / (float)(level_length) : 0f;
+			var distance_progress = level_length != 0 ? (float)final_distance / (float)(level_length) : 0f;
 			if (Main.current_level.is_survive)
-				distance_Percentage = 0f;
+				distance_progress = 0f;
 			
-			var progress_localScale__ = Menu.I.complete_distance_progress.localScale;
-			progress_localScale__.x = Menu.complete_distance_progress_scale * distance_Percentage;
-			Menu.I.complete_distance_progress.localScale = progress_localScale__;
+			var progress_scale = Menu.I.complete_distance_progress.localScale;
+			progress_scale.x = Menu.complete_distance_progress_scale * distance_progress;
+			Menu.I.complete_distance_progress.localScale = progress_scale;
 			
 			
 			if (distance_old_race != 0 && distance_old_race != level_length && !Main.current_level.is_survive)
@@ -597,16 +595,16 @@ public partial class CarController : MonoBehaviour
 
 			Menu.I.complete_hp_block.gameObject.SetActive(false);
 			Menu.I.complete_hp_value.text = player_track_hp + "%";
-			var _lerped_color = Color.Lerp(Color.red, Menu.I.shop_item_green, player_track_hp/100f);
-			Menu.I.complete_hp_value.color = _lerped_color;
+			var hp_color = Color.Lerp(Color.red, Menu.I.shop_item_green, player_track_hp/100f);
+			Menu.I.complete_hp_value.color = hp_color;
 			
-			float d__;
-			d__ = Mathf.Clamp(distance_Percentage * 100, 0f, 100f);
+			float distance_percent;
+			distance_percent = Mathf.Clamp(distance_progress * 100, 0f, 100f);
 			
 			Menu.I.complete_points_label.text = points.ToString();
 			Menu.I.complete_coins_label.text = "0";
 			Menu.I.complete_coins_doubler_icon.SetActive(Menu.is_coins_doubler);
-			Menu.I.complete_distance_label.text = level_length != 0 ? string.Format ("{0:0.00} %", d__) : "- - -";
+			Menu.I.complete_distance_label.text = level_length != 0 ? string.Format ("{0:0.00} %", distance_percent) : "- - -";
 			Menu.I.complete_kill_zombies_label.text = zombies_kill + (Main.current_level.is_survive ? string.Empty : "/"+count_all_zombie_on_level);
 			Menu.I.complete_time_label.text = race_time == 0 ? "- - -" : string.Format ("{0}:{1:00.00}", (int)(race_time/100f)/60, (race_time/100f)%60f);
 		
@@ -614,7 +612,7 @@ public partial class CarController : MonoBehaviour
 			if (BridgePHP.sn == SN_PLATFORM.GOOGLE_PLAY || BridgePHP.sn == SN_PLATFORM.APP_STORE || BridgePHP.sn == SN_PLATFORM.AMAZON)
 			{
 				
-				Menu.coins_rewarded = (int)Mathf.Round((float)final_coins * 0.2f / 5f) * 5;
+				Menu.coins_rewarded = (int)Mathf.Round(final_coins * 0.2f / 5f) * 5;
 				Debug.Log ("+++ coins_rewarded:"+Menu.coins_rewarded);
 				
 				if (!Menu.is_coins_doubler && Main.current_level.id != 0 && Menu.coins_rewarded >= 10 && Menu.I.adv_contoller.IsRewardAvailable())
@@ -661,7 +659,7 @@ public partial class CarController : MonoBehaviour
 			
 			//штамп на новый рекорд
 			
-			bool is_record = (Main.current_level.is_survive && final_distance > distance_old_race) || (is_finished && new_car_reward_complete && points > old_points && !Main.current_level.is_random_lvl) || new_race_track_;
+			bool is_record = (Main.current_level.is_survive && final_distance > distance_old_race) || (is_finished && new_car_reward_complete && points > old_points && !Main.current_level.is_random_lvl) || is_new_race_time;
 			Menu.I.new_record_stamp.gameObject.SetActive(is_record);
 			
 			//показ плашки рекомендованной машины

@@ -9,9 +9,9 @@ public partial class CarController : MonoBehaviour {
 	IEnumerator GameOver()
 	{
 		race_time = 0;
-		int short_minus_my_time = 0;
+		int time_diff_ghost = 0;
 		int car_distance = 0;
-		int short_plr_distance = 0;
+		int distance_old_race = 0;
 		int survival_distance = 0;
 	
 		bool is_new_record_for_map = false;
@@ -93,8 +93,8 @@ public partial class CarController : MonoBehaviour {
 
 				if (Main.current_level.is_survive || play_as_special_car)
 				{
-					short_plr_distance = survival_distance = Main.current_level.GetDistance();
-					if (car_distance > short_plr_distance)
+					distance_old_race = survival_distance = Main.current_level.GetDistance();
+					if (car_distance > distance_old_race)
 					{
 						Main.current_level.SetDistance(car_distance);
 						survival_distance = car_distance;
@@ -102,24 +102,24 @@ public partial class CarController : MonoBehaviour {
 				}
 
 
-				if (Main.current_level.is_random_lvl && short_plr_distance == 0)
+				if (Main.current_level.is_random_lvl && distance_old_race == 0)
 				{
 					Main.current_level.CheckRandomLvlNotificatons();
 				}
 			}
-			int new_car_hp = (int)Mathf.Lerp(100f, (float)Car.middle_hp, level_length != 0 ? car_distance / (float)level_length : 0f);
+			int new_car_hp = (int)Mathf.Lerp(100f, Car.middle_hp, level_length != 0 ? car_distance / (float)level_length : 0f);
 			if ((play_as_special_car || Main.current_car_id == Main.I.cars.Length - 1) && (new_car_hp < car_hp_count || is_finished && Car.min_hp < car_hp_count))
 				Car.SetHP(is_finished ? Car.min_hp : new_car_hp, -1);
 
-            Achievement.SaveCount(1, zombies_kill);
-            Achievement.SaveCount(3, birds_kill);
-            Achievement.SaveCount(2, total_flips);
+            Achievement.SaveCount((int)AchivType.ZOMBIES_KILL, zombies_kill);
+            Achievement.SaveCount((int)AchivType.BIRDS_KILL, birds_kill);
+            Achievement.SaveCount((int)AchivType.FLIPS, total_flips);
 
             if (is_gameover_with_crush)
-                Achievement.SaveCount(10, 1);
+                Achievement.SaveCount((int)AchivType.CRASH_CAR, 1);
 
 			if (is_finished && Main.current_level.is_random_lvl)
-				Achievement.SaveCount(13, 1);
+				Achievement.SaveCount((int)AchivType.RANDOM_RACES, 1);
 
 			if (current_points == 0 && 
 				( (Main.current_level.id <= 8 && play_as_special_car) || Main.current_level.is_extreme || Main.current_level.is_halloween) )
@@ -231,12 +231,12 @@ public partial class CarController : MonoBehaviour {
 					{
 						Main.DebugLog("current_replay.time: " + ReplayController.current_replay.time );
 						
-						short_minus_my_time = race_time - ReplayController.current_replay.time;
+						time_diff_ghost = race_time - ReplayController.current_replay.time;
 						
 						Main.DebugLog("Win: " + (race_time < ReplayController.current_replay.time));
 						
-						if(short_minus_my_time < 0)
-							Achievement.SaveCount(7, 1);
+						if(time_diff_ghost < 0)
+							Achievement.SaveCount((int)AchivType.WIN_GHOST, 1);
 						
 								Achievement.SaveCount(14, 1);
 						
@@ -263,7 +263,7 @@ public partial class CarController : MonoBehaviour {
 				
 				
 				if (ReplayController.I != null && is_play_with_ghost && Main.current_level.is_playable_with_ghost)
-					Main.AnalyticsLevel(LevelStatus.Complete ,  points, true, short_minus_my_time < 0 ? "win" : "loss", 0);
+					Main.AnalyticsLevel(LevelStatus.Complete ,  points, true, time_diff_ghost < 0 ? "win" : "loss", 0);
 				else
 					Main.AnalyticsLevel(LevelStatus.Complete,  points, false, string.Empty, 0);
 
@@ -422,8 +422,8 @@ public partial class CarController : MonoBehaviour {
 						
 						if (finish.obj_for_activate) 
 						{
-							Barge airB = finish.obj_for_activate.GetComponent<Barge>();
-							if (airB)  airB.enabled = true;
+							Barge barge = finish.obj_for_activate.GetComponent<Barge>();
+							if (barge)  barge.enabled = true;
 							SoundScript.PlaySound(SoundScript.ForestShip);
 						}
 						
@@ -552,10 +552,10 @@ public partial class CarController : MonoBehaviour {
 
 								if (is_finished && is_play_with_ghost)
 								{
-										SetDeltaTimeLabel(short_minus_my_time);
+										SetDeltaTimeLabel(time_diff_ghost);
 
 										Menu.I.complete_title_label.text = 
-											short_minus_my_time < 0 ? Translate.I.DoTranslate("WIN") : Translate.I.DoTranslate("LOSS");
+											time_diff_ghost < 0 ? Translate.I.DoTranslate("WIN") : Translate.I.DoTranslate("LOSS");
 
 										if(ReplayController.current_replay != null) 
 										{
@@ -563,11 +563,11 @@ public partial class CarController : MonoBehaviour {
 
 											string ghost_info = ReplayController.current_replay.name;
 
-											string temp_name = BridgePHP.player.name;
+											string player_name = BridgePHP.player.name;
 
 											string vs_color = "<color=#EEBAB4FF>vs</color> \n";
 
-											string players_nicknames = temp_name + " " + vs_color + ghost_info;
+											string players_nicknames = player_name + " " + vs_color + ghost_info;
 
 											Menu.I.ghost_players_nicknames.text = players_nicknames;
 									} 
@@ -596,14 +596,14 @@ public partial class CarController : MonoBehaviour {
 							complete_distance_progress_scale.x =  Menu.complete_distance_progress_scale  * distance_progress_value; 
 							Menu.I.complete_distance_progress.localScale =  complete_distance_progress_scale;
 
-							if(short_plr_distance != 0  && short_plr_distance != level_length && !Main.current_level.is_survive)
+							if(distance_old_race != 0  && distance_old_race != level_length && !Main.current_level.is_survive)
 							{
-								float short_plr_progress_value = (float)short_plr_distance / (float)level_length;
+								float old_race_progress_value = (float)distance_old_race / (float)level_length;
 								Vector3 complete_distance_last_progress_local_pos = Menu.I.complete_distance_last_progress.localPosition;
 
 								complete_distance_last_progress_local_pos.x = Mathf.Lerp(Menu.complete_distance_last_progress_start_pos , 
 								                                                         Menu.complete_distance_last_progress_end_pos,
-								                                                         short_plr_progress_value);
+								                                                         old_race_progress_value);
 
 								Menu.I.complete_distance_last_progress.localPosition = complete_distance_last_progress_local_pos;
 								Menu.I.complete_distance_last_progress.gameObject.SetActive(true);
@@ -680,7 +680,7 @@ public partial class CarController : MonoBehaviour {
 									Translate.I.DoTranslate("METR") + ".</color> <color=#A65E1DFF>" +
 
 									"(" + Translate.I.DoTranslate("BEST").ToLower() + ": " +
-									(car_distance > short_plr_distance ? car_distance : short_plr_distance) 
+									(car_distance > distance_old_race ? car_distance : distance_old_race) 
 									+ " " +  Translate.I.DoTranslate("METR") + ".)</color>" ;
 
 								Menu.I.complete_surv_distance_icon_block.SetActive (true);
@@ -714,7 +714,7 @@ public partial class CarController : MonoBehaviour {
 
 						Menu.I.mission_complete_stamp.gameObject.SetActive (is_finished && !is_multiplayer && !Main.current_level.is_halloween);
 						bool is_time_to_show_new_record_stamp =
-							(Main.current_level.is_survive && car_distance > short_plr_distance) ||
+							(Main.current_level.is_survive && car_distance > distance_old_race) ||
 								(is_finished  && play_as_special_car && points > current_points && !Main.current_level.is_random_lvl) || 
 								is_new_race_time;
 

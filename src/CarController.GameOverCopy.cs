@@ -9,15 +9,15 @@ public partial class CarController : MonoBehaviour
 		race_time = 0;
 
 		int delta_time = 0;
-		int delta_dist = 0;
-		int level_length_old = 0;
-		int points_old = 0;
+		int car_distance = 0;
+		int distance_old_race = 0;
+		int survival_distance = 0;
 		bool is_save_ghost = false;
-		bool is_show_distance_bar_last = false;
+		bool is_new_race_time = false;
 		int HPValue = Car.GetHP();
 		int curr_coins = (Main.current_level != null) ? Main.current_level.GetCurrentPoints() : 0;
 		int final_coins = 0;
-		bool is_cur_car_bought = false;
+		bool play_as_special_car = false;
 
 		if(is_finished)
 		{
@@ -33,7 +33,7 @@ public partial class CarController : MonoBehaviour
 		
 		if(Menu.I != null & Main.current_level != null)
 		{
-			is_cur_car_bought = (Main.current_car_id == Main.current_level.id-1);
+			play_as_special_car = (Main.current_car_id == Main.current_level.id-1);
 			final_coins = Mathf.RoundToInt(points * (HPValue / 100f)) * ((Menu.is_coins_doubler) ? 2 : 1);
 			Debug.Log("+++ final_coins:" + final_coins);
 			
@@ -81,56 +81,56 @@ public partial class CarController : MonoBehaviour
 			
 			if(level_length != 0 || Main.current_level.is_survive)
 			{
-				delta_dist = Mathf.RoundToInt(car_real_distance);
+				car_distance = Mathf.RoundToInt(car_real_distance);
 				
 				if(is_finished && level_length != 0)
 				{
-					delta_dist = level_length;
+					car_distance = level_length;
 				}
 				
-				if(Main.current_level.is_survive || is_cur_car_bought)
+				if(Main.current_level.is_survive || play_as_special_car)
 				{		
-					points_old = level_length_old = Main.current_level.GetDistance();
-					if(delta_dist > level_length_old)
+					survival_distance = distance_old_race = Main.current_level.GetDistance();
+					if(car_distance > distance_old_race)
 					{
-						Main.current_level.SetDistance(delta_dist); 
-						points_old = delta_dist;
+						Main.current_level.SetDistance(car_distance); 
+						survival_distance = car_distance;
 					}
 				}	
 				
-				if(Main.current_level.is_random_lvl && level_length_old == 0)
+				if(Main.current_level.is_random_lvl && distance_old_race == 0)
 				{
 					Main.current_level.CheckRandomLvlNotificatons();
 				}
 			}
 			
-			int damage = (int) Mathf.Lerp(100f, (float) Car.middle_hp, level_length != 0 ? (float) delta_dist / level_length : 0f);
-			bool is_allow_damage = (is_cur_car_bought || (Main.current_car_id == Main.I.cars.Length - 1));
+			int new_car_hp = (int) Mathf.Lerp(100f, Car.middle_hp, level_length != 0 ? (float) car_distance / level_length : 0f);
+			bool is_allow_damage = (play_as_special_car || (Main.current_car_id == Main.I.cars.Length - 1));
 			
 			if(is_allow_damage)
 			{
-				if(damage < HPValue || (is_finished && Car.min_hp < HPValue))
+				if(new_car_hp < HPValue || (is_finished && Car.min_hp < HPValue))
 				{
-					int newHP = (is_finished) ? Car.min_hp : damage;
+					int newHP = (is_finished) ? Car.min_hp : new_car_hp;
 					Car.SetHP(newHP);
 				}
 			}
 			
-			Achievement.SaveCount(1, zombies_kill);
-			Achievement.SaveCount(3, birds_kill);
-			Achievement.SaveCount(2, total_flips);
+			Achievement.SaveCount((int)AchivType.ZOMBIES_KILL, zombies_kill);
+			Achievement.SaveCount((int)AchivType.BIRDS_KILL, birds_kill);
+			Achievement.SaveCount((int)AchivType.FLIPS, total_flips);
 			if(is_gameover_with_crush)
 			{
-				Achievement.SaveCount(10, 1);
+				Achievement.SaveCount((int)AchivType.CRASH_CAR, 1);
 			}
 			if(is_finished && Main.current_level.is_random_lvl)
 			{
-				Achievement.SaveCount(13, 1);
+				Achievement.SaveCount((int)AchivType.RANDOM_RACES, 1);
 			}
 			
 			if(curr_coins == 0)	// first complete
 			{	
-				if(((Main.current_level.id <= 8 && is_cur_car_bought) || Main.current_level.is_extreme || Main.current_level.is_halloween))
+				if(((Main.current_level.id <= 8 && play_as_special_car) || Main.current_level.is_extreme || Main.current_level.is_halloween))
 				{
 					int attempts = Main.current_level.GetAttempts () + 1;
 					Main.current_level.SetAttempts(attempts);
@@ -207,7 +207,7 @@ public partial class CarController : MonoBehaviour
 					Level.last_finished = Main.current_level.id;
 				}
 
-				if(Main.current_level.tasks.Length == 3 && is_cur_car_bought)
+				if(Main.current_level.tasks.Length == 3 && play_as_special_car)
 				{
 					Level.SetTaskValue(TaskType.ZombiesKill, zombies_kill);
 					Level.SetTaskValue(TaskType.BirdsKill, birds_kill);
@@ -230,7 +230,7 @@ public partial class CarController : MonoBehaviour
 								Main.current_level.SetRaceTime(race_time);
 								Main.current_level.SetReplayPointsTEMP(points);
 								Main.current_level.SetReplayPathTEMP(ReplayController.I.GenerateJsonPath());
-								is_show_distance_bar_last = true;
+								is_new_race_time = true;
 							}
 						}
 						else 
@@ -244,7 +244,7 @@ public partial class CarController : MonoBehaviour
 							Main.DebugLog("Win: " + (race_time < ReplayController.current_replay.time).ToString());
 							if(delta_time < 0)
 							{
-								Achievement.SaveCount(7, 1);
+								Achievement.SaveCount((int)AchivType.WIN_GHOST, 1);
 							}
 							Achievement.SaveCount(14, 1);
 						}
@@ -279,7 +279,7 @@ public partial class CarController : MonoBehaviour
 					Main.AnalyticsLevel(LevelStatus.Complete, points, false, string.Empty, 0);
 				}
 				if( curr_coins == 0 &&
-				    ((Main.current_level.id <= 8 && is_cur_car_bought) || Main.current_level.is_extreme || Main.current_level.is_halloween)
+				    ((Main.current_level.id <= 8 && play_as_special_car) || Main.current_level.is_extreme || Main.current_level.is_halloween)
 				  )
 				{
 					Main.AnalyticsLevelCompleteAttempts();
@@ -287,7 +287,7 @@ public partial class CarController : MonoBehaviour
 			}
 			else
 			{
-				float level_distance_percents = Mathf.Clamp(level_length != 0 ? delta_dist / ((float) level_length) * 100f : 0f, 0, 100f);
+				float level_distance_percents = Mathf.Clamp(level_length != 0 ? car_distance / ((float) level_length) * 100f : 0f, 0, 100f);
 				
 				if( ReplayController.I != null && is_play_with_ghost && Main.current_level.is_playable_with_ghost)
 				{
@@ -308,7 +308,7 @@ public partial class CarController : MonoBehaviour
 				}
 				else if(Main.current_level.is_survive)
 				{
-					BridgePHP.I.StartUser(WWW_MODE.SAVE_RESULTS, new object[]{Main.current_level, delta_dist});
+					BridgePHP.I.StartUser(WWW_MODE.SAVE_RESULTS, new object[]{Main.current_level, car_distance});
 				}
 				else
 				{
@@ -317,7 +317,7 @@ public partial class CarController : MonoBehaviour
 				
 				if(BridgePHP.sn == SN_PLATFORM.APP_STORE || BridgePHP.sn == SN_PLATFORM.GOOGLE_PLAY)
 				{
-					BridgePHP.I.ReportScoreAll(Main.current_level.is_survive ? points_old : 0);
+					BridgePHP.I.ReportScoreAll(Main.current_level.is_survive ? survival_distance : 0);
 				}
 			}
 		}
@@ -623,19 +623,19 @@ public partial class CarController : MonoBehaviour
 					Menu.I.play_with_ghost_block.SetActive(false);
 				}
 
-				float progress = level_length != 0 ? (float) delta_dist / level_length : 0f;
+				float progress = level_length != 0 ? (float) car_distance / level_length : 0f;
 				if (Main.current_level.is_survive)
 				{
 					progress = 0;
 				}
 				
-				Vector3 pos = Menu.I.complete_distance_progress.localScale;
-				pos.x = Menu.complete_distance_progress_scale * progress;
-				Menu.I.complete_distance_progress.localScale = pos;
+				Vector3 progress_scale = Menu.I.complete_distance_progress.localScale;
+				progress_scale.x = Menu.complete_distance_progress_scale * progress;
+				Menu.I.complete_distance_progress.localScale = progress_scale;
 				
-				if(level_length_old != 0 && level_length_old != level_length && !Main.current_level.is_survive)
+				if(distance_old_race != 0 && distance_old_race != level_length && !Main.current_level.is_survive)
 				{
-					float progress_old = (float) level_length_old / level_length;
+					float progress_old = (float) distance_old_race / level_length;
 							
 					Vector3 pos2 = Menu.I.complete_distance_last_progress.localPosition;
 					pos2.x = Mathf.Lerp(Menu.complete_distance_last_progress_start_pos, Menu.complete_distance_last_progress_end_pos, progress_old);
@@ -688,7 +688,7 @@ public partial class CarController : MonoBehaviour
 
 				if(Main.current_level.is_survive)
 				{
-					Menu.I.complete_surv_distance_label.text = "<color=#D9421EFF>" + delta_dist + " " + Translate.I.DoTranslate("METR") + ".</color> <color=#A65E1DFF>(" + Translate.I.DoTranslate("BEST").ToLower() + ": " + (delta_dist > level_length_old ? delta_dist : level_length_old) + " " + Translate.I.DoTranslate("METR") + ".)</color>";
+					Menu.I.complete_surv_distance_label.text = "<color=#D9421EFF>" + car_distance + " " + Translate.I.DoTranslate("METR") + ".</color> <color=#A65E1DFF>(" + Translate.I.DoTranslate("BEST").ToLower() + ": " + (car_distance > distance_old_race ? car_distance : distance_old_race) + " " + Translate.I.DoTranslate("METR") + ".)</color>";
 					Menu.I.complete_surv_distance_icon_block.SetActive(true);
 					Menu.I.complete_time_icon_block.SetActive(false);
 					Menu.I.pumpkin_icon_block.SetActive(false);
@@ -713,10 +713,10 @@ public partial class CarController : MonoBehaviour
 
 				Menu.I.complete_stars_block.SetActive(is_finished && Main.current_level.tasks.Length > 1);
 				Menu.I.mission_complete_stamp.gameObject.SetActive(is_finished && !CarController.is_multiplayer && !Main.current_level.is_halloween);
-				bool is_new_record = (Main.current_level.is_survive && delta_dist > level_length_old) || (is_finished && is_cur_car_bought && points > curr_coins && !Main.current_level.is_random_lvl) || is_show_distance_bar_last;
+				bool is_new_record = (Main.current_level.is_survive && car_distance > distance_old_race) || (is_finished && play_as_special_car && points > curr_coins && !Main.current_level.is_random_lvl) || is_new_race_time;
 				Menu.I.new_record_stamp.gameObject.SetActive(is_new_record);
 
-				if( !is_finished && Main.current_level.id > 0 && Main.current_level.id <= 8 && !is_cur_car_bought && Main.I.cars.Length >= Main.current_level.id)
+				if( !is_finished && Main.current_level.id > 0 && Main.current_level.id <= 8 && !play_as_special_car && Main.I.cars.Length >= Main.current_level.id)
 				{
 					Menu.I.recommended_car_block.SetActive(true);
 					Menu.I.recommended_car_name.text = Main.I.cars[Main.current_level.id-1].name;

@@ -274,7 +274,7 @@ public partial class CarController : MonoBehaviour {
 			}
 		}
 
-		GameObject pcr = (GameObject)Instantiate(pumpkin_crush_instance, tr.position, tr.rotation);
+		GameObject pcr = Instantiate(pumpkin_crush_instance, tr.position, tr.rotation);
 		pcr.SetActive(true);
 
 		Destroy(tr.gameObject);

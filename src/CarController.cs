@@ -336,7 +336,7 @@ public partial class CarController : MonoBehaviour {
 	{
 		try
 		{
-			GameObject instance = (GameObject) Instantiate(Main.I.wheels_dust);
+			GameObject instance = Instantiate(Main.I.wheels_dust);
 			Transform instance_trans = instance.transform;
 			instance_trans.position = new Vector3(wheel_target.position.x + wheelRadius / 2f, wheel_target.position.y - wheelRadius / (is_front ? 1.0f : 1.5f), wheel_target.position.z + 0.1f);
 			instance.transform.SetParent(mytrans);
@@ -442,12 +442,11 @@ public partial class CarController : MonoBehaviour {
 
 		RaycastHit raycastHit;
 
-		if (Physics.Raycast(mytrans.position, -mytrans.up, out raycastHit, 2f, 32768))
+		if (Physics.Raycast(mytrans.position, -mytrans.up, out raycastHit, 2f, 1 << (int)PhysicsLayer.Ground))
 		{
 			float yOffset = -0.29f;
 			Vector3 position = mytrans.position;
-			float num = (raycastHit.point.y >= yOffset) ? 0f : (raycastHit.point.y - yOffset);
-			position.y += num;
+			position.y += (raycastHit.point.y >= yOffset) ? 0f : (raycastHit.point.y - yOffset);
 			mytrans.position = position;
 			Quaternion rotation = Quaternion.FromToRotation(mytrans.up, raycastHit.normal);
 
@@ -586,7 +585,7 @@ public partial class CarController : MonoBehaviour {
 				{
 					if (Menu.is_magnet_pumpkins)
 					{
-						magnet_effect_instance = (GameObject) Instantiate(Main.I.magnet_effect, mytrans);
+						magnet_effect_instance = Instantiate(Main.I.magnet_effect, mytrans);
 				        magnet_effect_trans = magnet_effect_instance.transform;
 				        magnet_effect_trans.localPosition = new Vector3(0f, magnet_delta_y, magnet_delta_z);
 	           			magnet_effect_emission = magnet_effect_instance.GetComponent<ParticleSystem>().emission;
@@ -810,11 +809,11 @@ public partial class CarController : MonoBehaviour {
 								}
 							}
 
-							Vector3 pos_fuel_icon = Menu.I.ammo_icon_go.transform.localPosition;
+							Vector3 pos_ammo_icon = Menu.I.ammo_icon_go.transform.localPosition;
 
-							pos_fuel_icon.y = nitro_is_active ? (vofset_top - 0.07f) - CELL_HEIGHT * 3.0f : (vofset_top - 0.07f) - CELL_HEIGHT * 2.0f;
+							pos_ammo_icon.y = nitro_is_active ? (vofset_top - 0.07f) - CELL_HEIGHT * 3.0f : (vofset_top - 0.07f) - CELL_HEIGHT * 2.0f;
 
-							Menu.I.ammo_icon_go.transform.localPosition = pos_fuel_icon;
+							Menu.I.ammo_icon_go.transform.localPosition = pos_ammo_icon;
 						}
 			    	}
 					break;
