@@ -40,8 +40,8 @@ public partial class Menu : MonoBehaviour
 				float val = 0.97f;
 				click_go.transform.localScale = new Vector3( last_scale.x * val, last_scale.y * val, last_scale.z );
 				
-				float last_realTime = Time.realtimeSinceStartup + 0.1f;
-				while( Time.realtimeSinceStartup < last_realTime )
+				float end_time = Time.realtimeSinceStartup + 0.1f;
+				while( Time.realtimeSinceStartup < end_time )
 				{
 						yield return 0;
 				}
@@ -691,14 +691,14 @@ public partial class Menu : MonoBehaviour
 			case "rating_filter_world": 
 									if( RatingController.I != null)
 									{
-										RatingController.I.ChangeSegment(0);	
+										RatingController.I.ChangeSegment((int)RatingSegment.world);	
 			                        }
 								break;
 			
 			case "rating_filter_local": if( RatingController.I != null && 
 							   BridgePHP.player.country_id != 0 )
 							{
-								RatingController.I.ChangeSegment(1);	
+								RatingController.I.ChangeSegment((int)RatingSegment.country);	
 			                 }
 				break;
 			
@@ -876,8 +876,7 @@ public partial class Menu : MonoBehaviour
 			case "cheat_unity_iap_promo_4": 	adv_contoller.ShowPromo( 4, true );	break;
 			
 			case "cheat_test_notification":	
-							DateTime currentDate = System.DateTime.Now;
-							MyNotifications.PushLocalStart( currentDate.AddSeconds(30), Translate.I.DoTranslate("NOTIF_1"),"3days", 1 ); break;
+							MyNotifications.PushLocalStart( DateTime.Now.AddSeconds(30), Translate.I.DoTranslate("NOTIF_1"),"3days", 1 ); break;
 			
 			case "cheat_rate_me":	w_rate_me.Show(false); break;
 			

@@ -13,8 +13,8 @@ public partial class Menu : MonoBehaviour
         Vector3 click_go_scale = click_go.transform.localScale;
         click_go.transform.localScale = new Vector3(click_go_scale.x * 0.97f, click_go_scale.y * 0.97f, click_go_scale.z);
 
-        float start_time = Time.realtimeSinceStartup + 0.100f;
-        while (Time.realtimeSinceStartup < start_time) yield return 0;
+        float end_time = Time.realtimeSinceStartup + 0.100f;
+        while (Time.realtimeSinceStartup < end_time) yield return 0;
 
         click_go.transform.localScale = click_go_scale;
 
@@ -216,8 +216,8 @@ public partial class Menu : MonoBehaviour
                 {
                     if(w_about != null)
                     {
-                        AboutEasterEgg gge = w_about.gameObject.GetComponent<AboutEasterEgg>();
-                        if (gge != null) gge.enabled = true;
+                        AboutEasterEgg easter_egg = w_about.gameObject.GetComponent<AboutEasterEgg>();
+                        if (easter_egg != null) easter_egg.enabled = true;
                     }
                 }
 
@@ -290,16 +290,16 @@ public partial class Menu : MonoBehaviour
 
             case "lvl_1":
 
-                Level level_1 = click_go.transform.parent.GetComponent<Level>();
+                Level level = click_go.transform.parent.GetComponent<Level>();
 
-                if (level_1)
+                if (level)
                 {
-                    level_1.Select();
+                    level.Select();
 
                     if(Application.isEditor && Input.GetKey(KeyCode.LeftShift))
                     {
-                        Level.last_finished = level_1.id;
-                        level_1.SetPoints(999);
+                        Level.last_finished = level.id;
+                        level.SetPoints(999);
                     }
                 }
 
@@ -423,8 +423,7 @@ public partial class Menu : MonoBehaviour
 
                 if (WindowGUI.current != w_donate) donate_clicks = 0;
 
-                bool is_WALL = false;
-                offer_wall_button.SetActive(is_WALL);
+                offer_wall_button.SetActive(false);
 
                 DonateShow(click_go);
 
@@ -709,7 +708,7 @@ public partial class Menu : MonoBehaviour
 
                 if (RatingController.I != null)
                 {
-                    RatingController.I.ChangeSegment(0);
+                    RatingController.I.ChangeSegment((int)RatingSegment.world);
                 }
 
                 break;
@@ -718,7 +717,7 @@ public partial class Menu : MonoBehaviour
 
                 if (RatingController.I != null && BridgePHP.player.country_id != 0)
                 {
-                    RatingController.I.ChangeSegment(1);
+                    RatingController.I.ChangeSegment((int)RatingSegment.country);
                 }
 
                 break;

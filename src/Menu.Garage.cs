@@ -82,18 +82,18 @@ public partial class Menu : MonoBehaviour
 
         capture_video.SetActive(false);
         
-        // This branch handles a car that is not yet available. is_owner means it may be bought
+        // This branch handles a car that is not yet available. is_buyable means it may be bought
         // now; otherwise it stays locked with a "[x]" hint text.
         if (!Car.CurrentAvailable())
         {
-            bool is_owner = false;
+            bool is_buyable = false;
             // A car counts as unlockable when the level whose id equals the car id already has
             // points. For example, car 4 opens for purchase once level 4 has been scored.
             foreach (Level lvl in levels)
             {
                 if (lvl.id == Main.current_car_id && lvl.GetCurrentPoints() > 0)
                 {
-                    is_owner = true;
+                    is_buyable = true;
                 }
             }
 
@@ -111,45 +111,45 @@ public partial class Menu : MonoBehaviour
                 Adunion4Unity.coinsIcon = true;
             }
 
-            if (!is_owner)
+            if (!is_buyable)
             {
                 // A positive "carN" pref for cars 1 to 8 also allows buying, even without level
                 // points.
                 if (Main.current_car_id == 1 && PlayerPrefs.GetInt("car1", 0) > 0)
                 {
-                    is_owner = true;
+                    is_buyable = true;
                 }
                 if (Main.current_car_id == 2 && PlayerPrefs.GetInt("car2", 0) > 0)
                 {
-                    is_owner = true;
+                    is_buyable = true;
                 }
                 if (Main.current_car_id == 3 && PlayerPrefs.GetInt("car3", 0) > 0)
                 {
-                    is_owner = true;
+                    is_buyable = true;
                 }
                 if (Main.current_car_id == 4 && PlayerPrefs.GetInt("car4", 0) > 0)
                 {
-                    is_owner = true;
+                    is_buyable = true;
                 }
                 if (Main.current_car_id == 5 && PlayerPrefs.GetInt("car5", 0) > 0)
                 {
-                    is_owner = true;
+                    is_buyable = true;
                 }
                 if (Main.current_car_id == 6 && PlayerPrefs.GetInt("car6", 0) > 0)
                 {
-                    is_owner = true;
+                    is_buyable = true;
                 }
                 if (Main.current_car_id == 7 && PlayerPrefs.GetInt("car7", 0) > 0)
                 {
-                    is_owner = true;
+                    is_buyable = true;
                 }
                 if (Main.current_car_id == 8 && PlayerPrefs.GetInt("car8", 0) > 0)
                 {
-                    is_owner = true;
+                    is_buyable = true;
                 }
             }
 
-            if (is_owner)
+            if (is_buyable)
             {
                 car_locked_block.SetActive(true);
                 car_buy.SetActive(true);
@@ -319,10 +319,10 @@ public partial class Menu : MonoBehaviour
                 break;
             }
 
-            int _hp = (int)Mathf.Lerp((float)last_hp, (float)current_hp, _time);
+            int _hp = (int)Mathf.Lerp(last_hp, current_hp, _time);
             DrawHP(_hp);
 
-            _time += Time.deltaTime * 1f;
+            _time += Time.deltaTime;
 
             yield return null;
         }
@@ -642,8 +642,7 @@ public partial class Menu : MonoBehaviour
 
     public int MaxCoins()
     {
-        int max_coins = 99999;
-        return max_coins;
+        return 99999;
     }
 
     public static int GetCoins()
@@ -662,8 +661,8 @@ public partial class Menu : MonoBehaviour
             Main.AnalyticsAddCoins(value, item_type, item_id);
         }
 
-        int n = Mathf.Clamp(GetCoins() + value, 0, MaxCoins());
-        Main.SET_SecurePlayersPrefs("co", n);
+        int coins = Mathf.Clamp(GetCoins() + value, 0, MaxCoins());
+        Main.SET_SecurePlayersPrefs("co", coins);
 
         if (is_garage)
         {
@@ -680,8 +679,8 @@ public partial class Menu : MonoBehaviour
     {
         Main.AnalyticsDecreaseCoins(value, item_type, item_id);
 
-        int n = Mathf.Clamp(GetCoins() - value, 0, MaxCoins());
-        Main.SET_SecurePlayersPrefs("co", n);
+        int coins = Mathf.Clamp(GetCoins() - value, 0, MaxCoins());
+        Main.SET_SecurePlayersPrefs("co", coins);
         coins_additional_label.Anim(value);
 
         if (is_refresh_coins)

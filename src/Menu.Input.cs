@@ -372,17 +372,17 @@ public partial class Menu : MonoBehaviour
             {
                 int buy_count = 0;
 
-                foreach (ShopItem sh in shop_items)
+                foreach (ShopItem item in shop_items)
                 {
-                    if (sh.is_decal) continue;
+                    if (item.is_decal) continue;
 
-                    int lvl_decal = sh.CurrentLvl(-1);
-                    if (lvl_decal == 0 && GetCoins() >= sh.PriceFinal(lvl_decal))
-                        if (!window_buttons.Contains(sh.buy_button))
+                    int curr_lvl = item.CurrentLvl(-1);
+                    if (curr_lvl == 0 && GetCoins() >= item.PriceFinal(curr_lvl))
+                        if (!window_buttons.Contains(item.buy_button))
                         {
                             if (buy_count == 0)
-                                JoystickSetNextButton(sh.buy_button);
-                            window_buttons.Add(sh.buy_button);
+                                JoystickSetNextButton(item.buy_button);
+                            window_buttons.Add(item.buy_button);
                             buy_count++;
                         }
                 }
@@ -405,9 +405,9 @@ public partial class Menu : MonoBehaviour
             }
         }
 
-        foreach (GameObject wB in window_buttons)
+        foreach (GameObject window_button in window_buttons)
         {
-            if (wB == current_button && wB.activeInHierarchy)
+            if (window_button == current_button && window_button.activeInHierarchy)
                 make_joystik_first_select = true;
         }
         
@@ -543,9 +543,8 @@ public partial class Menu : MonoBehaviour
         if (next_button_ren != null)
         {
             joystick_color_1 = next_button_ren.material.color;
-            Color c = next_button_ren.material.color;
 
-            joystick_color_1.a = joystick_color_2.a = c.a;
+            joystick_color_1.a = joystick_color_2.a = next_button_ren.material.color.a;
         }
                 
         if (WindowGUI.current != w_garage)
@@ -607,9 +606,7 @@ public partial class Menu : MonoBehaviour
         if (WindowGUI.current != w_garage || WindowGUI.current_child != null)
             return;
 
-        int count_cars = Main.I.cars.Length;
-
-        if (Main.current_car_id < count_cars - 1 - 1)
+        if (Main.current_car_id < Main.I.cars.Length - 1 - 1)
         {
             if (Input.GetKey(KeyCode.LeftShift))
                 Main.current_car_id = Main.I.cars.Length - 1 - 1;

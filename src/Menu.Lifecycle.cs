@@ -26,11 +26,11 @@ public partial class Menu : MonoBehaviour
 		int saved_gfx_quality = Main.GET_SecurePlayersPrefs("GFX", (int)gfx);
 		if (BridgePHP.sn == SN_PLATFORM.PC_STEAM) {
 			saved_gfx_quality = QualitySettings.GetQualityLevel();
-			if (saved_gfx_quality > 2) { //QualitySettings.GetQualityLevel() can return 3 for Ultra
+			if (saved_gfx_quality > (int)GFX.ULTRA) { //QualitySettings.GetQualityLevel() can return 3 for Ultra
 				saved_gfx_quality = (int)gfx;
 			}
 		}
-		if (saved_gfx_quality <= 2) {
+		if (saved_gfx_quality <= (int)GFX.ULTRA) {
 			Main.GraphicsQuality = (GFX)saved_gfx_quality;
 		}
 		SetGraphicsSettings(false);
@@ -195,7 +195,7 @@ public partial class Menu : MonoBehaviour
 		Main.LoadLevel("garage");
 	}
 
-	void SceneLoaded (Scene scene, LoadSceneMode m) {
+	void SceneLoaded (Scene scene, LoadSceneMode mode) {
 		Main.isBlockInputThenLoadingLevel = false;
 		if (scene.buildIndex == 0) {
 			return;
@@ -237,8 +237,7 @@ public partial class Menu : MonoBehaviour
 					bool is_promo_showed = false;
 					if (BridgePHP.sn == SN_PLATFORM.GOOGLE_PLAY && adv_contoller != null && !is_starter_pack_show_popup && !is_special_pack_2_show_popup && !is_halloween_pack_show_popup) {
 						if (is_adv_show_interstitial && Fuel.I != null && !Fuel.is_unlimit && Fuel.GetGlobalFuel() <= 0) {
-							bool promo_shown = adv_contoller.ShowPromo(1, false);
-							is_promo_showed = promo_shown;
+							is_promo_showed = adv_contoller.ShowPromo(1, false);
 						}
 						if (!is_adv_show_interstitial && !is_promo_showed && Main.HAS_KeyPlayersPrefs("first_donate_and_attempts")) {
 							int count_attempts = Main.GET_SecurePlayersPrefs("first_donate_and_attempts", 0) + 1;
@@ -298,7 +297,7 @@ public partial class Menu : MonoBehaviour
 				}
 			} else {
 				if (is_first_load_garage) {
-					if ((int)Main.GraphicsQuality < 2) {
+					if (Main.GraphicsQuality < GFX.ULTRA) {
 						cam_menu.clearFlags = CameraClearFlags.Nothing;
 					}
 					ChangeMusic(false);

@@ -14,8 +14,8 @@ public partial class Menu : MonoBehaviour {
         lvl_points.text = lvl.GetCurrentPoints().ToString();
         if (lvl.is_playable_with_ghost) {
             lvl_time_icon.SetActive(true);
-            int ml = Main.current_level.GetRaceTime();
-            lvl_time.text = ml == 0 ? "---" : string.Format("{0}:{1:00.00}", (int)(ml / 100.0f) / 60, (ml / 100.0f % 60));
+            int race_time = Main.current_level.GetRaceTime();
+            lvl_time.text = race_time == 0 ? "---" : string.Format("{0}:{1:00.00}", (int)(race_time / 100.0f) / 60, (race_time / 100.0f % 60));
         }
         else {
             lvl_time_icon.SetActive(false);
@@ -150,8 +150,7 @@ public partial class Menu : MonoBehaviour {
         Vector3 vector_cam = w_map.transform.TransformPoint(ray_cam.origin);
 
         float t = 0.0f;
-        Transform trans = lvl_panel_tr;
-        Vector3 pos = trans.localPosition;
+        Vector3 pos = lvl_panel_tr.localPosition;
         pos.x = (type == SlideWindow.Show) ? vector_cam.x + lvl_panel_border_point.localPosition.x : lvl_panel_hide_pos.x;
 
         Vector3 new_main_block_pos = lvl_panel_main_content.position;
@@ -300,9 +299,9 @@ public partial class Menu : MonoBehaviour {
                         }
                         buy_button_item_ok.gameObject.SetActive(true);
                         buy_button_item_ok_rewarded.gameObject.SetActive(is_rewarded);
-                        Vector3 newV = buy_button_item_ok.localPosition;
-                        newV.x = is_rewarded ? 2.35f : 0f;
-                        buy_button_item_ok.localPosition = newV;
+                        Vector3 ok_button_pos = buy_button_item_ok.localPosition;
+                        ok_button_pos.x = is_rewarded ? 2.35f : 0f;
+                        buy_button_item_ok.localPosition = ok_button_pos;
                     }
                     
                     int price = item.PriceFinal(upgrade_level);
@@ -440,11 +439,11 @@ public partial class Menu : MonoBehaviour {
             for (int index_for_point = 0; index_for_point < help_items.Length; index_for_point++) {
                 Vector3 pos_item = pos + Vector3.right * (index_for_point - help_items.Length * 0.5f + ((help_items.Length % 2 == 0f) ? 0.5f
                                                                                                                         : 0f)) * space;
-                GameObject go = Instantiate(help_point_big_prefab, pos_item, Quaternion.identity) as GameObject;
-                go.transform.SetParent(help_points_container.transform);
+                GameObject big_point = Instantiate(help_point_big_prefab, pos_item, Quaternion.identity);
+                big_point.transform.SetParent(help_points_container.transform);
                 if (index_for_point == help_page_index) {
-                    GameObject go2 = Instantiate(help_point_small_prefab, pos_item - (Vector3.forward) * 1f, Quaternion.identity) as GameObject;
-                    go2.transform.SetParent(help_points_container.transform);
+                    GameObject small_point = Instantiate(help_point_small_prefab, pos_item - (Vector3.forward) * 1f, Quaternion.identity);
+                    small_point.transform.SetParent(help_points_container.transform);
                 }
             }
         }
@@ -458,16 +457,16 @@ public partial class Menu : MonoBehaviour {
         if (is_autotutorial && index != 0 && ! is_tutorial_paused) {
             Pause(false, true);
         }
-        GameObject is_arrow_enable = null;
+        GameObject enabled_arrow = null;
         for (int i = 0; i < help_items.Length; i++) {
             if (help_items[i] != null) {
                 help_items[i].go.SetActive(i == index);
                 if (is_autotutorial && help_items[i].arrow_go != null) {
                     if (i == index) {
                         help_items[i].arrow_go.SetActive(true);
-                        is_arrow_enable = help_items[i].arrow_go;
+                        enabled_arrow = help_items[i].arrow_go;
                     }
-                    else if (is_arrow_enable != help_items[i].arrow_go) {
+                    else if (enabled_arrow != help_items[i].arrow_go) {
                         help_items[i].arrow_go.SetActive(false);
                     }
                 }
@@ -538,9 +537,9 @@ public partial class Menu : MonoBehaviour {
                 Main.SetText(texts[0], s, 10);
             } else {
                 string s = Translate.I.DoTranslate("TUTORIAL_" + (help_translate_index) + "_PC");
-                int k = s.LastIndexOf('(');
-                if (k > 0) {
-                    s = s.Substring(0, k-1) + ".";
+                int bracket_index = s.LastIndexOf('(');
+                if (bracket_index > 0) {
+                    s = s.Substring(0, bracket_index-1) + ".";
                 }
                 Main.SetText(texts[0], s, 10);
             }
@@ -562,9 +561,9 @@ public partial class Menu : MonoBehaviour {
         }
 
         int act_completed = 0;
-        foreach (Achievement i in achievements) {
-            i.UpdateAchievement();
-            if (i.status) {
+        foreach (Achievement ach in achievements) {
+            ach.UpdateAchievement();
+            if (ach.status) {
                 act_completed++;
             }
         }
@@ -573,7 +572,7 @@ public partial class Menu : MonoBehaviour {
         }
         if (achievements_progress != null) {
             Vector3 sc = achievements_progress.localScale;
-            sc.x = ach_progress_bar_scale_x * ((float)act_completed / (float)achievements.Length);
+            sc.x = ach_progress_bar_scale_x * ((float)act_completed / achievements.Length);
             achievements_progress.localScale = sc;
         }
         if ( ! is_garage) {
@@ -589,10 +588,10 @@ public partial class Menu : MonoBehaviour {
     }
 
     public void UpdateGarageAchievements() {
-        foreach (var i in achievements) {
-            if ((i.id == AchivType.UPGRADE_ALL_CARS)
-                    || (i.id == AchivType.DECAL_TUNING)) {
-                i.UpdateAchievement();
+        foreach (var ach in achievements) {
+            if ((ach.id == AchivType.UPGRADE_ALL_CARS)
+                    || (ach.id == AchivType.DECAL_TUNING)) {
+                ach.UpdateAchievement();
             }
         }
     }

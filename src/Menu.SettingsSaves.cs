@@ -248,13 +248,13 @@ public partial class Menu : MonoBehaviour
         int additional_max_fuel_value = (Fuel.I != null) ? Fuel.I.GetAdditionalMaxFuel() : 0;
         
         if(is_send_analytics) {
-            int lvls_not_started = 0;
+            int complete_lvls = 0;
             foreach(Level lvl in this.levels) {
                 if(!lvl.is_random_lvl && lvl.GetCurrentPoints() != 0) { //рандомный лвл не считается полностью пройденным лвлом
-                    lvls_not_started++;
+                    complete_lvls++;
                 }
             }
-            Main.AnalyticsResetProfile(lvls_not_started);
+            Main.AnalyticsResetProfile(complete_lvls);
         }
         Main.DELETE_ALLPlayerPrefs();
         
@@ -687,28 +687,28 @@ public partial class Menu : MonoBehaviour
         else
         {
             //update the car
-            string key = "";
+            string car_name = "";
             if (AdVedioCallBack.integralId[0] == 2)
             {
-                key = "Speedy";
+                car_name = "Speedy";
             }
             else if (AdVedioCallBack.integralId[0] == 3)
             {
-                key = "Electric";
+                car_name = "Electric";
             }
             else if (AdVedioCallBack.integralId[0] == 4)
             {
-                key = "Butcher";
+                car_name = "Butcher";
             }
             else
             {
-                key = "Justice";
+                car_name = "Justice";
             }
             Debug.Log("+++ the integralId id:" + AdVedioCallBack.integralId[0] +" value:" + AdVedioCallBack.integralId[1]);
             PlayerPrefs.SetInt("car" + (AdVedioCallBack.integralId[0]+2).ToString(), AdVedioCallBack.integralId[1]);
             Main.SET_SecurePlayersPrefs("c" + (AdVedioCallBack.integralId[0] + 2).ToString(), 1);
             Main.current_car_id = AdVedioCallBack.integralId[0]+2;
-            Adunion4Unity.Instance.Toast("Congratulation! Unlock the  new car:" + key);
+            Adunion4Unity.Instance.Toast("Congratulation! Unlock the  new car:" + car_name);
             RefreshGarage();
         }
     }

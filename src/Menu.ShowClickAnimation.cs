@@ -124,9 +124,9 @@ public partial class Menu : MonoBehaviour
 				this.ChangeMusic(true);
 				break;
 			case "main_info":
-				foreach (GameObject gameObject in this.childs_in_info)
+				foreach (GameObject child in this.childs_in_info)
 				{
-					gameObject.SetActive(!gameObject.activeSelf);
+					child.SetActive(!child.activeSelf);
 				}
 				break;
 			case "main_achievements":
@@ -151,10 +151,10 @@ public partial class Menu : MonoBehaviour
 				}
 				if (this.about_zd_logo_clicks == 25 && this.w_about != null)
 				{
-					AboutEasterEgg component = this.w_about.gameObject.GetComponent<AboutEasterEgg>();
-					if (component != null)
+					AboutEasterEgg easter_egg = this.w_about.gameObject.GetComponent<AboutEasterEgg>();
+					if (easter_egg != null)
 					{
-						component.enabled = true;
+						easter_egg.enabled = true;
 					}
 				}
 				break;
@@ -607,7 +607,7 @@ public partial class Menu : MonoBehaviour
 			case "rating_filter_world":
 				if (RatingController.I != null)
 				{
-					RatingController.I.ChangeSegment(0);
+					RatingController.I.ChangeSegment((int)RatingSegment.world);
 				}
 				break;
 			case "rating_filter_local":
@@ -615,7 +615,7 @@ public partial class Menu : MonoBehaviour
 				{
 					break;
 				}
-				RatingController.I.ChangeSegment(1);
+				RatingController.I.ChangeSegment((int)RatingSegment.country);
 				break;
 			case "no_money_ok":
 				this.w_donate.Show(false);
@@ -655,12 +655,7 @@ public partial class Menu : MonoBehaviour
 				Main.DELETE_KeyPlayerPrefs("c" + Main.current_car_id);
 				foreach (ShopItem shopItem in this.shop_items)
 				{
-					Main.DELETE_KeyPlayerPrefs(string.Concat(new object[]
-					{
-						"c",
-						Main.current_car_id,
-						shopItem.buy_button.name
-					}));
+					Main.DELETE_KeyPlayerPrefs("c" + Main.current_car_id + shopItem.buy_button.name);
 				}
 				Car.SetHP(100, -1);
 				this.RefreshGarage();
@@ -768,8 +763,7 @@ public partial class Menu : MonoBehaviour
 				break;
 			case "cheat_test_notification":
 			{
-				DateTime now = DateTime.Now;
-				MyNotifications.PushLocalStart(now.AddSeconds(30.0), Translate.I.DoTranslate("NOTIF_1"), "3days", 1);
+				MyNotifications.PushLocalStart(DateTime.Now.AddSeconds(30.0), Translate.I.DoTranslate("NOTIF_1"), "3days", 1);
 				break;
 			}
 			case "cheat_rate_me":

@@ -18,16 +18,16 @@ public partial class Menu : MonoBehaviour
 		if (Main.isSound) {
             SoundScript.PlaySound(SoundScript.Button);
         }
-		Vector3 tmp = click_go.transform.localScale;
+		Vector3 init_scale = click_go.transform.localScale;
 
 
 		// press
-		click_go.transform.localScale = new Vector3(tmp.x * 0.97f, tmp.y * 0.97f, tmp.z);
+		click_go.transform.localScale = new Vector3(init_scale.x * 0.97f, init_scale.y * 0.97f, init_scale.z);
 		float timer = Time.realtimeSinceStartup + 0.1f;
 		while (Time.realtimeSinceStartup < timer) yield return 0;
 
 		// set scale as init
-		click_go.transform.localScale = tmp;
+		click_go.transform.localScale = init_scale;
 
 		// last_gui_material
 		if (last_gui != null) {
@@ -147,9 +147,9 @@ public partial class Menu : MonoBehaviour
                     EnableLogs();
                 }
                 if(about_zd_logo_clicks == 25 && this.w_about != null) {
-                    AboutEasterEgg _ABOUT = this.w_about.gameObject.GetComponent<AboutEasterEgg>();
-                    if(_ABOUT != null) {
-                        _ABOUT.enabled = true;
+                    AboutEasterEgg easter_egg = this.w_about.gameObject.GetComponent<AboutEasterEgg>();
+                    if(easter_egg != null) {
+                        easter_egg.enabled = true;
                     }
                 }
                 break;
@@ -547,12 +547,12 @@ public partial class Menu : MonoBehaviour
                 break;
             case "rating_filter_world":
                 if(RatingController.I != null) {
-                    RatingController.I.ChangeSegment(0);
+                    RatingController.I.ChangeSegment((int)RatingSegment.world);
                 }
                 break;
             case "rating_filter_local":
                 if(RatingController.I != null && BridgePHP.player.country_id != 0) {
-                    RatingController.I.ChangeSegment(1);
+                    RatingController.I.ChangeSegment((int)RatingSegment.country);
                 }
                 break;
             // RATING END
@@ -595,8 +595,8 @@ public partial class Menu : MonoBehaviour
             case "cheat_remove_car":
                 UseCheat();
                 Main.DELETE_KeyPlayerPrefs("c" + Main.current_car_id);
-                foreach (ShopItem shop in shop_items) {
-                    Main.DELETE_KeyPlayerPrefs("c" + Main.current_car_id + shop.buy_button.name);
+                foreach (ShopItem shop_item in shop_items) {
+                    Main.DELETE_KeyPlayerPrefs("c" + Main.current_car_id + shop_item.buy_button.name);
                 }
 
 				Car.SetHP(100);

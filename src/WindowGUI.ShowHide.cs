@@ -295,10 +295,10 @@ public partial class WindowGUI : MonoBehaviour {
         trans.position = pos;
 
         float anim_length = 0.4f;
-        float pauseEndTime = Time.realtimeSinceStartup + anim_length;
-        while (Time.realtimeSinceStartup < pauseEndTime)
+        float anim_end_time = Time.realtimeSinceStartup + anim_length;
+        while (Time.realtimeSinceStartup < anim_end_time)
         {
-            t = 1f - (pauseEndTime - Time.realtimeSinceStartup) / anim_length;
+            t = 1f - (anim_end_time - Time.realtimeSinceStartup) / anim_length;
             pos.y = Main.easeOutExpo(initY, final_pos_y, t);
             trans.position = pos;
             yield return null;
