@@ -256,8 +256,7 @@ public class Achievement : MonoBehaviour {
 			}
 
 			if (desc!=null) {
-				string _texto = string.Empty;
-				_texto = Translate.I.DoTranslate ("ACH_" + id.ToString() + "_DESC");
+				string _text = Translate.I.DoTranslate ("ACH_" + id.ToString() + "_DESC");
 
                 int cur_val = GetCount((int)id);
                 // For example, 5 of 10 gives 0.5, halfway from red to green; the progress line is
@@ -270,11 +269,11 @@ public class Achievement : MonoBehaviour {
 				if (count != 0) {
 					// The "[x]" placeholder in the translated description becomes the target
 					// count.
-					_texto = _texto.Replace ("[x]", count.ToString ());
-                    _texto += "\n" + "<color=#" + _color + ">" + cur_val + "</color>/" + count;
+					_text = _text.Replace ("[x]", count.ToString ());
+                    _text += "\n" + "<color=#" + _color + ">" + cur_val + "</color>/" + count;
 				}
 
-				Main.SetText (desc, _texto, 4);
+				Main.SetText (desc, _text, 4);
 			}
 		}
 	}

@@ -108,16 +108,16 @@ public class EndlessLevel : MonoBehaviour
         {
             zombies_instances[idx] = Instantiate(zombies[idx],
                 zombies[idx].transform.position - Vector3.forward * 1000,
-                zombies[idx].transform.rotation) as GameObject;
+                zombies[idx].transform.rotation);
         }
 
         zombies = zombies_instances;
 
         count_all_zombies = 0;
-        var trans = GameObject.Find("_RoadManager");
-        if (trans != null)
+        var road_manager_go = GameObject.Find("_RoadManager");
+        if (road_manager_go != null)
         {
-            road_manager = trans.GetComponent<RoadManager>();
+            road_manager = road_manager_go.GetComponent<RoadManager>();
         }
 
         is_random_path = true;
@@ -125,22 +125,22 @@ public class EndlessLevel : MonoBehaviour
         // Получить информацию о пути трассы.
         if (Main.current_level != null && !Main.current_level.is_random_lvl_test && !is_endless)
         {
-            int[] arr = new int[0];
+            int[] saved_path = new int[0];
 
             try
             {
-                arr = JsonReader.Deserialize<int[]>(Main.current_level.GetRandomLevelPath());
+                saved_path = JsonReader.Deserialize<int[]>(Main.current_level.GetRandomLevelPath());
             }
             catch (System.Exception e)
             {
                 Main.DebugLogError("Failed  Deserialize GetRandomLevelPath: " + e.Message);
             }
 
-            if (arr == null)
-                arr = new int[0];
+            if (saved_path == null)
+                saved_path = new int[0];
 
             random_values.Clear();
-            foreach (var item in arr)
+            foreach (var item in saved_path)
             {
                 random_values.Add(item);
             }
@@ -406,7 +406,7 @@ public class EndlessLevel : MonoBehaviour
 
                     if(current_razlom != null)
                     {
-                        var go = Instantiate(current_razlom.prefab, start_pos, Quaternion.identity) as GameObject;
+                        var go = Instantiate(current_razlom.prefab, start_pos, Quaternion.identity);
                         go.transform.SetParent(current_part_trans);
                         start_pos.z += current_razlom.length;
                         razlom_count++;
@@ -482,7 +482,7 @@ public class EndlessLevel : MonoBehaviour
             }
         }
 
-        current_part = Instantiate(current_go, start_pos, Quaternion.identity) as GameObject;
+        current_part = Instantiate(current_go, start_pos, Quaternion.identity);
 
         if (has_special_part)
         {
@@ -646,7 +646,7 @@ public class EndlessLevel : MonoBehaviour
             id = MyRandom(0, parts.Length);
 
             if (last_part_id == id ||
-                (id == 3 && lvl_setting != 0) ||
+                (id == 3 && lvl_setting != LvlSetting.LVL_DESERT) ||
                 ((id == 19 || id == parts.Length - 1) &&
                                 (lvl_setting == LvlSetting.LVL_FOREST ||
                                             lvl_setting == LvlSetting.LVL_CITY)))
@@ -693,7 +693,7 @@ public class EndlessLevel : MonoBehaviour
                                     + MyRandom(-repeat_lenght / 2.5f, repeat_lenght / 2.5f));
 
 
-            if (Physics.Raycast(ray_pos, -Vector3.up, out hit, 30, 1 << 15))
+            if (Physics.Raycast(ray_pos, -Vector3.up, out hit, 30, 1 << (int)PhysicsLayer.Ground))
             {
                 var angle = Vector3.Angle(hit.normal, Vector3.up);
 
@@ -730,7 +730,7 @@ public class EndlessLevel : MonoBehaviour
                             var ray_pos_trambling = new Vector3(MyRandom(-0.4f, 0.65f), hit.point.y + 7,
                                 hit.point.z + dist);
 
-                            if (Physics.Raycast(ray_pos_trambling, -Vector3.up, out hit_trambling, 30, 1 << 15))
+                            if (Physics.Raycast(ray_pos_trambling, -Vector3.up, out hit_trambling, 30, 1 << (int)PhysicsLayer.Ground))
                             {
                                 var angle_trambling = Vector3.Angle(hit_trambling.normal, Vector3.up);
 
@@ -796,11 +796,11 @@ public class EndlessLevel : MonoBehaviour
                         var ray_pos = new Vector3(MyRandom(-0.4f, 0.65f), 15,
                             min_b.z + rate * j + MyRandom(-rate / 3f, rate / 3f));
 
-                        if (Physics.Raycast(ray_pos, -Vector3.up, out hit, 30, 1 << 15))
+                        if (Physics.Raycast(ray_pos, -Vector3.up, out hit, 30, 1 << (int)PhysicsLayer.Ground))
                         {
-                            var rndr = MyRandom(0, zombies.Length);
-                            InstanceZombie(zombies[rndr], hit.point + Vector3.up * 4,
-                                zombies[rndr].transform.rotation);
+                            var zombie_random = MyRandom(0, zombies.Length);
+                            InstanceZombie(zombies[zombie_random], hit.point + Vector3.up * 4,
+                                zombies[zombie_random].transform.rotation);
                         }
                     }
                     else
@@ -817,7 +817,7 @@ public class EndlessLevel : MonoBehaviour
     private bool RespawnZombieBoss(Vector3 pos, GameObject alternative_zombie)
     {
         var free_place = true;
-        var first_z_pos = 0f;
+        var first_ground_y = 0f;
         var pos_for_sign = Vector3.zero;
 
         for (int i = 0; i < 4; i++)
@@ -825,13 +825,13 @@ public class EndlessLevel : MonoBehaviour
             var new_pos = new Vector3(0, 15, pos.z - 5 * i);
 
             RaycastHit hit;
-            if (Physics.Raycast(new_pos, -Vector3.up, out hit, 30, 1 << 15))
+            if (Physics.Raycast(new_pos, -Vector3.up, out hit, 30, 1 << (int)PhysicsLayer.Ground))
             {
                 if (i == 0)
                 {
-                    first_z_pos = hit.point.y;
+                    first_ground_y = hit.point.y;
                 }
-                else if (first_z_pos - hit.point.y > 0.5f || first_z_pos - hit.point.y < -0.5f)
+                else if (first_ground_y - hit.point.y > 0.5f || first_ground_y - hit.point.y < -0.5f)
                 {
                     free_place = false;
                     break;
@@ -852,15 +852,14 @@ public class EndlessLevel : MonoBehaviour
         if (is_can_respawn_zombie_boss == 1 && free_place)
         {
             InstanceZombie(zombie_boss, new_boss_pos, zombie_boss.transform.rotation);
-            GameObject new_sign;
-            new_sign = Instantiate(sign_zombie_boss, new_sign_pos,
-                sign_zombie_boss.transform.rotation) as GameObject;
+            GameObject new_sign = Instantiate(sign_zombie_boss, new_sign_pos,
+                sign_zombie_boss.transform.rotation);
 
             new_sign.transform.SetParent(current_part_trans);
         }
         else if (alternative_zombie == zombie_run)
         {
-            for (int i = 0, rndr = MyRandom(1, 4); i < rndr; i++)
+            for (int i = 0, run_zombies_count = MyRandom(1, 4); i < run_zombies_count; i++)
             {
                 new_boss_pos.z = new_boss_pos.z + MyRandom(1f, 2.5f);
                 new_boss_pos.x = 0.4f;
@@ -878,19 +877,19 @@ public class EndlessLevel : MonoBehaviour
     private void InstanceZombie(GameObject _prefab, Vector3 _pos, Quaternion _rot)
     {
 
-        var zombie = Instantiate(_prefab, _pos, _rot, current_part_trans) as GameObject;
+        var zombie = Instantiate(_prefab, _pos, _rot, current_part_trans);
         count_all_zombies++;
 
         if (zombie != null)
         {
-            var z = zombie.GetComponent<ZombiePartsAccessor>();
-            if (z != null)
+            var parts_accessor = zombie.GetComponent<ZombiePartsAccessor>();
+            if (parts_accessor != null)
             {
-                z.zombie.SetPosition(true);
+                parts_accessor.zombie.SetPosition(true);
 
                 if (_prefab == zombie_boss)
                 {
-                    z.zombie.is_can_revive = true;
+                    parts_accessor.zombie.is_can_revive = true;
                 }
             }
         }

@@ -132,9 +132,9 @@ public class FacebookController : MonoBehaviour
 			// Session permissions come back as plain objects and are compared by their string
 			// form.
 			var current_permisions = (List<object>) Prime31.FacebookCombo.getSessionPermissions();
-			foreach (var o in current_permisions)
+			foreach (var permission in current_permisions)
 			{
-				if (o.ToString() == "publish_actions")
+				if (permission.ToString() == "publish_actions")
 				{
 					Menu.I.LoadingCircle(true);
 					
@@ -207,9 +207,9 @@ public class FacebookController : MonoBehaviour
 		if (Prime31.FacebookCombo.isSessionValid())
 		{
 			var current_permisions = (List<object>) Prime31.FacebookCombo.getSessionPermissions();
-			foreach (var o in current_permisions)
+			foreach (var permission in current_permisions)
 			{
-				if (o.ToString() == "user_friends")
+				if (permission.ToString() == "user_friends")
 				{
 					need_check_session_valid = true;
 					

@@ -261,15 +261,15 @@ public class Level : MonoBehaviour
 	// ===============================================================================================
 	public int GetPumkinsMAX()
 	{
-		int path_pumpkins = 0;
+		int max_pumpkins = 0;
 		if (tasks.Length > 0) {
 			for (int i=0; i < tasks.Length; i++) {
 				if (tasks[i].type == TaskType.PumpkinsKill) {
-					path_pumpkins = tasks[i].count;
+					max_pumpkins = tasks[i].count;
 				}
 			}
 		}
-		return path_pumpkins;
+		return max_pumpkins;
 	}
 	// ===============================================================================================
 	public void SetPumpkins(int _pumpkins)
@@ -319,9 +319,9 @@ public class Level : MonoBehaviour
 					Texture icon = Menu.I.map_tasks_textures[(int)task_type];
 					Menu.I.loader_panel_tasks[i].icon.material.mainTexture = icon;
 					Menu.I.map_panel_tasks[i].icon.material.mainTexture = icon;
-					string str = player_progress+"/"+tasks[i].count;
-					Menu.I.loader_panel_tasks[i].text.text = str;
-					Menu.I.map_panel_tasks[i].text.text = str;
+					string progress_text = player_progress+"/"+tasks[i].count;
+					Menu.I.loader_panel_tasks[i].text.text = progress_text;
+					Menu.I.map_panel_tasks[i].text.text = progress_text;
 				}
 				
 				if (player_progress >= tasks[i].count) 
@@ -347,10 +347,10 @@ public class Level : MonoBehaviour
 		}
 		if (is_update_gui) 
 		{
-			Color new_col = Color.black;
-			new_col.a = 0.4f;
-			Color new_col2 = Menu.I.color_red_text;
-			new_col2.a = 0.4f;
+			Color faded_black = Color.black;
+			faded_black.a = 0.4f;
+			Color faded_red = Menu.I.color_red_text;
+			faded_red.a = 0.4f;
 			for (i = 0; i < stars.Length; i ++) {
 				if (this == Main.current_level)
 				{
@@ -358,8 +358,8 @@ public class Level : MonoBehaviour
 					Menu.I.loader_lvl_stars[i].material.color = normal_color;
 					Menu.I.lvl_stars[i].material.color = normal_color;
 				}
-				stars[i].material.color = (complete_count >= i+1)? Color.black : new_col;
-				Menu.I.complete_stars[i].material.color = (complete_count >= i+1)? Menu.I.color_red_text : new_col2;
+				stars[i].material.color = (complete_count >= i+1)? Color.black : faded_black;
+				Menu.I.complete_stars[i].material.color = (complete_count >= i+1)? Menu.I.color_red_text : faded_red;
 			}
 		}
 		return complete_count;
@@ -392,16 +392,16 @@ public class Level : MonoBehaviour
 	// ===============================================================================================
 	void RandomLvlInit() 
 	{
-		string datetime = "l" + id + "_respawn_time";
+		string respawn_time_key = "l" + id + "_respawn_time";
 		System.DateTime current_time = System.DateTime.Now;
 		try {
-			last_generate_time = System.DateTime.Parse(Main.GET_NormalPlayersPrefsString(datetime, current_time.ToString()));
+			last_generate_time = System.DateTime.Parse(Main.GET_NormalPlayersPrefsString(respawn_time_key, current_time.ToString()));
 		} catch {
 			Main.DebugLogError("Fail parse lvl datetime.");
 		}
 		System.TimeSpan diff = current_time - last_generate_time;
 		Main.DebugLog("last_generate_time: " + last_generate_time + ". Diff mins: " + diff.TotalMinutes);
-		if (!Main.HAS_KeyPlayersPrefs(datetime) || diff.TotalMinutes >= lvl_rnd_timeout) {
+		if (!Main.HAS_KeyPlayersPrefs(respawn_time_key) || diff.TotalMinutes >= lvl_rnd_timeout) {
 			Main.DebugLog("Generate random lvl.");
 			int random_lvl_distance =  GetDistance();
 			if (random_lvl_distance > 0) {
@@ -420,7 +420,7 @@ public class Level : MonoBehaviour
 				Menu.I.SetStatusButtonGO(Menu.I.map_go,true);
 			}
 			last_generate_time = current_time;
-			Main.SET_NormalPlayersPrefsString(datetime, last_generate_time.ToString());
+			Main.SET_NormalPlayersPrefsString(respawn_time_key, last_generate_time.ToString());
 			if (time_label != null) time_label.text = string.Empty;
 			point_ren.material.color = Menu.I.map_point_orange;
 		}
@@ -438,8 +438,7 @@ public class Level : MonoBehaviour
 	// ===============================================================================================
 	public int GetRandomSetting()
 	{
-		int random_setting = Main.GET_SecurePlayersPrefs("l" + id + "_setting", 0);
-		return random_setting;
+		return Main.GET_SecurePlayersPrefs("l" + id + "_setting", 0);
 	}
 	// ===============================================================================================
 	int SetRandomSetting()
@@ -464,8 +463,7 @@ public class Level : MonoBehaviour
 	// ===============================================================================================
 	public int GetRandomCar()
 	{
-		int random_car = Main.GET_SecurePlayersPrefs("l" + id + "_car", 0);
-		return random_car;
+		return Main.GET_SecurePlayersPrefs("l" + id + "_car", 0);
 	}
 	// ===============================================================================================
 	int SetRandomCar()
@@ -509,17 +507,17 @@ public class Level : MonoBehaviour
 			}
 		}
 		if (is_random_lvl && time_label != null){
-			System.TimeSpan r = last_generate_time.AddMinutes(lvl_rnd_timeout)-System.DateTime.Now;
-			if (r.TotalSeconds <= 0) {
+			System.TimeSpan time_left = last_generate_time.AddMinutes(lvl_rnd_timeout)-System.DateTime.Now;
+			if (time_left.TotalSeconds <= 0) {
 				RandomLvlInit();
-				Main.DebugLog("RandomLvlInit. diff.TotalSeconds: " + r.TotalSeconds);
+				Main.DebugLog("RandomLvlInit. diff.TotalSeconds: " + time_left.TotalSeconds);
 			}
-			string val = string.Empty;
+			string time_text = string.Empty;
 			if (current_points != 0 || Main.current_level == this) {
-				val = string.Format("{0}:{1:00}:{2:00}",r.Hours,r.Minutes,r.Seconds);
-				time_label.text = (current_points != 0)? val : string.Empty;
+				time_text = string.Format("{0}:{1:00}:{2:00}",time_left.Hours,time_left.Minutes,time_left.Seconds);
+				time_label.text = (current_points != 0)? time_text : string.Empty;
 				if (Main.current_level == this) {
-					Menu.I.random_lvl_time_label.text = string.Concat(Translate.I.DoTranslate("NEXT_IN"),": ",val);
+					Menu.I.random_lvl_time_label.text = string.Concat(Translate.I.DoTranslate("NEXT_IN"),": ",time_text);
 				}
 			}
 		}

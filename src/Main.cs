@@ -128,16 +128,16 @@ public class Main : MonoBehaviour
 		LoadMainMenu();
 
 		// Check Winter
-		int m = System.DateTime.Now.Month;
-		int doy = System.DateTime.Now.DayOfYear;
+		int month = System.DateTime.Now.Month;
+		int day_of_year = System.DateTime.Now.DayOfYear;
 
-		if(m == 12 || m == 1)
+		if(month == 12 || month == 1)
 		{
 			is_winter = true;
 		}
 
 		// Halloween period
-		if(doy > 297 && doy < 318)
+		if(day_of_year > 297 && day_of_year < 318)
 		{
 			is_halloween = true;
 		}
@@ -163,9 +163,9 @@ public class Main : MonoBehaviour
 		aspect_ratio = ((float)Screen.width) / ((float)Screen.height);
 	}
 
-	public static Vector2 FixTouchDelta(Touch aT)
+	public static Vector2 FixTouchDelta(Touch touch)
 	{
-		return aT.deltaPosition;
+		return touch.deltaPosition;
 	}
 
 	public void EasyBalance()
@@ -193,8 +193,7 @@ public class Main : MonoBehaviour
 
 	public static string GetDeviceUniqueID()
 	{
-		string id = SystemInfo.deviceUniqueIdentifier;
-		return id;
+		return SystemInfo.deviceUniqueIdentifier;
 	}
 
 	public static void LoadLevel(string new_lvl_name, bool is_delay = false)
@@ -288,11 +287,11 @@ public class Main : MonoBehaviour
 		string back_text = string.Empty;
 		textMesh.text = string.Empty;
 		string[] words = text.Split(new char[]{' '});
-		Renderer tr = textMesh.GetComponent<Renderer>();
+		Renderer text_renderer = textMesh.GetComponent<Renderer>();
 		for (int i = 0; i < words.Length; i++)
 		{
 			textMesh.text += words[i] + " ";
-			if (tr.bounds.size.x > max_size)
+			if (text_renderer.bounds.size.x > max_size)
 			{
 				textMesh.text = back_text.TrimEnd(new char[0]) + System.Environment.NewLine + words[i] + " ";
 				result_lines++;
@@ -305,8 +304,7 @@ public class Main : MonoBehaviour
 
 	public static string ColorToHex(Color32 color)
 	{
-		string output = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-		return output;
+		return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
 	}
 
 	// BERP BOUNCE EASING HERE:
@@ -769,7 +767,7 @@ public class Main : MonoBehaviour
 		Menu.I.test_logs_scroll = Mathf.Clamp(Menu.I.test_logs_scroll, 0, total > max ? (total - max) : 0);
 		int start = Mathf.Clamp(total - max - (int)Menu.I.test_logs_scroll, 0, total - max - (int)Menu.I.test_logs_scroll);
 
-		string temp_s = "LOGS (" + start + "/" + total + "): " + Environment.NewLine;
+		string logs_text = "LOGS (" + start + "/" + total + "): " + Environment.NewLine;
 		if((total - start) > max)
 		{
 			total = start + max;
@@ -778,10 +776,10 @@ public class Main : MonoBehaviour
 		{
 			if(i < Menu.I.test_logs_list.Count)
 			{
-				temp_s += Menu.I.test_logs_list[i] + Environment.NewLine;
+				logs_text += Menu.I.test_logs_list[i] + Environment.NewLine;
 			}
 		}
-		Menu.I.test_logs.text = temp_s;
+		Menu.I.test_logs.text = logs_text;
 	}
 
 	public static void DebugLogError(string text)

@@ -37,7 +37,7 @@ public class MyAdvertising : MonoBehaviour
     public enum AdvPartner { UnityADS, Charstboost, }
 
     AdvPartner adv_partner;
-    int fyber_counter;
+    int unity_ads_counter;
     #endregion AdvPartner
 
     #region Rewards
@@ -59,8 +59,7 @@ public class MyAdvertising : MonoBehaviour
             AdMobInit();
         }
 
-        int value = UnityEngine.Random.Range(0, 2);
-        adv_partner = (AdvPartner)value;
+        adv_partner = (AdvPartner)UnityEngine.Random.Range(0, 2);
 
         if (Menu.is_adv_show_interstitial)
         {
@@ -255,15 +254,15 @@ public class MyAdvertising : MonoBehaviour
         }
         else
         {
-            if (adv_partner == AdvPartner.UnityADS && (fyber_counter == 0 || fyber_counter == 3))
+            if (adv_partner == AdvPartner.UnityADS && (unity_ads_counter == 0 || unity_ads_counter == 3))
             {
                 adv_partner = AdvPartner.Charstboost;
-                fyber_counter = 0;
+                unity_ads_counter = 0;
             }
             else
             {
                 adv_partner = AdvPartner.UnityADS;
-                fyber_counter++;
+                unity_ads_counter++;
             }
         }
     }
@@ -418,8 +417,7 @@ public class MyAdvertising : MonoBehaviour
     #region UnityAds
     public void UnityAdsInit()
     {
-        string gameId = null;
-        gameId = BridgePHP.sn == SN_PLATFORM.APP_STORE ? iosGameId : androidGameId;
+        string gameId = BridgePHP.sn == SN_PLATFORM.APP_STORE ? iosGameId : androidGameId;
         if (BridgePHP.sn == SN_PLATFORM.GOOGLE_PLAY || BridgePHP.sn == SN_PLATFORM.APP_STORE)
         {
             if (string.IsNullOrEmpty(gameId))

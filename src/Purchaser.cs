@@ -279,16 +279,16 @@ public partial class Purchaser : MonoBehaviour, IStoreListener
     }
 
 	private string GetFinalPrice(Product product) {
-		string[] c_ss = new string[4] {"$", "€", "£", "¥"};
-		bool is_save = false;
+		string[] currency_signs = new string[4] {"$", "€", "£", "¥"};
+		bool has_currency_sign = false;
 
-		foreach(string s in c_ss) {
+		foreach(string s in currency_signs) {
 			if (product.metadata.localizedPriceString.Contains(s)) {
-				is_save = true;
+				has_currency_sign = true;
 				break;
 			}
 		}
-		if (is_save) 
+		if (has_currency_sign) 
 			return product.metadata.localizedPriceString;
 		else {
 			Debug.Log("+++ localizedPrice:" + product.metadata.localizedPrice + " isoCurrencyCode:" + product.metadata.isoCurrencyCode);

@@ -107,7 +107,7 @@ public class RatingController : MonoBehaviour
 			CleanRating();
 			
 			current_segment = (RatingSegment)segment_id;
-			LoadRating((int)current_tab, (int)(segment_id));
+			LoadRating((int)current_tab, segment_id);
 		}
 		
 		UpdateFilterGUI();
@@ -215,7 +215,7 @@ public class RatingController : MonoBehaviour
 
             if (BridgePHP.I != null && country != string.Empty)
             {
-                var flag_go = (GameObject)Instantiate(flag_prefab, flag_container.TransformPoint(flag_prefab.transform.position - Vector3.up * ((float)(counter - 1) * 0.405f)), flag_prefab.transform.rotation);
+                var flag_go = Instantiate(flag_prefab, flag_container.TransformPoint(flag_prefab.transform.position - Vector3.up * ((counter - 1) * 0.405f)), flag_prefab.transform.rotation);
                 flag_go.GetComponent<Renderer>().material.mainTexture = BridgePHP.I.GetCountryTextureFromID(cur_rating[i].country_id);
                 flag_go.transform.SetParent(flag_container);
             }
@@ -235,7 +235,7 @@ public class RatingController : MonoBehaviour
                 scroll_point.gameObject.SetActive(true);
 
             Vector3 p = scroll_point.localPosition;
-            p.y = Mathf.Lerp(scroll_top_pos, scroll_bottom_pos, rating_scroll / (float)(len - max_count));
+            p.y = Mathf.Lerp(scroll_top_pos, scroll_bottom_pos, rating_scroll / (len - max_count));
             scroll_point.localPosition = p;
         }
         else 

@@ -204,13 +204,13 @@ public class ReplayController : MonoBehaviour
         const float step = 0.6f;
         const float replay_text_low_offset = 0.565f;
 
-        var renderer = ((Renderer)Menu.I.lvl_panel_replay_bg.GetComponent<Renderer>());
+        var renderer = Menu.I.lvl_panel_replay_bg.GetComponent<Renderer>();
         float upperPart = renderer.bounds.size.y - step;
 
         int maxCount = Mathf.Clamp(replay.Length, 
 			0, (int)(upperPart / replay_text_low_offset));
 
-        int current_player_id = 0;
+        int player_pos = 0;
         int start_pos = 0;
 
         // ищем позицию юзера в replay
@@ -218,10 +218,10 @@ public class ReplayController : MonoBehaviour
         {
             if (BridgePHP.player.id == replay[i].user_id)
             {
-                current_player_id = i + 1;
-                if (current_player_id > maxCount)
+                player_pos = i + 1;
+                if (player_pos > maxCount)
                 {
-                    start_pos = current_player_id - maxCount;
+                    start_pos = player_pos - maxCount;
                 }
             }
         }
@@ -234,7 +234,7 @@ public class ReplayController : MonoBehaviour
             {
                 float offsetY = 0.8f;
                 float rise = 0.55f;
-                var linePoint = (GameObject)Instantiate(Menu.I.replay_line_gui,
+                var linePoint = Instantiate(Menu.I.replay_line_gui,
                     Menu.I.replay_lines_container.transform.TransformPoint(
                     Menu.I.replay_line_gui.transform.position.x,
                     -offsetY - (rise * counter), 0), Quaternion.identity);
@@ -303,8 +303,8 @@ public class ReplayController : MonoBehaviour
         }
 
         //make selected
-        var arr = Menu.I.replay_lines_container.GetComponentsInChildren<ReplayGUI>();
-        foreach (var item in arr)
+        var replay_lines = Menu.I.replay_lines_container.GetComponentsInChildren<ReplayGUI>();
+        foreach (var item in replay_lines)
         {
             if (item)
             {

@@ -135,13 +135,13 @@ public class Screenshoter : MonoBehaviour
 		{
 		    if (CarController.I != null)
 		    {
-			    GameObject renderCamera_go = (GameObject)Instantiate(renderCamera_prefab, CarController.I.camtrans.position, renderCamera_prefab.transform.rotation);
+			    GameObject renderCamera_go = Instantiate(renderCamera_prefab, CarController.I.camtrans.position, renderCamera_prefab.transform.rotation);
 			    renderCamera = renderCamera_go.GetComponent<Camera>();
 			    foreach (Transform trans in renderCamera_go.transform)
 			    {
 				    if (trans.name == "main_logo")
 				    {
-					    Ray ray = renderCamera.ViewportPointToRay((Vector3)new Vector2(0f, 1f));
+					    Ray ray = renderCamera.ViewportPointToRay(new Vector2(0f, 1f));
 					    trans.position = ray.origin + ray.direction * 5f + new Vector3(0f, -0.7f, 0.5f);
 				    }
 			    }
@@ -207,7 +207,7 @@ public class Screenshoter : MonoBehaviour
 				if (texture != null && texture.width > max_screen_width_size)
 				{
 					float ratio = (float)texture.width/(float)texture.height;
-					TextureScale.Bilinear(texture, max_screen_width_size, (int)((float)max_screen_width_size/ratio));
+					TextureScale.Bilinear(texture, max_screen_width_size, (int)(max_screen_width_size/ratio));
 				}
 			}
 

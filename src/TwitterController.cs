@@ -53,17 +53,17 @@ public class TwitterController : MonoBehaviour
 		if (TwitterCombo.isLoggedIn())
 		{
 			// tweet with Image!
-			byte[] pngData = texture.EncodeToJPG();
+			byte[] jpg_data = texture.EncodeToJPG();
 			// Set before sending, so a second tap while the request is in flight returns early.
 			is_already_screen_posting_or_posted = true;
 			Menu.I.LoadingCircle(true, true);
-			TwitterAndroid.postStatusUpdate(Screenshoter.social_text, pngData);
+			TwitterAndroid.postStatusUpdate(Screenshoter.social_text, jpg_data);
 		}
 		else
 		{
 			// loginSucceeded posts the cached texture; loginFailed clears this flag.
 			is_need_post_screenshot_after_login = true;
-			cached_texture = texture as Texture2D;
+			cached_texture = texture;
 
 			Login();
 		}
