@@ -35,7 +35,7 @@ public class CameraGarage : MonoBehaviour
 
         var cam = GetComponent<Camera>();
         if (cam != null)
-            cam.fieldOfView = (float)field_of_view;
+            cam.fieldOfView = field_of_view;
 
         if (halloween_garage_objects != null && Main.is_halloween)
             halloween_garage_objects.SetActive(true);
@@ -84,7 +84,7 @@ public class CameraGarage : MonoBehaviour
 
             if (val_y != 0)
                 next_y = deltaY + (deltaY - last_y) * smooth_inertia * (6.5f);
-            LerpAxis2();
+            LerpAxisWhileDragging();
         }
         else
             LerpAxis();
@@ -131,7 +131,7 @@ public class CameraGarage : MonoBehaviour
         val_y = Mathf.Lerp(val_y, auto_rotate_speed != 0 ? 0.003f * Mathf.Sign(val_y) : 0, Time.deltaTime * 4f);
     }
 
-    private void LerpAxis2()
+    private void LerpAxisWhileDragging()
     {
         val_x = Mathf.Lerp(val_x, 0, Time.deltaTime);
         val_y = Mathf.Lerp(val_y, auto_rotate_speed != 0 ? 0.003f * Mathf.Sign(val_y) : 0, Time.deltaTime * 2f);
@@ -142,7 +142,7 @@ public class CameraGarage : MonoBehaviour
         var touch = Input.GetTouch(0);
         if (Input.touchCount == 1)
         {
-            LerpAxis2();
+            LerpAxisWhileDragging();
             if (touch.phase == TouchPhase.Moved)
             {
                 var deltaPos = Main.FixTouchDelta(touch);

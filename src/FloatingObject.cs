@@ -9,21 +9,21 @@ using System;
 public class FloatingObject : MonoBehaviour
 {
 	Transform trans;
-	Vector3 start_trans, start_trans_local;
+	Vector3 start_pos, start_local_pos;
 	float random_speed;
 	
 	void Start()
 	{
 		trans = transform;
-		start_trans = trans.position;
-		start_trans_local = transform.localPosition;
+		start_pos = trans.position;
+		start_local_pos = transform.localPosition;
 		random_speed = UnityEngine.Random.Range(1.5f, 2.5f);
 	}
 	
 	void Update()
 	{
 		var pos = trans.position;
-		pos.y = start_trans.y + Mathf.Sin(Time.time * random_speed) * 0.1f;
+		pos.y = start_pos.y + Mathf.Sin(Time.time * random_speed) * 0.1f;
 		trans.position = pos;
 
 		trans.Translate(Vector3.forward * -0.5f * Time.deltaTime);
@@ -31,6 +31,6 @@ public class FloatingObject : MonoBehaviour
 	
 	public void ResetPosition()
 	{
-		trans.localPosition = start_trans_local;
+		trans.localPosition = start_local_pos;
 	}
 }

@@ -21,8 +21,8 @@ public class HelpItem
 
 	public void GetCompleted()
 	{
-		int id = Main.GET_SecurePlayersPrefs("h"+(int)type, 0);
-		if(id == 1)
+		int completed = Main.GET_SecurePlayersPrefs("h"+(int)type, 0);
+		if(completed == 1)
 			is_completed = true;
 		else
 			is_completed = false;

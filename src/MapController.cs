@@ -47,47 +47,47 @@ public class MapController : MonoBehaviour
 	void OnEnable()
 	{
 		// Clears leftover momentum so a re-enabled map does not keep drifting.
-		this.deltaX = (this.deltaY = (float)0);
+		this.deltaX = (this.deltaY = 0f);
 	}
 
 	public static void GetCameraBorder()
 	{
 		// Viewport (0,1) is the top-left corner and (1,0) the bottom-right, so the ray origins
 		// give the world x/y edges of the camera view.
-		Ray ray = Menu.I.cam_menu.ViewportPointToRay(new Vector2(0f, 1f));
-		Ray ray2 = Menu.I.cam_menu.ViewportPointToRay(new Vector2(1f, 0f));
-		MapController.cam_min_x = ray.origin.x;
-		MapController.cam_max_y = ray.origin.y;
-		MapController.cam_max_x = ray2.origin.x;
-		MapController.cam_min_y = ray2.origin.y;
+		Ray top_left_ray = Menu.I.cam_menu.ViewportPointToRay(new Vector2(0f, 1f));
+		Ray bottom_right_ray = Menu.I.cam_menu.ViewportPointToRay(new Vector2(1f, 0f));
+		MapController.cam_min_x = top_left_ray.origin.x;
+		MapController.cam_max_y = top_left_ray.origin.y;
+		MapController.cam_max_x = bottom_right_ray.origin.x;
+		MapController.cam_min_y = bottom_right_ray.origin.y;
 	}
 
 	private void GetMapBorders()
 	{
 		for (int i = 0; i < this.map_mesh.mesh.vertices.Length; i++)
 		{
-			Vector3 vector = this.map_trans.TransformPoint(this.map_mesh.mesh.vertices[i]);
+			Vector3 point = this.map_trans.TransformPoint(this.map_mesh.mesh.vertices[i]);
 			// The first vertex sets all four bounds, so the comparisons start from a real point.
 			if (i == 0)
 			{
-				this.min_x = (this.max_x = vector.x);
-				this.min_y = (this.max_y = vector.y);
+				this.min_x = (this.max_x = point.x);
+				this.min_y = (this.max_y = point.y);
 			}
-			if (vector.x < this.min_x)
+			if (point.x < this.min_x)
 			{
-				this.min_x = vector.x;
+				this.min_x = point.x;
 			}
-			if (vector.x > this.max_x)
+			if (point.x > this.max_x)
 			{
-				this.max_x = vector.x;
+				this.max_x = point.x;
 			}
-			if (vector.y < this.min_y)
+			if (point.y < this.min_y)
 			{
-				this.min_y = vector.y;
+				this.min_y = point.y;
 			}
-			if (vector.y > this.max_y)
+			if (point.y > this.max_y)
 			{
-				this.max_y = vector.y;
+				this.max_y = point.y;
 			}
 		}
 	}
@@ -102,7 +102,7 @@ public class MapController : MonoBehaviour
 
 	private void StartSwipe(float _pos_x, float _pos_y)
 	{
-		this.deltaY = (this.deltaX = (float)0);
+		this.deltaY = (this.deltaX = 0f);
 		this.fingerStartTime = Time.time;
 		this.fingerStartPosX = _pos_x;
 		this.fingerStartPosY = _pos_y;
@@ -110,25 +110,25 @@ public class MapController : MonoBehaviour
 
 	private void EndSwipe(float _pos_x, float _pos_y)
 	{
-		float num = Time.time - this.fingerStartTime;
-		float num2 = Mathf.Abs(_pos_x - this.fingerStartPosX);
-		float num3 = Mathf.Abs(_pos_y - this.fingerStartPosY);
-		if (num < this.maxSwipeTime && num2 > this.minSwipeDist)
+		float gestureTime = Time.time - this.fingerStartTime;
+		float gestureDistX = Mathf.Abs(_pos_x - this.fingerStartPosX);
+		float gestureDistY = Mathf.Abs(_pos_y - this.fingerStartPosY);
+		if (gestureTime < this.maxSwipeTime && gestureDistX > this.minSwipeDist)
 		{
 			// A flick replaces the velocity with distance/20 in the current drag direction: 200 px
 			// in 0.2 s gives 10.
-			this.deltaX = num2 / (float)20 * Mathf.Sign(this.deltaX);
+			this.deltaX = gestureDistX / 20f * Mathf.Sign(this.deltaX);
 		}
-		if (num < this.maxSwipeTime && num3 > this.minSwipeDist)
+		if (gestureTime < this.maxSwipeTime && gestureDistY > this.minSwipeDist)
 		{
-			this.deltaY = num3 / (float)20 * Mathf.Sign(this.deltaY);
+			this.deltaY = gestureDistY / 20f * Mathf.Sign(this.deltaY);
 		}
 	}
 
 	private void Update()
 	{
-		Vector3 vector = new Vector3(this.scale_value, this.scale_value, 1f);
-		this.trans.localScale = Vector3.Lerp(this.trans.localScale, vector, 5f * Time.deltaTime);
+		Vector3 target_scale = new Vector3(this.scale_value, this.scale_value, 1f);
+		this.trans.localScale = Vector3.Lerp(this.trans.localScale, target_scale, 5f * Time.deltaTime);
 		if (!Main.isTouch)
 		{
 			// A press whose ray hits the given layer mask within 40 units does not start a drag.
@@ -202,10 +202,10 @@ public class MapController : MonoBehaviour
 			}
 			else
 			{
-				Vector2 vector = Main.FixTouchDelta(touch);
+				Vector2 delta = Main.FixTouchDelta(touch);
 
-				this.deltaY += vector.y * 0.1f * Main.screen_touch_mult;
-				this.deltaX += vector.x  * 0.1f * Main.screen_touch_mult;
+				this.deltaY += delta.y * 0.1f * Main.screen_touch_mult;
+				this.deltaX += delta.x  * 0.1f * Main.screen_touch_mult;
 				this.LerpXY_0(3);
 			}
 		}

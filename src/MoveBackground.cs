@@ -143,7 +143,7 @@ public class MoveBackground : MonoBehaviour {
 
             if (is_constructor)
             {
-                float how = car_trans.position.z - trans.position.z;
+                float car_offset = car_trans.position.z - trans.position.z;
                 if (!already_copypaste && is_first_part && count_parts[(int)type] < max_parts)
                 {
                     for (int i = 1; i < max_parts; i++)
@@ -151,12 +151,12 @@ public class MoveBackground : MonoBehaviour {
                         CreatePart();
                     }
                 }
-                else if (!already_moved && how > length + 20)
+                else if (!already_moved && car_offset > length + 20)
                 {
                     already_moved = true;
                     MovePart();
                 }
-                else if (type == MoveType.backMountain && !already_moved && how < -length * (max_parts - 1) + 18)
+                else if (type == MoveType.backMountain && !already_moved && car_offset < -length * (max_parts - 1) + 18)
                 {
                     already_moved = true;
                     MovePartBack();

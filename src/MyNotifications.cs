@@ -126,16 +126,16 @@ public class MyNotifications : MonoBehaviour {
 		if (!Application.isEditor) {
 			if (BridgePHP.sn == SN_PLATFORM.GOOGLE_PLAY || BridgePHP.sn == SN_PLATFORM.AMAZON) {
 				TimeSpan delay = date_time_push - DateTime.Now;
-				var not = new Area730.Notifications.NotificationBuilder (
+				var builder = new Area730.Notifications.NotificationBuilder (
 					          android_id,
 					          "Zombie Derby 2",
 					          message);
-				not.setDelay(delay)
+				builder.setDelay(delay)
 					.setAutoCancel(true)
 					.setSmallIcon("ic_stat_notify_icon_small")
 					.setTicker("Zombie Derby 2")
 					.setColor("#2a2735");
-				Area730.Notifications.AndroidNotifications.scheduleNotification(not.build());
+				Area730.Notifications.AndroidNotifications.scheduleNotification(builder.build());
 			}
 		}
 

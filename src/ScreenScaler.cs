@@ -20,8 +20,8 @@ public class ScreenScaler: MonoBehaviour
     public void updateScale()
     {
         Vector3 scale = start_scale;
-        float yy = start_scale.y * ((Menu.I != null) ? Menu.I.cam_menu.orthographicSize : 5f);
-        scale.y = yy / 5f;
+        float height = start_scale.y * ((Menu.I != null) ? Menu.I.cam_menu.orthographicSize : 5f);
+        scale.y = height / 5f;
         scale.x = scale.y * Main.aspect_ratio; 
         trans.localScale = scale;
 

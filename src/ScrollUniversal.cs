@@ -95,8 +95,8 @@ public class ScrollUniversal : MonoBehaviour
 
             if (Input.GetMouseButton(0))
             {
-                float Input_sensivity = Input.GetAxis("Mouse Y") * Main.screen_mouse_mult;
-                deltaY += Input_sensivity;
+                float mouse_delta = Input.GetAxis("Mouse Y") * Main.screen_mouse_mult;
+                deltaY += mouse_delta;
                 is_input = true;
                 LerpY_0();
             }
@@ -157,10 +157,10 @@ public class ScrollUniversal : MonoBehaviour
 
 		if (scroll_point != null && scroll_point_parent != null && bottom_limit_point != null)
 		{
-			Vector3 pos2 = scroll_point.localPosition;
-			pos2.y = Mathf.Lerp(scroll_point_start, scroll_point_parent.InverseTransformPoint(bottom_limit_point.position).y,
+			Vector3 point_pos = scroll_point.localPosition;
+			point_pos.y = Mathf.Lerp(scroll_point_start, scroll_point_parent.InverseTransformPoint(bottom_limit_point.position).y,
 				max_bottom_value != 0 ? trans.localPosition.y / max_bottom_value : 0f);
-			scroll_point.localPosition = pos2;
+			scroll_point.localPosition = point_pos;
 		}
     }
 

@@ -59,7 +59,7 @@ public class ShopItem: MonoBehaviour
 		        for (int i = 0; i < MaxLvl() - 1; i++)
 		        {
 			        GameObject split_go =
-				        (GameObject) Instantiate(Menu.I.upgrades_progress_split_prefab,
+				        Instantiate(Menu.I.upgrades_progress_split_prefab,
 					        progress_frame.TransformPoint(Menu.I.upgrades_progress_split_prefab.transform.position),
 					        Menu.I.upgrades_progress_split_prefab.transform.rotation);
 			        split_go.transform.SetParent(progress_frame);
@@ -207,9 +207,9 @@ public class ShopItem: MonoBehaviour
         float fin_pos = is_active == true ? 3 : 0;
         if (trans.localPosition.z != fin_pos)
         {
-            Vector3 scl = trans.localPosition;
-            scl.z = is_active == true ? 3 : 0;
-            trans.localPosition = scl;
+            Vector3 pos = trans.localPosition;
+            pos.z = is_active == true ? 3 : 0;
+            trans.localPosition = pos;
         }
     }
 }

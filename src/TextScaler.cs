@@ -14,9 +14,9 @@ public class TextScaler : MonoBehaviour
         tm = gameObject.GetComponent<TextMesh>();
         if (tm != null && bg_for_scale != null)
         {
-            Vector3 vec = bg_for_scale.localScale;
-            vec.x = tm.text.Length * scale_multiplier;
-            bg_for_scale.localScale = vec;
+            Vector3 scale = bg_for_scale.localScale;
+            scale.x = tm.text.Length * scale_multiplier;
+            bg_for_scale.localScale = scale;
         }
 
     }

@@ -165,11 +165,11 @@ public class Translate : MonoBehaviour
         // Clearing first stops keys that are absent from the new section from keeping their old
         // text. Dictionary.Add throws if one section lists the same key twice.
         words.Clear();
-        IniParser IP = new IniParser();
-        string[] words_arr = IP.EnumSection(language);
+        IniParser parser = new IniParser();
+        string[] words_arr = parser.EnumSection(language);
         foreach (string word in words_arr)
         {
-            words.Add(word, IP.GetSetting(language, word));
+            words.Add(word, parser.GetSetting(language, word));
         }
 
         foreach (TranslateTextMesh ttm in global_text_meshes)

@@ -8,7 +8,7 @@ public class Zombie : MonoBehaviour {
     private bool is_init; //Инициализирован ли этот зомби (когда он стал виден на экране, а не просто создался)
     public bool always_impulse; //Всегда делать этого зомби управляемым в любой момент игры, даже когда он не виден. Минус - сильная загрузка процессора в динамических уровнях.
 
-    private LayerMask raycastLayers = 1 << 15; //Коллайдер, по которому мы позиционируем зомби
+    private LayerMask raycastLayers = 1 << (int)PhysicsLayer.Ground; //Коллайдер, по которому мы позиционируем зомби
 
     public int health = 1; //Количество жизней, которое необходимо уничтожить, чтобы убить зомби
     public ZombieType type; //Тип зомби
@@ -79,9 +79,9 @@ public class Zombie : MonoBehaviour {
         this.enabled = true;
 
         //Включаем коллайдер
-        Collider coll_test = ztr.GetComponent<Collider>();
-        if (coll_test != null)
-            coll_test.enabled = true;
+        Collider coll = ztr.GetComponent<Collider>();
+        if (coll != null)
+            coll.enabled = true;
 
         if (Main.current_level != null && Main.current_level.is_playable_with_ghost) SetPosition(false);
 
@@ -116,12 +116,12 @@ public class Zombie : MonoBehaviour {
             {
                 if (type == ZombieType.with_barrel)
                 {
-                    float speed_to_throw = (((CarController.I.CurrentSpeed / 70f) * 15));
-                    if (speed_to_throw < 7) speed_to_throw = 7;
+                    float dist_to_throw = (((CarController.I.CurrentSpeed / 70f) * 15));
+                    if (dist_to_throw < 7) dist_to_throw = 7;
                     
                     if (starting_throw == false)
                     {
-                        if (ztr.position.z - CarController.I.mytrans.position.z < speed_to_throw)
+                        if (ztr.position.z - CarController.I.mytrans.position.z < dist_to_throw)
                         {
                             starting_throw = true;
                             speed = 0;
@@ -150,12 +150,12 @@ public class Zombie : MonoBehaviour {
                     else if (CarController.I.CurrentSpeed > 30) dist_min = 24;
                     else dist_min = 30;
 
-                    float speed_to_throw = (((CarController.I.CurrentSpeed / 70f) * dist_min));
-                    if (speed_to_throw < 5) speed_to_throw = 5;
+                    float dist_to_throw = (((CarController.I.CurrentSpeed / 70f) * dist_min));
+                    if (dist_to_throw < 5) dist_to_throw = 5;
 
                     if (starting_throw == false)
                     {
-                        if (ztr.position.z - CarController.I.mytrans.position.z < speed_to_throw)
+                        if (ztr.position.z - CarController.I.mytrans.position.z < dist_to_throw)
                         {
                             anim.CrossFade("big_throw");
                             starting_throw = true;

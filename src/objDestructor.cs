@@ -38,10 +38,10 @@ public class objDestructor : MonoBehaviour
     {
         if (is_bird && CarController.I != null)
         {
-            float add = 0;
+            float rise = 0;
             if (curTime > 7)
-                add = Mathf.Lerp(0, 15, (curTime - 7) / 2);
-            trans.position = new Vector3(0, start_height + add, CarController.I.mytrans.position.z);
+                rise = Mathf.Lerp(0, 15, (curTime - 7) / 2);
+            trans.position = new Vector3(0, start_height + rise, CarController.I.mytrans.position.z);
         }
 
         curTime += Time.deltaTime;

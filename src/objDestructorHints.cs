@@ -70,9 +70,9 @@ public class objDestructorHints : MonoBehaviour {
 
         if (ren_transform != null && tm != null)
         {
-            Vector3 pos_set = ren_transform.localScale;
-            pos_set.x = tm.text.Length * 2.8f;
-            ren_transform.localScale = pos_set;
+            Vector3 back_scale = ren_transform.localScale;
+            back_scale.x = tm.text.Length * 2.8f;
+            ren_transform.localScale = back_scale;
         }
     }
     
