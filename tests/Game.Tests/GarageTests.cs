@@ -1,4 +1,4 @@
-// The garage jobs (6 cars, 7 upgrades and paints, 8 the race start, 16 global fuel) and the rules
+// The garage: cars, upgrades and paints, the race start and global fuel, and the rules
 // they rest on: prices by level and upgrade factor, coin limits, fuel refill by the clock.
 using System;
 using System.Linq;

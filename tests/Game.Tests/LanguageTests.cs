@@ -1,4 +1,4 @@
-// The language switch (job 4) and the translation rules it rests on: the device language, the saved
+// The language switch and the translation rules it rests on: the device language, the saved
 // choice, a missing key and the "^" line break.
 using System;
 using UnityEngine;

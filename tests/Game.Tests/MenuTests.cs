@@ -1,5 +1,5 @@
-// The menu jobs (2 navigation, 3 settings, 5 map, 17 achievements, 25 reset, 26 tamper check,
-// 27 about, 28 cheat window), the saved keys they rest on, and the engine behaviours under them.
+// The menu: navigation, settings, map, achievements, reset, tamper check, about and the cheat
+// window, the saved keys they rest on, and the engine behaviours under them.
 using UnityEngine;
 using Xunit;
 

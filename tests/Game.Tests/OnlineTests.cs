@@ -1,4 +1,4 @@
-// The online jobs (20 login, nickname, results and cloud save; 21 rating window; 22 ghost replays)
+// Online play (login, nickname, results and cloud save; the rating window; ghost replays)
 // against the server stand-in started in-process on a free loopback port, and the rules they rest on.
 using System;
 using System.Collections.Generic;

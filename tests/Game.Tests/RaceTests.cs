@@ -1,4 +1,4 @@
-// The race jobs (9 drive, 10 fight, 11 checkpoints and finish, 12 crash and revive) and the rules they
+// The race (drive, fight, checkpoints and finish, crash and revive) and the rules they
 // rest on, played with held race buttons on the map's levels. The server address goes nowhere, so that
 // the race's result requests fail at once and leave nothing on a server.
 using System;

@@ -1,5 +1,5 @@
-// Screenshots and sharing (job 23): the complete window's photo saved to the gallery and posted to
-// Facebook and Twitter. Local reminders (job 24): what the notifications plug-in has scheduled, and the
+// Screenshots and sharing: the complete window's photo saved to the gallery and posted to
+// Facebook and Twitter. Local reminders: what the notifications plug-in has scheduled, and the
 // toggle that cancels it.
 using System;
 using System.IO;
