@@ -293,6 +293,9 @@ public class OnlineTests : GameTest, IDisposable
         stopped = true;
         StartOnline();
         Do("tap notif_ok");
+        // The login's hint is gone first, so that the one on screen is the rating's.
+        Do("wait 2");
+        Assert.DoesNotContain("hint=", Show());
         Do("tap main_rating");
         string screen = Show();
         Assert.Contains("error=\"No internet connection\"", screen);
